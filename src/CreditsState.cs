@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CreditsState : MonoBehaviour
+{
+	public void OnHomePressed()
+	{
+		Singleton<StateManager>.Instance.SetLastState();
+	}
+}

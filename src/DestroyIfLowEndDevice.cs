@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class DestroyIfLowEndDevice : MonoBehaviour 
+{
+	private void Awake()
+	{
+		if (BootLoader.sLowEnd)
+		{
+			Destroy(gameObject);
+		}
+	}
+}

@@ -1,0 +1,50 @@
+using UnityEngine;
+
+public class FallingRock : MonoBehaviour
+{
+	public enum Target
+	{
+		Top = 0,
+		Bottom = 1
+	}
+
+	public float m_range;
+
+	private float m_triggerPosition;
+
+	private bool m_started;
+
+	private GameObject m_mantis;
+
+	private GameObject m_trap;
+
+	public Target m_target = Target.Bottom;
+
+	private void Start()
+	{
+		m_triggerPosition = base.transform.position.x - m_range;
+		for (int i = 0; i < base.transform.childCount; i++)
+		{
+			GameObject gameObject = base.transform.GetChild(i).gameObject;
+			if (gameObject.name == "Mantis")
+			{
+				m_mantis = gameObject;
+			}
+			else if (gameObject.name == "RockTrap")
+			{
+				m_trap = gameObject;
+			}
+		}
+		m_mantis.animation["chop"].wrapMode = WrapMode.Once;
+	}
+
+	private void Update()
+	{
+		if (!m_started && Singleton<GameController>.Instance.Switch.transform.position.x >= m_triggerPosition)
+		{
+			m_started = true;
+			m_mantis.animation.Play("chop");
+			m_trap.animation.Play("idle");
+		}
+	}
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class FishSetPiece : MonoBehaviour
+{
+	public bool HasBeenCollected { get; private set; }
+
+	private void OnEnable()
+	{
+		HasBeenCollected = false;
+	}
+
+	private void OnTriggerEnter(Collider other)
+	{
+		if (!HasBeenCollected && other.tag == "PlayerBounds")
+		{
+			HasBeenCollected = true;
+			if ((bool)Singleton<FishSet>.Instance)
+			{
+				Singleton<FishSet>.Instance.DeregisterFish(this);
+			}
+		}
+	}
+}

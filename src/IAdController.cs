@@ -1,0 +1,10 @@
+using UnityEngine;
+
+
+
+
+
+public class IAdController : Singleton<IAdController>
+{
+    
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+using GooglePlayGames;
+using GooglePlayGames.BasicApi;
+using GooglePlayGames.BasicApi.Multiplayer;
+using UnityEngine.SocialPlatforms;
+
+public static class Leaderboards
+{
+	public static void UpdateLeaderboard( string leaderboardID, long val)
+	{
+		PlayGameServices.submitScore(leaderboardID, val);
+	}
+
+    public static void ShowOverlay()
+    {
+        Achievements.LoginIfRequired();
+
+        PlayGameServices.showLeaderboards();
+    }
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class MoonLoader : MonoBehaviour
+{
+	public GameObject NormalMoon;
+
+	public GameObject HalloweenMoon;
+
+	private void Awake()
+	{
+		if (Singleton<Holidays>.Instance.HolidayTheme == Holidays.HolidayThemes.None)
+		{
+			Object.Destroy(NormalMoon);
+			NormalMoon = null;
+			if (Screen.height <= 640)
+			{
+				tk2dSprite component = HalloweenMoon.GetComponent<tk2dSprite>();
+				if ((bool)component)
+				{
+					component.scale = new Vector3(0.8f, 0.8f, 1f);
+				}
+			}
+		}
+		else
+		{
+			Object.Destroy(HalloweenMoon);
+			HalloweenMoon = null;
+		}
+	}
+}

@@ -1,0 +1,103 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class SpritePool: CachedBehaviourCore
+{
+	[System.Serializable]
+	public class SpritePoolEntry
+	{
+		public SpritePoolEntry(int id, tk2dBaseSprite sprite)
+		{
+			ID = id;
+			Sprite = sprite;
+		}
+
+		public tk2dBaseSprite Sprite;
+
+		[System.NonSerialized]
+		public bool IsInUse;
+
+		public int ID = -1;
+	}
+
+	[HideInInspector]
+	[SerializeField]
+	int mSpriteCount = 0;
+
+	public int ID = -1;
+	public List<SpritePoolEntry> mSprites = new List<SpritePoolEntry>();
+
+	public void RegisterSprite(tk2dBaseSprite sprite)
+	{
+		mSprites.Add(new SpritePoolEntry(mSprites.Count, sprite));
+		mSpriteCount = mSprites.Count;
+	}
+
+	public void Pop(SceneryPieceMetadata spmd, Transform newParent)
+	{
+		// Find unused sprite
+		SpritePoolEntry spoolEntry = null;
+
+		for (int i = 0; i < mSpriteCount; i++)
+		{
+			if (mSprites[i].IsInUse)
+			{
+				continue;
+			}
+			spoolEntry = mSprites[i];
+			spoolEntry.IsInUse = true;
+			break;
+		}
+
+		if (spoolEntry == null)
+		{
+			// We didn't find an unused sprite...
+			return;
+		}
+
+		tk2dBaseSprite spool = spoolEntry.Sprite;
+
+		spool.transform.parent = newParent;
+
+		spool.transform.localPosition = spmd.LocalPosition;
+		spool.transform.localRotation = spmd.LocalRotation;
+		spool.transform.localScale = spmd.TransformScale;
+
+		spoolEntry.Sprite.renderer.sortingLayerID = spmd.SortingLayerID;
+
+		spool.scale = spmd.SpriteScale;
+		spool.color = spmd.SpriteTint * tk2dGlobalMaterialTinter.TintToUse;
+
+		// Update mesh collider vertices if transform scale changed
+		if (spool.meshCollider)
+		{
+			for (int i = 0, iLen = spool.meshColliderPositions.Length; i < iLen; i++)
+			{
+				spool.meshColliderPositions[i].Scale(spmd.SpriteScale);
+			}
+
+			spool.CreateCollider();
+			spool.meshCollider.isTrigger = true;
+		}
+
+		// Record pool entry ID
+		spmd.SpritePoolEntryID = spoolEntry.ID;
+	}
+
+	public void Push(SceneryPieceMetadata spmd)
+	{
+		// Find pool entry by ID
+		SpritePoolEntry spoolEntry = mSprites[spmd.SpritePoolEntryID];
+
+		if (spoolEntry == null)
+		{
+			// We didn't find the pool entry..
+			return;
+		}
+
+		spoolEntry.Sprite.transform.parent = transform;
+		spoolEntry.Sprite.transform.localPosition = Vector3.zero;
+		spoolEntry.IsInUse = false;
+	}
+
+}
