@@ -162,7 +162,7 @@ public class Collectable : CachedBehaviour
 
             trackSpeed              = (_slowingDown) ? trackSpeed - (mLastSpeed - trackSpeed) : trackSpeed;
 
-            mLastSpeed              = _slowingDown && (Singleton<GameController>.Instance.SlowDownCause == GameController.Hazards.None || Singleton<GameController>.Instance.Switch.IsAlive() == false)? mLastSpeed : trackSpeed;
+            mLastSpeed              = _slowingDown && (Singleton<GameController>.Instance.SlowDownCause == GameController.SlowDownCauses.Flourish || Singleton<GameController>.Instance.Switch.IsAlive() == false)? mLastSpeed : trackSpeed;
         }       
 
         xPos -= trackSpeed * Time.deltaTime;

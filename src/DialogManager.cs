@@ -41,7 +41,7 @@ public class DialogManager : Singleton<DialogManager>
 		InputBlocker.SetActive(false);
 	}
 
-	public Dialog DisplayDialog(DialogTypes dialogType, string body, string yesButton, string noButton, Action onYes, Action onNo)
+	public Dialog DisplayDialog(DialogTypes dialogType, string body, string yesButton = "", string noButton = "", Action onYes = null, Action onNo = null)
 	{
 		// Return if a Dialog is already opened
 		if (DialogActive)

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class EtceteraWrapper : MonoBehaviour
 {
-	public static void ShowWebPage(string strURI, bool withControls)
+	public static void ShowWebPage(string strURI, bool withControls = true)
 	{
         if( Application.internetReachability == NetworkReachability.NotReachable )
         {

@@ -41,7 +41,7 @@ public class FallingLeaves : CachedBehaviour
 
 	private void Update()
 	{
-		if (Singleton<StateManager>.Instance == null || Singleton<StateManager>.Instance.State == StateManager.States.BootLoader)
+		if (Singleton<StateManager>.Instance == null || Singleton<StateManager>.Instance.State == StateManager.States.None)
 		{
 			return;
 		}

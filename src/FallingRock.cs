@@ -20,6 +20,11 @@ public class FallingRock : MonoBehaviour
 
 	public Target m_target = Target.Bottom;
 
+	[HideInInspector]
+	public bool IsDynamic;
+
+	public static float sLastDanceRandVal;
+
 	private void Start()
 	{
 		m_triggerPosition = base.transform.position.x - m_range;

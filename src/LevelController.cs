@@ -164,7 +164,7 @@ public class LevelController : Singleton<LevelController> {
   }
   InitialiseParallaxLayer(Background3);
   InitialiseParallaxLayer(Background1);
-  if (!BootLoader.sLowEnd || BootLoader.sLowEnd && Holidays.Instance.HolidayTheme != HolidayTheme.Default) {
+  if (!BootLoader.sLowEnd || BootLoader.sLowEnd && Holidays.Instance.HolidayTheme != Holidays.HolidayThemes.None) {
    InitialiseParallaxLayer(Background2);
   }
   Singleton<SoundManager>.Instance.OnThemeChange(CurrentTheme);

@@ -78,7 +78,7 @@ public class MysteryBoxCollectable : Collectable
             newSpeed = (Singleton<GameController>.Instance.TrackSpeed * 0.4f);
             bool comp = newSpeed < mLastSpeed;
             newSpeed = comp ? newSpeed - (mLastSpeed - newSpeed) : newSpeed;
-            mLastSpeed = comp && (Singleton<GameController>.Instance.SlowDownCause == GameController.SlowDownCauses.Pufferfish || Singleton<GameController>.Instance.Switch.IsAlive() == false) ? mLastSpeed : newSpeed;
+            mLastSpeed = comp && (Singleton<GameController>.Instance.SlowDownCause == GameController.SlowDownCauses.Death || Singleton<GameController>.Instance.Switch.IsAlive() == false) ? mLastSpeed : newSpeed;
 
             mPosition.x -= newSpeed * Time.deltaTime;
             mRotateAngle += Time.deltaTime * mRotateSpeed;

@@ -53,7 +53,7 @@ public class ObjectData : ScriptableObject
         name = normalTheme.HighEndPrefab.name;
         GameObject ret = null;
 
-        if(Singleton<Holidays>.Instance.HolidayTheme == Holidays.HolidayThemes.EasterOrAFsHalloween)
+        if(Singleton<Holidays>.Instance.HolidayTheme == Holidays.HolidayThemes.Halloween)
         {
             ret = BootLoader.sLowEnd && halloweenTheme.LowEndPrefab ? halloweenTheme.LowEndPrefab : halloweenTheme.HighEndPrefab;
         }

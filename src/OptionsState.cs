@@ -55,7 +55,7 @@ public class OptionsState : MonoBehaviour
 
 	private void SetThemeText()
 	{
-		if( Singleton<Holidays>.Instance.HolidayTheme == Holidays.HolidayThemes.Classic )
+		if( Singleton<Holidays>.Instance.HolidayTheme == Holidays.HolidayThemes.None )
 		{
 			ThemeText.text = Language.Get( "S_SWAP_THEME_CLASSIC" );
 		}

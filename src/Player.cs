@@ -545,7 +545,7 @@ public class Player : CachedBehaviour {
 		
 		// Floor type follows the first active level piece: a green floor means grass and anything
 		// else means dust.
-		if(Singleton<LevelController>.Instance.ActivePieces[0].PieceRef.Floor == PieceFloor.Green)
+		if(Singleton<LevelController>.Instance.ActivePieces[0].PieceRef.Floor == FloorType.Grass)
 		{
 			Fhc.FloorType = GameController.FloorTypes.Grass;
 		}

@@ -293,7 +293,7 @@ public class Shadow : CachedBehaviour
 		// is set.
 		if((Time.time - mChangeTime) > (mChangeDelay / Singleton<GameController>.Instance.TrackSpeedIncrease)
 			|| (isSwitch && (Singleton<GameController>.Instance.PerformingFlourish
-				|| Singleton<GameController>.Instance.Switch.m_state == Player.PlayerState.Idle))
+				|| Singleton<GameController>.Instance.Switch.m_state == Player.State.LevelStart))
 			|| Fhc.KeepCheckingWater)
 		{
 			mChangingType = false;

@@ -13,7 +13,7 @@ public class ThemeSwitcher : Singleton<ThemeSwitcher>
 		{
 			PerformSwitch = false;
 
-			if(Singleton<Holidays>.Instance.HolidayTheme == HolidayTheme.None)
+			if(Singleton<Holidays>.Instance.HolidayTheme == Holidays.HolidayThemes.None)
 			{
 				PlayerPrefs.DeleteKey("HolidayOverrideByUser_Halloween");
 			}
@@ -35,7 +35,7 @@ public class ThemeSwitcher : Singleton<ThemeSwitcher>
 			SpeedHoop.sActiveSpeedHoop = null;
 			SpeedHoop.mNumWorkingSpeedHoops = 0;
 			LordaLiaPlacement.sKiteAlreadySpawned = false;
-			MantisRockTrap.sLastDanceRandVal = 0f;
+			FallingRock.sLastDanceRandVal = 0f;
 
 			for(int i = 0, l = MarkAsDontDestroyOnLoad.sInstances.Count; i < l; i++)
 			{

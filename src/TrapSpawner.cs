@@ -33,7 +33,7 @@ public class TrapSpawner : Singleton<TrapSpawner>
 			wall.transform.position = new Vector3(startPos, 160, RockTrapPrefab.transform.position.z);
 			wall.transform.parent = parent;
 
-			var rock = wall.GetComponent<MantisRockTrap>();
+			var rock = wall.GetComponent<FallingRock>();
 			if(rock)
 			{
 				rock.IsDynamic = true;

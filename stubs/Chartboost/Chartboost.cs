@@ -1,0 +1,135 @@
+// Stand-in for Chartboost's ChartboostSDK.Chartboost (plain stand-in, not the vendor's code). Interstitials are
+// cached per location (failing without an internet connection); showing one prints its location, and it closes
+// at once (didDisplayInterstitial, then didCloseInterstitial). Every answer arrives on the next frame.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace ChartboostSDK
+{
+#pragma warning disable 0067 // didDismissInterstitial, didClickInterstitial: nobody dismisses or clicks here
+	public static class Chartboost
+	{
+		public static Action OnInitialised;
+		public static event Action<CBLocation, CBImpressionError> didFailToLoadInterstitial;
+		public static event Action<CBLocation> didDismissInterstitial;
+		public static event Action<CBLocation> didCloseInterstitial;
+		public static event Action<CBLocation> didCacheInterstitial;
+		public static event Action<CBLocation> didDisplayInterstitial;
+		public static event Action<CBLocation> didClickInterstitial;
+
+		private static bool sAutoCacheAds;
+		private static HashSet<CBLocation> sCached = new HashSet<CBLocation>();
+
+		// Host side: forgets the cached interstitials and the auto-cache setting.
+		public static void Reset()
+		{
+			sAutoCacheAds = false;
+			sCached.Clear();
+		}
+
+		public static void setAutoCacheAds(bool autoCacheAds)
+		{
+			sAutoCacheAds = autoCacheAds;
+		}
+
+		public static bool hasInterstitial(CBLocation location)
+		{
+			return sCached.Contains(location);
+		}
+
+		public static void cacheInterstitial(CBLocation location)
+		{
+			Later(() => Cache(location));
+		}
+
+		private static void Cache(CBLocation location)
+		{
+			if (Application.internetReachability == NetworkReachability.NotReachable)
+			{
+				if (didFailToLoadInterstitial != null)
+				{
+					didFailToLoadInterstitial(location, CBImpressionError.InternetUnavailable);
+				}
+				return;
+			}
+			sCached.Add(location);
+			if (didCacheInterstitial != null)
+			{
+				didCacheInterstitial(location);
+			}
+		}
+
+		public static void showInterstitial(CBLocation location)
+		{
+			if (!sCached.Remove(location))
+			{
+				Later(() =>
+				{
+					if (didFailToLoadInterstitial != null)
+					{
+						didFailToLoadInterstitial(location, CBImpressionError.NoAdFound);
+					}
+				});
+				return;
+			}
+			Debug.Log("Chartboost: showing an interstitial at " + location);
+			Later(() =>
+			{
+				if (didDisplayInterstitial != null)
+				{
+					didDisplayInterstitial(location);
+				}
+				if (didCloseInterstitial != null)
+				{
+					didCloseInterstitial(location);
+				}
+				if (sAutoCacheAds)
+				{
+					Cache(location);
+				}
+			});
+		}
+
+		internal static void FireInitialised()
+		{
+			if (OnInitialised != null)
+			{
+				OnInitialised();
+			}
+		}
+
+		// Runs the action at the next Update of a hidden object (the next frame).
+		internal static void Later(Action action)
+		{
+			if (sCallbacks == null)
+			{
+				GameObject go = new GameObject("ChartboostCallbacks");
+				UnityEngine.Object.DontDestroyOnLoad(go);
+				sCallbacks = go.AddComponent<Callbacks>();
+			}
+			sCallbacks.mPending.Add(action);
+		}
+
+		private static Callbacks sCallbacks;
+
+		private class Callbacks : MonoBehaviour
+		{
+			public List<Action> mPending = new List<Action>();
+
+			private void Update()
+			{
+				if (mPending.Count == 0)
+				{
+					return;
+				}
+				List<Action> due = mPending;
+				mPending = new List<Action>();
+				for (int i = 0; i < due.Count; i++)
+				{
+					due[i]();
+				}
+			}
+		}
+	}
+}

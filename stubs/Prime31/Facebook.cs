@@ -1,0 +1,26 @@
+// Stand-in for Prime31's Facebook graph helper, Facebook (plain stand-in, not the vendor's code). A post prints
+// its text and answers through the completion handler on the next frame: an error when no session is open,
+// otherwise success with the new post's id.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Facebook
+{
+	public static Facebook instance = new Facebook();
+
+	private int mPostCount;
+
+	public void postMessageWithLinkAndLinkToImage(string message, string link, string linkName, string linkToImage, string caption, Action<string, object> completionHandler)
+	{
+		if (!FacebookAndroid.isSessionValid())
+		{
+			P31Callbacks.Later(() => completionHandler("no open session", null));
+			return;
+		}
+		Debug.Log("Facebook: posting: " + message + " | " + linkName + " " + link + " | image " + linkToImage + " | " + caption);
+		Dictionary<string, object> result = new Dictionary<string, object>();
+		result["id"] = "post_" + (++mPostCount);
+		P31Callbacks.Later(() => completionHandler(null, result));
+	}
+}

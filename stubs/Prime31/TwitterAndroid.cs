@@ -1,0 +1,51 @@
+// Stand-in for Prime31's Twitter plugin call surface on Android, TwitterAndroid (plain stand-in, not the
+// vendor's code). The login always succeeds; a status update prints its text. Answers arrive through
+// TwitterManager's events on the next frame; a post without a login fails.
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class TwitterAndroid
+{
+	private const string kScreenName = "player";
+
+	private static bool sLoggedIn;
+	private static int sPostCount;
+
+	// Host side: logs out.
+	public static void Reset()
+	{
+		sLoggedIn = false;
+	}
+
+	public static void init(string consumerKey, string consumerSecret, string callbackUrlScheme)
+	{
+	}
+
+	public static void showLoginDialog(bool useExternalBrowserForAuthentication)
+	{
+		P31Callbacks.Later(() =>
+		{
+			sLoggedIn = true;
+			TwitterManager.FireLoginSucceeded(kScreenName);
+		});
+	}
+
+	public static bool isLoggedIn()
+	{
+		return sLoggedIn;
+	}
+
+	public static void postStatusUpdate(string status)
+	{
+		if (!sLoggedIn)
+		{
+			P31Callbacks.Later(() => TwitterManager.FireRequestDidFail("not logged in"));
+			return;
+		}
+		Debug.Log("Twitter: posting: " + status);
+		Dictionary<string, object> result = new Dictionary<string, object>();
+		result["id"] = "tweet_" + (++sPostCount);
+		result["text"] = status;
+		P31Callbacks.Later(() => TwitterManager.FireRequestDidFinish(result));
+	}
+}
