@@ -1,13 +1,257 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 namespace Example
 {
-	// The Boot scene.
+	// The Boot scene and the prefabs it holds, built as Unity loads them: every object with its real components from
+	// src/, blank art, and the references the code reads wired to the right objects. Wiring.FillScene gives every other
+	// unset reference its own fresh object; Host.EndScene then wakes everything in the order it was added.
 	public static class BootScene
 	{
+		static readonly string[] kPooled = {
+			"LightOrb", "Bullet", "Bullet_NonLethal", "PlayerDeathEffect", "PlayerDeathEffectWater", "PlayerDeathEffectWaterCave",
+			"BaddieDeathEffectHornet", "BaddieDeathEffectRedHornet", "BaddieDeathEffectSlug", "BaddieDeathEffectSpider",
+			"BestScoreEffect", "ChristmasPresent"
+		};
+
 		public static void Build()
 		{
-			new GameObject("BootLoader").AddComponent<BootLoader>();
+			Host.BeginScene();
+			Add<BootLoader>("BootLoader");
+			GameObject camera = new GameObject("Main Camera");
+			camera.tag = "MainCamera";
+			camera.AddComponent<Camera>();
+			tk2dCamera tk2dCam = camera.AddComponent<tk2dCamera>();
+			Add<GameController>("GameController").tk2dCam = tk2dCam;
+			SoundManager sound = Add<SoundManager>("SoundManager");
+
+			GameObject sky = new GameObject("Sky");
+			sky.AddComponent<MeshRenderer>();
+			SkyController skyController = sky.AddComponent<SkyController>();
+			skyController.Materials = Materials(4);
+			skyController.LowEndMaterials = Materials(4);
+			skyController.Cam = tk2dCam;
+
+			Pools();
+			Level();
+			QuestManager quests = Add<QuestManager>("QuestManager");
+			foreach (string id in new[] { "distance_travelled", "light_orbs_collected", "cherries_collected", "friends_saved", "hornets_defeated",
+				"red_hornets_defeated", "slugs_defeated", "spiders_defeated", "jumping_fish_light_orbs_collected", "keys_collected",
+				"light_hoops_hit", "speed_boost_light_hoops_hit", "mystery_boxes_collected" })
+			{
+				quests.QuestEventEntries.Add(new QuestManager.QuestEventEntry { ID = id, GpgsID = id });
+			}
+			PlayerObjects();
+			MysteryBoxSetup box = Add<MysteryBoxSetup>("MysteryBoxScene");
+			box.Anim = box.gameObject.AddComponent<Animation>();
+			box.BoxComponents = new List<GameObject> { Add<MeshRenderer>("Box", box.transform).gameObject };
+			Add<MysteryBoxController>("MysteryBoxController");
+			Interface();
+
+			Wiring.FillScene();
+			OneClipInEveryList(sound);
+			Host.EndScene();
+		}
+
+		static T Add<T>(string name) where T : Component
+		{
+			return new GameObject(name).AddComponent<T>();
+		}
+
+		static T Add<T>(string name, Transform parent) where T : Component
+		{
+			T component = Add<T>(name);
+			component.transform.parent = parent;
+			return component;
+		}
+
+		static Material[] Materials(int count)
+		{
+			Material[] materials = new Material[count];
+			for (int i = 0; i < count; i++)
+			{
+				materials[i] = new Material(Shader.Find("Diffuse"));
+			}
+			return materials;
+		}
+
+		static GameObject Trigger(GameObject go, string tag)
+		{
+			go.tag = tag;
+			go.AddComponent<BoxCollider>().isTrigger = true;
+			return go;
+		}
+
+		// GOPool with a PoolObject for every pooled name the game pops; each prefab is a blank object with its component.
+		static void Pools()
+		{
+			GOPool pool = Add<GOPool>("GOPool");
+			pool.PoolCollection = new List<PoolObject>();
+			foreach (string name in kPooled)
+			{
+				Pooled(pool, Prefabs.Make(name));
+			}
+		}
+
+		static GameObject Pooled(GOPool pool, GameObject prefab)
+		{
+			PoolObject pooled = Add<PoolObject>(prefab.name + "Pool", pool.transform);
+			pooled.PoolObjectData = Prefabs.Data(prefab);
+			pooled.PreAlloc = 2;
+			pool.PoolCollection.Add(pooled);
+			return prefab;
+		}
+
+		// LevelController with PieceController, the parallax layers and blank level pieces for each theme and floor.
+		static void Level()
+		{
+			PieceController pieces = Add<PieceController>("PieceController");
+			Transform holder = pieces.transform;
+			int id = 0;
+			for (int i = 0; i < 6; i++)
+			{
+				pieces.TheCountrysidePieces_NoTheme.Add(Piece(i == 0 ? "Grass_07" : "Grass_" + i, PieceTheme.TheCountryside, FloorType.Grass, FloorType.Grass, holder, ++id));
+				pieces.TheForestPieces_NoTheme.Add(Piece(i == 0 ? "Path_05" : "Path_" + i, PieceTheme.TheForest, FloorType.Path, FloorType.Path, holder, ++id));
+				pieces.TheCavePieces_NoTheme.Add(Piece("Cave_" + i, PieceTheme.TheCaves, FloorType.Path, FloorType.Path, holder, ++id));
+			}
+			pieces.TheCountrysidePieces_Halloween = pieces.TheCountrysidePieces_NoTheme;
+			pieces.TheForestPieces_Halloween = pieces.TheForestPieces_NoTheme;
+
+			ParallaxedObjectsController parallax = Add<ParallaxedObjectsController>("ParallaxedObjectsController");
+			foreach (ParallaxLayer layer in new[] { ParallaxLayer.Background1, ParallaxLayer.Background2, ParallaxLayer.Background3 })
+			{
+				for (int i = 0; i < 6; i++)
+				{
+					parallax.TheCountrysideObjects.Add(Parallaxed(layer, PieceTheme.TheCountryside, parallax.transform));
+					parallax.TheForestObjects.Add(Parallaxed(layer, PieceTheme.TheForest, parallax.transform));
+					parallax.TheCaveObjects.Add(Parallaxed(layer, PieceTheme.TheCaves, parallax.transform));
+				}
+			}
+
+			LevelController level = Add<LevelController>("LevelController");
+			level.Background1 = new LayerRange { LayerType = ParallaxLayer.Background1 };
+			level.Background2 = new LayerRange { LayerType = ParallaxLayer.Background2 };
+			level.Background3 = new LayerRange { LayerType = ParallaxLayer.Background3 };
+		}
+
+		static PieceMetadata Piece(string name, PieceTheme theme, FloorType floor, FloorType next, Transform holder, int id)
+		{
+			PieceMetadata metadata = Add<PieceMetadata>(name, holder);
+			Piece piece = metadata.gameObject.AddComponent<Piece>();
+			metadata.PieceRef = piece;
+			piece.MetadataRef = metadata;
+			Prefabs.SetField(metadata, "mOriginalParent", holder);
+			piece.Theme = theme;
+			piece.Floor = floor;
+			piece.ValidNextFloorTypes.Add(next);
+			piece.Width = 1024f;
+			piece.PaddedWidth = 1024f;
+			piece.UniqueID = id;
+			piece.CanTransitionThemesFrom = true;
+			metadata.gameObject.SetActive(false);
+			return metadata;
+		}
+
+		static ParallaxedObjectMetadata Parallaxed(ParallaxLayer layer, PieceTheme theme, Transform holder)
+		{
+			ParallaxedObjectMetadata metadata = Add<ParallaxedObjectMetadata>(theme + "_" + layer, holder);
+			ParallaxedObject parallaxed = metadata.gameObject.AddComponent<ParallaxedObject>();
+			metadata.PORef = parallaxed;
+			parallaxed.MetadataRef = metadata;
+			Prefabs.SetField(metadata, "mOriginalParent", holder);
+			parallaxed.Layer = layer;
+			parallaxed.Theme = theme;
+			parallaxed.Width = 512f;
+			parallaxed.PaddedWidth = 512f;
+			metadata.gameObject.SetActive(false);
+			return metadata;
+		}
+
+		// The Player (the game calls it Switch) with its own parts.
+		static void PlayerObjects()
+		{
+			Player player = Add<Player>("Switch");
+			player.gameObject.AddComponent<Animation>();
+			FloorHeightController floor = Add<FloorHeightController>("FloorHeightController", player.transform);
+			player.Fhc = floor;
+			SkinnedMeshRenderer body = Add<SkinnedMeshRenderer>("Body", player.transform);
+			body.sharedMaterials = Materials(2);
+			player.smr = body;
+			player.mSwitchCatapultBoneTransform = Add<MeshRenderer>("Catapult", player.transform).transform;
+			Trigger(Add<PlayerCollision>("PlayerCollision", player.transform).gameObject, "Player");
+			Trigger(new GameObject("PlayerBounds"), "PlayerBounds").transform.parent = player.transform;
+			Shadow shadow = Add<Shadow>("Shadow", player.transform);
+			shadow.gameObject.AddComponent<MeshRenderer>();
+			SwitchKite kite = Add<SwitchKite>("SwitchKite", player.transform);
+			kite.gameObject.AddComponent<Animation>();
+			Singleton<GameController>.Instance.SwitchKite = kite;
+			shadow.Fhc = floor;
+			player.Shadow = shadow;
+		}
+
+		// The NGUI root: StateManager with each screen it switches, the HUD and the dialogs.
+		static void Interface()
+		{
+			UIRoot root = Add<UIRoot>("UI Root");
+			StateManager states = Add<StateManager>("StateManager", root.transform);
+			states.StartState = Screen<StartScreen>(root).gameObject;
+			states.HudState = Add<HUD>("HUD", root.transform).gameObject;
+			states.PauseState = Screen<PauseState>(root).gameObject;
+			states.GameOverState = Screen<GameOverState>(root);
+			states.CreditsState = Screen<CreditsState>(root).gameObject;
+			states.GetALifeState = Screen<GetALifeState>(root).gameObject;
+			states.MysteryState = Screen<MysteryState>(root).gameObject;
+			states.Options = Screen<OptionsState>(root).gameObject;
+			states.Common = Screen<CommonGUI>(root);
+
+			DialogManager dialogs = Add<DialogManager>("DialogManager", root.transform);
+			dialogs.ConfirmDialog = Dialog<Dialog>("ConfirmDialog");
+			dialogs.ConfirmDialogLarge = Dialog<Dialog>("ConfirmDialogLarge");
+			dialogs.YesNoDialog = Dialog<Dialog>("YesNoDialog");
+			dialogs.CharityDialog = Dialog<DialogCharity>("CharityDialog");
+			dialogs.SocialDialog = Dialog<DialogSocial>("SocialDialog");
+			dialogs.IAPDialog = Dialog<DialogIAP>("IAPDialog");
+			dialogs.TrialOverDialog = Dialog<DialogTrialOver>("TrialOverDialog");
+			dialogs.NoButtonDialog = Dialog<Dialog>("NoButtonDialog");
+			dialogs.QuestDialog = Dialog<DialogQuest>("QuestDialog");
+		}
+
+		// A screen that StateManager switches on: it waits inactive (the HUD, a singleton, is awake and switched off by
+		// the first SetState).
+		static T Screen<T>(UIRoot root) where T : Component
+		{
+			T screen = Add<T>(typeof(T).Name, root.transform);
+			screen.gameObject.SetActive(false);
+			return screen;
+		}
+
+		// A dialog prefab: its Dialog class and labels (the filler gives it the rest).
+		static GameObject Dialog<T>(string name) where T : Dialog
+		{
+			GameObject prefab = Prefabs.Make(name, typeof(T));
+			T dialog = prefab.GetComponent<T>();
+			dialog.Body = Add<UILabel>("Body", prefab.transform);
+			dialog.YesButtonLabel = Add<UILabel>("YesButtonLabel", prefab.transform);
+			dialog.NoButtonLabel = Add<UILabel>("NoButtonLabel", prefab.transform);
+			return prefab;
+		}
+
+		static void OneClipInEveryList(object target)
+		{
+			foreach (FieldInfo field in target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				object value = field.GetValue(target);
+				if (value is List<AudioClip> && ((List<AudioClip>)value).Count == 0)
+				{
+					((List<AudioClip>)value).Add(new AudioClip(field.Name, 1f));
+				}
+				else if (value != null && field.FieldType.IsDefined(typeof(SerializableAttribute), false) && field.FieldType.IsClass)
+				{
+					OneClipInEveryList(value);
+				}
+			}
 		}
 	}
 }

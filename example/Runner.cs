@@ -13,6 +13,7 @@ namespace Example
 
 		public static void Boot(string scene, string prefsFile)
 		{
+			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 			Host.Reset();
 			mQuit = false;
 			PlayerPrefs.FilePath = prefsFile;

@@ -1,9 +1,11 @@
+using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 
 namespace Example
 {
-	// What `screen` prints: the state, the text of every active label and dialog, and what OnGUI shows.
+	// What `screen` prints: the state, the text of every active label (with the object that holds it), the active
+	// buttons, the open dialog, and what OnGUI shows.
 	public static class Screens
 	{
 		public static string Describe()
@@ -11,13 +13,32 @@ namespace Example
 			StringBuilder text = new StringBuilder();
 			StateManager states = Object.FindObjectOfType(typeof(StateManager)) as StateManager;
 			text.AppendLine("state: " + (states != null ? states.State.ToString() : "none"));
+			DialogManager dialogs = Object.FindObjectOfType(typeof(DialogManager)) as DialogManager;
+			if (dialogs != null && dialogs.ActiveDialog != null)
+			{
+				text.AppendLine("dialog: " + dialogs.ActiveDialog.name);
+			}
+			List<string> buttons = new List<string>();
 			foreach (GameObject go in Host.AllObjects)
 			{
-				UILabel label = go.GetComponent<UILabel>();
-				if (label != null && go.activeInHierarchy && !string.IsNullOrEmpty(label.text))
+				if (!go.activeInHierarchy)
 				{
-					text.AppendLine("  " + go.name + ": " + label.text.Replace("\n", " / "));
+					continue;
 				}
+				UILabel label = go.GetComponent<UILabel>();
+				if (label != null && !string.IsNullOrEmpty(label.text))
+				{
+					string parent = go.transform.parent != null ? go.transform.parent.name + "/" : "";
+					text.AppendLine("  " + parent + go.name + ": " + label.text.Replace("\n", " / "));
+				}
+				if (go.name.EndsWith("Button"))
+				{
+					buttons.Add(go.name);
+				}
+			}
+			if (buttons.Count > 0)
+			{
+				text.AppendLine("  buttons: " + string.Join(" ", buttons));
 			}
 			foreach (string line in Host.GuiLines)
 			{

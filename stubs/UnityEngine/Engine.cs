@@ -36,6 +36,7 @@ namespace UnityEngine
 		private static readonly Dictionary<Type, Dictionary<string, MagicMethod[]>> sMethodCache = new Dictionary<Type, Dictionary<string, MagicMethod[]>>();
 
 		internal static bool sInFrame;
+		internal static bool sLoadingScene;
 		private static bool sPastEndOfFrame;
 		internal static string sPendingLevel;
 
@@ -48,6 +49,14 @@ namespace UnityEngine
 			sComponents.Add(c);
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb != null) sBehaviours.Add(mb);
+		}
+
+		// The scene is loaded: every behaviour of an active object wakes, in the order it was added.
+		internal static void EndScene()
+		{
+			sLoadingScene = false;
+			foreach (MonoBehaviour mb in sBehaviours.ToArray())
+				if (mb.mGameObject != null && mb.mGameObject.activeInHierarchy) Wake(mb);
 		}
 
 		internal static GameObject[] LiveObjects() { return sObjects.ToArray(); }
@@ -205,7 +214,7 @@ namespace UnityEngine
 
 		internal static void Wake(MonoBehaviour mb)
 		{
-			if (mb.mIsDestroyed) return;
+			if (mb.mIsDestroyed || sLoadingScene) return;
 			if (!mb.mAwoken)
 			{
 				mb.mAwoken = true;
@@ -221,7 +230,7 @@ namespace UnityEngine
 		// The object just became active in the hierarchy: wake its behaviours, then its active children.
 		internal static void Activate(GameObject go)
 		{
-			if (!go.activeInHierarchy) return;
+			if (!go.activeInHierarchy || sLoadingScene) return;
 			foreach (Component c in go.mComponents.ToArray())
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
@@ -667,6 +676,7 @@ namespace UnityEngine
 			foreach (Component c in sComponents) c.mIsDestroyed = true;
 			foreach (GameObject go in sObjects) go.mIsDestroyed = true;
 			sObjects.Clear();
+			sLoadingScene = false;
 			sComponents.Clear();
 			sBehaviours.Clear();
 			foreach (Coroutine co in sCoroutines) co.mDone = true;

@@ -52,6 +52,11 @@ namespace UnityEngine
 		public static void ApplicationPause(bool paused) { Engine.ApplicationPause(paused); }
 
 		// Every live GameObject (active or not), in creation order.
+		// Between BeginScene and EndScene the host builds a scene as Unity loads it: nothing wakes until EndScene, which
+		// runs Awake and OnEnable of every behaviour on an active object in the order they were added.
+		public static void BeginScene() { Engine.sLoadingScene = true; }
+		public static void EndScene() { Engine.EndScene(); }
+
 		public static IEnumerable<GameObject> AllObjects { get { return Engine.LiveObjects(); } }
 
 		// A fresh engine for the next test: every object is destroyed at once WITHOUT callbacks (no OnDisable/OnDestroy);
