@@ -10,11 +10,23 @@ namespace Example
 	// unset reference its own fresh object; Host.EndScene then wakes everything in the order it was added.
 	public static class BootScene
 	{
-		static readonly string[] kPooled = {
-			"LightOrb", "Bullet", "Bullet_NonLethal", "PlayerDeathEffect", "PlayerDeathEffectWater", "PlayerDeathEffectWaterCave",
-			"BaddieDeathEffectHornet", "BaddieDeathEffectRedHornet", "BaddieDeathEffectSlug", "BaddieDeathEffectSpider",
-			"BestScoreEffect", "ChristmasPresent"
+		// Every pooled prefab the game pops by name: the component it carries and the tag of its trigger collider.
+		static readonly (string name, Type component, string tag)[] kPooled = {
+			("LightOrb", typeof(LightOrb), "LightOrb"), ("Bullet", typeof(Bullet), "Bullet"), ("Bullet_NonLethal", typeof(BaddieDeathEffect), ""),
+			("PlayerDeathEffect", typeof(PlayerDeathEffect), ""), ("PlayerDeathEffectWater", typeof(PlayerDeathEffect), ""),
+			("PlayerDeathEffectWaterCave", typeof(PlayerDeathEffect), ""), ("BaddieDeathEffectHornet", typeof(BaddieDeathEffect), ""),
+			("BaddieDeathEffectRedHornet", typeof(BaddieDeathEffect), ""), ("BaddieDeathEffectSlug", typeof(BaddieDeathEffect), ""),
+			("BaddieDeathEffectSpider", typeof(BaddieDeathEffect), ""), ("BestScoreEffect", typeof(BestFireworks), ""),
+			("ChristmasPresent", typeof(Present), "Present"), ("Hornet", typeof(Hornet), "Baddie_Hornet"),
+			("RedHornet", typeof(RedHornet), "Baddie_RedHornet"), ("Slug", typeof(Slug), "Baddie_Slug"), ("SpiderLarge", typeof(Spider), "Baddie_Spider"),
+			("SpiderLargeFalling", typeof(SpiderFalling), "Baddie_FallingSpider"), ("SpiderHanging", typeof(SpiderHanging), "Baddie_HangingSpider"),
+			("SlugBullet", typeof(BaddieBullet), "Obstacle_Slime"), ("AmmoCrate", typeof(AmmoCrate), "Ammo"), ("Key", typeof(Key), "Key"),
+			("Kite", typeof(KiteCollectable), "Kite"), ("MysteryBox", typeof(MysteryBoxCollectable), "MysteryBox"),
+			("FlightFlourish", typeof(FlightFlourish), "FlightLoop"), ("SpeedHoop", typeof(SpeedHoop), "SpeedHoop"),
+			("RockTrap", typeof(FallingRock), "Obstacle_RockTraps"), ("FishTrap", typeof(FishFormation), "")
 		};
+
+		static readonly Dictionary<string, GameObject> mPrefabs = new Dictionary<string, GameObject>();
 
 		public static void Build()
 		{
@@ -89,10 +101,41 @@ namespace Example
 		{
 			GOPool pool = Add<GOPool>("GOPool");
 			pool.PoolCollection = new List<PoolObject>();
-			foreach (string name in kPooled)
+			foreach (var pooled in kPooled)
 			{
-				Pooled(pool, Prefabs.Make(name));
+				GameObject prefab = Prefabs.Make(pooled.name, pooled.component, typeof(MeshRenderer), typeof(Animation));
+				if (pooled.name.Contains("Effect") || pooled.name == "Bullet_NonLethal")
+				{
+					prefab.AddComponent<ParticleSystem>();
+				}
+				if (pooled.tag != "")
+				{
+					Trigger(prefab, pooled.tag);
+				}
+				mPrefabs[pooled.name] = Pooled(pool, prefab);
 			}
+			Add<Animation>("Mantis", mPrefabs["RockTrap"].transform);
+			Add<Animation>("RockTrap", mPrefabs["RockTrap"].transform);
+			mPrefabs["Slug"].GetComponent<Slug>().Bullet = mPrefabs["SlugBullet"];
+
+			Add<LightOrbSpawner>("LightOrbSpawner").LightOrbPrefab = mPrefabs["LightOrb"];
+			Add<BaddieSpawner>("BaddieSpawner");
+			TrapSpawner traps = Add<TrapSpawner>("TrapSpawner");
+			traps.RockTrapPrefab = mPrefabs["RockTrap"];
+			traps.FishTraps = new List<GameObject> { mPrefabs["FishTrap"] };
+			Add<FlourishSpawner>("FlourishSpawner").FlourishPrefabs.Add(mPrefabs["FlightFlourish"]);
+			Add<SpeedHoopSpawner>("SpeedHoopSpawner").LightHoopPrefabs.Add(mPrefabs["SpeedHoop"]);
+			Collectables(Add<AmmoSpawner>("AmmoSpawner"), mPrefabs["AmmoCrate"]);
+			Collectables(Add<Keyspawner>("Keyspawner"), mPrefabs["Key"]);
+			Collectables(Add<KiteSpawner>("KiteSpawner"), mPrefabs["Kite"]);
+			Collectables(Add<MysteryBoxSpawner>("MysteryBoxSpawner"), mPrefabs["MysteryBox"]);
+		}
+
+		// A collectable spawner: a slug drops the same collectable that the track gives.
+		static void Collectables(CollectableSpawner spawner, GameObject prefab)
+		{
+			spawner.Prefab = prefab;
+			spawner.SlugPrefab = prefab;
 		}
 
 		static GameObject Pooled(GOPool pool, GameObject prefab)
@@ -116,6 +159,19 @@ namespace Example
 				pieces.TheForestPieces_NoTheme.Add(Piece(i == 0 ? "Path_05" : "Path_" + i, PieceTheme.TheForest, FloorType.Path, FloorType.Path, holder, ++id));
 				pieces.TheCavePieces_NoTheme.Add(Piece("Cave_" + i, PieceTheme.TheCaves, FloorType.Path, FloorType.Path, holder, ++id));
 			}
+			foreach (var transition in new[] {
+				(PieceTheme.Transition_Countryside_To_Forest, FloorType.Grass, FloorType.Path), (PieceTheme.Transition_Forest_To_Countryside, FloorType.Path, FloorType.Grass),
+				(PieceTheme.Transition_Countryside_To_Cave, FloorType.Grass, FloorType.Path), (PieceTheme.Transition_Cave_To_Countryside, FloorType.Path, FloorType.Grass),
+				(PieceTheme.Transition_Forest_To_Cave, FloorType.Path, FloorType.Path), (PieceTheme.Transition_Cave_To_Forest, FloorType.Path, FloorType.Path) })
+			{
+				for (int i = 0; i < 2; i++)
+				{
+					PieceMetadata piece = Piece(transition.Item1 + "_" + i, transition.Item1, transition.Item2, transition.Item3, holder, ++id);
+					piece.PieceRef.IsThemeTransition = true;
+					pieces.TheTransitionsPieces_NoTheme.Add(piece);
+				}
+			}
+			pieces.TheTransitionsPieces_Halloween = pieces.TheTransitionsPieces_NoTheme;
 			pieces.TheCountrysidePieces_Halloween = pieces.TheCountrysidePieces_NoTheme;
 			pieces.TheForestPieces_Halloween = pieces.TheForestPieces_NoTheme;
 
@@ -195,9 +251,14 @@ namespace Example
 		static void Interface()
 		{
 			UIRoot root = Add<UIRoot>("UI Root");
+			Add<Camera>("UI Camera", root.transform).gameObject.AddComponent<UICamera>();
 			StateManager states = Add<StateManager>("StateManager", root.transform);
 			states.StartState = Screen<StartScreen>(root).gameObject;
-			states.HudState = Add<HUD>("HUD", root.transform).gameObject;
+			HUD hud = Add<HUD>("HUD", root.transform);
+			states.HudState = hud.gameObject;
+			hud.PauseButton = Add<BoxCollider>("PauseButton", hud.transform).gameObject;
+			Add<HUDFlyButton>("HUDFlyButton", hud.transform);
+			Add<HUDShootButton>("HUDShootButton", hud.transform);
 			states.PauseState = Screen<PauseState>(root).gameObject;
 			states.GameOverState = Screen<GameOverState>(root);
 			states.CreditsState = Screen<CreditsState>(root).gameObject;

@@ -13,6 +13,12 @@ namespace Example
 			StringBuilder text = new StringBuilder();
 			StateManager states = Object.FindObjectOfType(typeof(StateManager)) as StateManager;
 			text.AppendLine("state: " + (states != null ? states.State.ToString() : "none"));
+			GameController game = Object.FindObjectOfType(typeof(GameController)) as GameController;
+			if (game != null && game.Switch != null && states != null && states.State != StateManager.States.Start)
+			{
+				text.AppendLine(string.Format("switch: {0}, height {1:0}, track speed {2:0}, distance {3:0}, orbs {4}, score {5}", game.Switch.m_state,
+					game.Switch.transform.position.y, game.TrackSpeed, game.DistanceRan, game.OrbsCollected, Singleton<Scoring>.Instance.Score));
+			}
 			DialogManager dialogs = Object.FindObjectOfType(typeof(DialogManager)) as DialogManager;
 			if (dialogs != null && dialogs.ActiveDialog != null)
 			{
