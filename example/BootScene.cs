@@ -32,6 +32,11 @@ namespace Example
 		{
 			Host.BeginScene();
 			Add<BootLoader>("BootLoader");
+			foreach (Type manager in new[] { typeof(Holidays), typeof(Fuse), typeof(StatsController), typeof(GlobalGameVariables), typeof(Scoring),
+				typeof(TutorialController), typeof(AchievementsManager), typeof(PlayGameServicesAchievementsManager), typeof(FontManager) })
+			{
+				new GameObject(manager.Name).AddComponent(manager);
+			}
 			GameObject camera = new GameObject("Main Camera");
 			camera.tag = "MainCamera";
 			camera.AddComponent<Camera>();
@@ -63,6 +68,14 @@ namespace Example
 			Interface();
 
 			Wiring.FillScene();
+			foreach (GameObject go in new List<GameObject>(Host.AllObjects))
+			{
+				foreach (ScoreParticlesController digits in go.GetComponents<ScoreParticlesController>())
+				{
+					Digits(digits.TenThousandthDigits, digits.transform);
+					Digits(digits.ThousandthDigits, digits.transform);
+				}
+			}
 			OneClipInEveryList(sound);
 			Host.EndScene();
 		}
@@ -92,7 +105,9 @@ namespace Example
 		static GameObject Trigger(GameObject go, string tag)
 		{
 			go.tag = tag;
-			go.AddComponent<BoxCollider>().isTrigger = true;
+			BoxCollider box = go.AddComponent<BoxCollider>();
+			box.isTrigger = true;
+			box.size = new Vector3(60f, 60f, 2000f);
 			return go;
 		}
 
@@ -297,6 +312,15 @@ namespace Example
 			dialog.YesButtonLabel = Add<UILabel>("YesButtonLabel", prefab.transform);
 			dialog.NoButtonLabel = Add<UILabel>("NoButtonLabel", prefab.transform);
 			return prefab;
+		}
+
+		// A particle system for each of the ten digits.
+		static void Digits(List<ParticleSystem> digits, Transform parent)
+		{
+			for (int i = digits.Count; i < 10; i++)
+			{
+				digits.Add(Add<ParticleSystem>("Digit" + i, parent));
+			}
 		}
 
 		static void OneClipInEveryList(object target)

@@ -15,6 +15,7 @@ namespace Example
 		{
 			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 			Host.Reset();
+			UnityEngine.Random.seed = 1;
 			mQuit = false;
 			PlayerPrefs.FilePath = prefsFile;
 			Host.SceneBuilder = Scenes.Build;
