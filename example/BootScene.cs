@@ -12,11 +12,11 @@ namespace Example
 	{
 		// Every pooled prefab the game pops by name: the component it carries and the tag of its trigger collider.
 		static readonly (string name, Type component, string tag)[] kPooled = {
-			("LightOrb", typeof(LightOrb), "LightOrb"), ("Bullet", typeof(Bullet), "Bullet"), ("Bullet_NonLethal", typeof(BaddieDeathEffect), ""),
+			("LightOrb", typeof(LightOrb), "LightOrb"), ("Bullet", typeof(Bullet), "Bullet"), ("Bullet_NonLethal", typeof(BaddieDeathEffectTracked), ""),
 			("PlayerDeathEffect", typeof(PlayerDeathEffect), ""), ("PlayerDeathEffectWater", typeof(PlayerDeathEffect), ""),
 			("PlayerDeathEffectWaterCave", typeof(PlayerDeathEffect), ""), ("BaddieDeathEffectHornet", typeof(BaddieDeathEffect), ""),
 			("BaddieDeathEffectRedHornet", typeof(BaddieDeathEffect), ""), ("BaddieDeathEffectSlug", typeof(BaddieDeathEffect), ""),
-			("BaddieDeathEffectSpider", typeof(BaddieDeathEffect), ""), ("BestScoreEffect", typeof(BestFireworks), ""),
+			("BaddieDeathEffectSpider", typeof(SpiderDeathEffect), ""), ("BestScoreEffect", typeof(BestFireworks), ""),
 			("ChristmasPresent", typeof(Present), "Present"), ("Hornet", typeof(Hornet), "Baddie_Hornet"),
 			("RedHornet", typeof(RedHornet), "Baddie_RedHornet"), ("Slug", typeof(Slug), "Baddie_Slug"), ("SpiderLarge", typeof(Spider), "Baddie_Spider"),
 			("SpiderLargeFalling", typeof(SpiderFalling), "Baddie_FallingSpider"), ("SpiderHanging", typeof(SpiderHanging), "Baddie_HangingSpider"),

@@ -1,30 +1,52 @@
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
-using Example;
-using UnityEngine;
+using System.Text.RegularExpressions;
 
-// Boots the scene the example builds, on a fresh PlayerPrefs file holding the given whole numbers.
+// Starts the example as a player would (a fresh process, so no state is left from another test), on a PlayerPrefs
+// file of its own, types the input lines and returns what it printed.
 public static class Session
 {
-	public static string Boot(params (string key, int value)[] prefs)
+	public static string NewPrefs(params (string key, int value)[] prefs)
 	{
 		string file = Path.GetTempFileName();
-		PlayerPrefs.FilePath = file;
+		List<string> lines = new List<string>();
 		foreach (var pref in prefs)
 		{
-			PlayerPrefs.SetInt(pref.key, pref.value);
+			lines.Add("i " + pref.key + "=" + pref.value);
 		}
-		PlayerPrefs.Save();
-		Runner.Boot("Boot", file);
+		File.WriteAllLines(file, lines);
 		return file;
 	}
 
-	// Carries out input lines as the example does, and returns what `screen` would print then.
-	public static string Run(params string[] lines)
+	public static string Play(string prefs, params string[] lines)
 	{
-		foreach (string line in lines)
+		ProcessStartInfo start = new ProcessStartInfo("dotnet", new[] { typeof(Example.Runner).Assembly.Location, "Boot", prefs })
 		{
-			Runner.Execute(line);
+			RedirectStandardInput = true,
+			RedirectStandardOutput = true,
+			WorkingDirectory = Path.GetTempPath()
+		};
+		using (Process process = Process.Start(start))
+		{
+			process.StandardInput.WriteLine(string.Join("\n", lines));
+			process.StandardInput.Close();
+			string output = process.StandardOutput.ReadToEnd();
+			process.WaitForExit();
+			return output;
 		}
-		return Screens.Describe();
+	}
+
+	// The screens that `screen` printed, in order.
+	public static string[] Screens(string output)
+	{
+		string[] parts = Regex.Split(output, "(?m)^(?=state: )");
+		return parts[0].StartsWith("state: ") ? parts : parts[1..];
+	}
+
+	// A number that a screen prints after a name ("height 70").
+	public static float Number(string screen, string name)
+	{
+		return float.Parse(Regex.Match(screen, name + " (-?[0-9.]+)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
 	}
 }

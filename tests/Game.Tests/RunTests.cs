@@ -1,0 +1,52 @@
+using Xunit;
+
+public class RunTests
+{
+	static readonly string[] kStartARun = { "wait 1", "key Escape", "send StartScreen OnPlayPressed", "wait 3" };
+
+	static string[] PlayPastTheTutorials(params string[] lines)
+	{
+		string prefs = Session.NewPrefs(("DoneFlightTutorial", 1), ("DoneShootTutorial", 1));
+		return Session.Screens(Session.Play(prefs, [.. kStartARun, "screen", .. lines]));
+	}
+
+	[Fact]
+	public void PlayStartsARunThatSpeedsUpAndLaysTheTrack()
+	{
+		string[] screens = PlayPastTheTutorials("wait 10", "screen");
+		Assert.StartsWith("state: Game", screens[1]);
+		Assert.InRange(Session.Number(screens[0], "track speed"), 200f, Session.Number(screens[1], "track speed") - 10f);
+		Assert.InRange(Session.Number(screens[1], "distance"), Session.Number(screens[0], "distance") + 10f, 10000f);
+		Assert.Matches("HUD/DistanceLabel: 0*[1-9]", screens[1]);
+	}
+
+	[Fact]
+	public void HoldingTheLeftOfTheScreenFliesAndReleasingFalls()
+	{
+		string[] screens = PlayPastTheTutorials("touch 0.2", "wait 1", "screen", "release", "wait 3", "screen");
+		float floor = Session.Number(screens[0], "height");
+		Assert.Contains("switch: Flying", screens[1]);
+		Assert.InRange(Session.Number(screens[1], "height"), floor + 100f, Session.Number(screens[1], "ceiling"));
+		Assert.Contains("switch: Running", screens[2]);
+		Assert.Equal(floor, Session.Number(screens[2], "height"));
+	}
+
+	[Fact]
+	public void TouchingTheRightOfTheScreenShootsWhileAmmoLasts()
+	{
+		string[] screens = PlayPastTheTutorials("touch 0.8", "release", "wait 2", "screen");
+		Assert.Contains("HUD/AmmoLabel: 10", screens[0]);
+		Assert.Contains("HUD/AmmoLabel: 09", screens[1]);
+	}
+
+	[Fact]
+	public void TheTutorialsShowOnTheFirstRunAndNotAgain()
+	{
+		string prefs = Session.NewPrefs();
+		string first = Session.Play(prefs, [.. kStartARun, "screen", "touch 0.2", "wait 1", "release", "wait 20", "screen", "touch 0.8", "release", "wait 1"]);
+		string[] screens = Session.Screens(first);
+		Assert.Contains("Touch and hold to fly!", screens[0]);
+		Assert.Contains("Tap the shoot button", screens[1]);
+		Assert.DoesNotContain("Touch and hold to fly!", Session.Play(prefs, [.. kStartARun, "screen"]));
+	}
+}
