@@ -68,6 +68,7 @@ namespace Example
 			Interface();
 
 			Wiring.FillScene();
+			Singleton<DialogManager>.Instance.ActiveDialog = null;
 			foreach (GameObject go in new List<GameObject>(Host.AllObjects))
 			{
 				foreach (ScoreParticlesController digits in go.GetComponents<ScoreParticlesController>())
@@ -250,6 +251,8 @@ namespace Example
 			SkinnedMeshRenderer body = Add<SkinnedMeshRenderer>("Body", player.transform);
 			body.sharedMaterials = Materials(2);
 			player.smr = body;
+			player.HatRenderer = Add<MeshRenderer>("Hat", player.transform);
+			player.HatRenderer.sharedMaterials = Materials(1);
 			player.mSwitchCatapultBoneTransform = Add<MeshRenderer>("Catapult", player.transform).transform;
 			Trigger(Add<PlayerCollision>("PlayerCollision", player.transform).gameObject, "Player");
 			Trigger(new GameObject("PlayerBounds"), "PlayerBounds").transform.parent = player.transform;

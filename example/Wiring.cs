@@ -29,7 +29,8 @@ namespace Example
 			{
 				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					bool serialized = (field.IsPublic && !field.IsNotSerialized) || field.IsDefined(typeof(SerializeField), false);
+					bool serialized = (field.IsPublic && !field.IsNotSerialized && !field.IsDefined(typeof(HideInInspector), false))
+						|| field.IsDefined(typeof(SerializeField), false);
 					if (!serialized || field.IsInitOnly || field.GetValue(target) is object && !IsUnityNull(field.GetValue(target)))
 					{
 						continue;

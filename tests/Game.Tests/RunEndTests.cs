@@ -1,0 +1,44 @@
+using Xunit;
+
+public class RunEndTests
+{
+	static string[] PlayUntilDeath(int orbs, params string[] lines)
+	{
+		string prefs = Session.NewPrefs(("DoneFlightTutorial", 1), ("DoneShootTutorial", 1), ("OrbCurrency", orbs),
+			("HasUnlockedUpdate2Features", 1), ("PlayedSinceUpdate2", 1));
+		return Session.Screens(Session.Play(prefs, ["wait 1", "send StartScreen OnPlayPressed", "wait 46", "screen", .. lines]));
+	}
+
+	[Fact]
+	public void AnotherLifeForOrbsGoesOnWithTheRun()
+	{
+		string[] screens = PlayUntilDeath(5000, "send GetALifeState OnBuyForOrbsPressed", "wait 3", "screen");
+		Assert.StartsWith("state: GetALife", screens[0]);
+		Assert.Contains("Continue your run for 500 Light Orbs.", screens[0]);
+		Assert.StartsWith("state: Game", screens[1]);
+		Assert.Contains("switch: Running", screens[1]);
+		Assert.InRange(Session.Number(screens[1], "distance"), Session.Number(screens[0], "distance") + 1f, 10000f);
+	}
+
+	[Fact]
+	public void TooFewOrbsBuyNoLifeAndTheCountdownEndsTheRun()
+	{
+		string[] screens = PlayUntilDeath(100, "send GetALifeState OnBuyForOrbsPressed", "wait 1", "screen", "wait 30", "screen");
+		Assert.Contains("You do not have enough Light Orbs", screens[0]);
+		Assert.StartsWith("state: GetALife", screens[1]);
+		Assert.StartsWith("state: GameOver", screens[2]);
+		Assert.Contains("GameOverState/OrbCurrencyLabel: 100", screens[2]);
+	}
+
+	[Fact]
+	public void GameOverKeepsTheBestsForTheStartScreen()
+	{
+		string[] screens = PlayUntilDeath(0, "wait 5", "screen", "send GameOverState OnQuitPressed", "wait 2", "screen");
+		Assert.StartsWith("state: GameOver", screens[1]);
+		Assert.Contains("GameOverState/ScoreTitle: New best score!", screens[1]);
+		string distance = System.Text.RegularExpressions.Regex.Match(screens[1], "GameOverState/Distance: ([0-9]+)").Groups[1].Value;
+		Assert.Matches("0*[1-9]", distance);
+		Assert.StartsWith("state: Start", screens[2]);
+		Assert.Contains("StartScreen/BestDistance: " + distance, screens[2]);
+	}
+}
