@@ -8,7 +8,7 @@ namespace Example
 	// The Boot scene and the prefabs it holds, built as Unity loads them: every object with its real components from
 	// src/, blank art, and the references the code reads wired to the right objects. Wiring.FillScene gives every other
 	// unset reference its own fresh object; Host.EndScene then wakes everything in the order it was added.
-	public static class BootScene
+	public static partial class BootScene
 	{
 		// Every pooled prefab the game pops by name: the component it carries and the tag of its trigger collider.
 		static readonly (string name, Type component, string tag)[] kPooled = {
