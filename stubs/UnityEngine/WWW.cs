@@ -1,6 +1,7 @@
 // Stand-in for Unity's UnityEngine.WWW and WWWForm (engine stand-in; not the real engine).
 // A real HTTP request (System.Net.Http) made in the background: GET, or POST of the form's fields; 5 s timeout.
-// WWW.HostRemap (like a hosts file) replaces a URL's host before sending, e.g. { "example.org": "127.0.0.1" }.
+// WWW.HostRemap (like a hosts file) replaces a URL's host before sending, e.g. { "example.org": "127.0.0.1" }; a
+// replacement with a scheme, e.g. "http://127.0.0.1:8080", replaces the scheme and port too.
 // A coroutine that yields a WWW waits for it to finish (the frame blocks on it, so game time does not run ahead of it).
 using System;
 using System.Collections.Generic;
@@ -77,6 +78,13 @@ namespace UnityEngine
 			string to;
 			if (!HostRemap.TryGetValue(uri.Host, out to)) return uri;
 			UriBuilder b = new UriBuilder(uri);
+			if (to.Contains("://"))
+			{
+				Uri target = new Uri(to);
+				b.Scheme = target.Scheme;
+				b.Port = target.Port;
+				to = target.Host;
+			}
 			b.Host = to;
 			return b.Uri;
 		}
