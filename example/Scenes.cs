@@ -13,6 +13,9 @@ namespace Example
 				case "Boot":
 					BootScene.Build();
 					break;
+				case "BuildSecurity":
+					SecurityScene.Build();
+					break;
 				default:
 					Console.WriteLine("no scene named " + name);
 					Host.QuitRequested = true;
