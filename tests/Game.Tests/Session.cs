@@ -21,7 +21,13 @@ public static class Session
 
 	public static string Play(string prefs, params string[] lines)
 	{
-		ProcessStartInfo start = new ProcessStartInfo("dotnet", new[] { typeof(Example.Runner).Assembly.Location, "Boot", prefs })
+		return PlayScene("Boot", prefs, lines);
+	}
+
+	// The same, starting the named scene.
+	public static string PlayScene(string scene, string prefs, params string[] lines)
+	{
+		ProcessStartInfo start = new ProcessStartInfo("dotnet", new[] { typeof(Example.Runner).Assembly.Location, scene, prefs })
 		{
 			RedirectStandardInput = true,
 			RedirectStandardOutput = true,
