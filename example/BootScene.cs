@@ -53,6 +53,7 @@ namespace Example
 
 			Pools();
 			Level();
+			LevelFloors();
 			QuestManager quests = Add<QuestManager>("QuestManager");
 			foreach (string id in new[] { "distance_travelled", "light_orbs_collected", "cherries_collected", "friends_saved", "hornets_defeated",
 				"red_hornets_defeated", "slugs_defeated", "spiders_defeated", "jumping_fish_light_orbs_collected", "keys_collected",

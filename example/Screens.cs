@@ -16,8 +16,10 @@ namespace Example
 			GameController game = Object.FindObjectOfType(typeof(GameController)) as GameController;
 			if (game != null && game.Switch != null && states != null && states.State != StateManager.States.Start)
 			{
-				text.AppendLine(string.Format("switch: {0}, height {1:0}, ceiling {6:0}, track speed {2:0}, distance {3:0}, orbs {4}, score {5}", game.Switch.m_state,
-					game.Switch.transform.position.y, game.TrackSpeed, game.DistanceRan, game.OrbsCollected, Singleton<Scoring>.Instance.Score, game.CeilingHeight));
+				LevelController level = Singleton<LevelController>.Instance;
+				text.AppendLine(string.Format("switch: {0}, height {1:0}, ceiling {6:0}, track speed {2:0}, distance {3:0}, orbs {4}, score {5}, theme {7}, sky {8}, fog {9}",
+					game.Switch.m_state, game.Switch.transform.position.y, game.TrackSpeed, game.DistanceRan, game.OrbsCollected, Singleton<Scoring>.Instance.Score,
+					game.CeilingHeight, level.CurrentTheme, Singleton<SkyController>.Instance.CurrentSky, level.FogRef.mSprite.color));
 			}
 			DialogManager dialogs = Object.FindObjectOfType(typeof(DialogManager)) as DialogManager;
 			if (dialogs != null && dialogs.ActiveDialog != null)
