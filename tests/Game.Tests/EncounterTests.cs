@@ -1,0 +1,74 @@
+using System.Linq;
+using Xunit;
+
+public class EncounterTests
+{
+	const string kInvincible = "send StateManager OnToggleInvincibilityPressed";
+
+	static string Play(params string[] lines)
+	{
+		return Play(0, lines);
+	}
+
+	static string Play(int doubleOrbs, params string[] lines)
+	{
+		string prefs = Session.NewPrefs(("DoneFlightTutorial", 1), ("DoneShootTutorial", 1), ("HasUnlockedUpdate2Features", 1),
+			("PlayedSinceUpdate2", 1), ("OrbCurrency", 10), ("DoubleOrbReward", doubleOrbs));
+		return Session.Play(prefs, ["wait 1", "send StartScreen OnPlayPressed", .. lines]);
+	}
+
+	// Invincible, it flies up and falls twelve times through the orb waves, then dies and the run ends.
+	static string[] FlyThroughOrbs(int doubleOrbs)
+	{
+		string[] zigzag = Enumerable.Repeat(new[] { "touch 0.2", "wait 0.8", "release", "wait 1" }, 12).SelectMany(line => line).ToArray();
+		return Session.Screens(Play(doubleOrbs, [kInvincible, "wait 3", .. zigzag, "screen", kInvincible, "wait 60", "screen"]));
+	}
+
+	[Fact]
+	public void OrbsFlownThroughAddToTheCountScoreAndCurrencyTwiceWithDoubleOrbs()
+	{
+		string[] single = FlyThroughOrbs(0), twice = FlyThroughOrbs(1);
+		Assert.Contains("orbs 3, score 3000", single[0]);
+		Assert.Contains("HUD/OrbsLabel: 0003", single[0]);
+		Assert.Contains("GameOverState/OrbCurrencyLabel: 13", single[1]);
+		Assert.Contains("orbs 6, score 3000", twice[0]);
+		Assert.Contains("GameOverState/OrbCurrencyLabel: 16", twice[1]);
+	}
+
+	[Fact]
+	public void ABulletKillsABaddieForScoreAndTheStats()
+	{
+		string output = Play("wait 3", "touch 0.8", "release", "wait 2", "screen", "quit");
+		Assert.Contains("score 2500", Session.Screens(output)[0]);
+		Assert.Contains("Spiders Killed=1", Play("wait 3", "touch 0.8", "release", "wait 40"));
+	}
+
+	[Fact]
+	public void ABaddieKillsThePlayerUnlessInvincibleAndOneGoneByCountsAsMissed()
+	{
+		string output = Play("wait 50", "screen");
+		Assert.Contains("switch: Dead", Session.Screens(output)[0]);
+		Assert.Matches("Cause of Death=Spider .*Hornets Missed=2", output);
+		Assert.Contains("switch: Running", Session.Screens(Play(kInvincible, "wait 50", "screen"))[0]);
+	}
+
+	[Fact]
+	public void AThemeChangeBringsItsPiecesAndFog()
+	{
+		string[] screens = Session.Screens(Play(kInvincible, "wait 30", "screen", "wait 20", "screen"));
+		Assert.Contains("theme TheCountryside, sky Night, fog RGBA(0.400, 0.400, 0.200, 1.000)", screens[0]);
+		Assert.Contains("theme TheForest, sky Night, fog RGBA(0.200, 0.400, 0.200, 1.000)", screens[1]);
+	}
+
+	[Fact]
+	public void WaterAndSpikesInTheCavesKill()
+	{
+		Assert.Contains("Cause of Death=Cave Spikes", Play(kInvincible, "wait 104", kInvincible, "wait 3"));
+		string output = Play(kInvincible, "wait 91", "screen", kInvincible, "wait 1", "screen");
+		string[] screens = Session.Screens(output);
+		Assert.Contains("switch: Running, height -25", screens[0]);
+		Assert.Contains("theme TheCaves", screens[0]);
+		Assert.Contains("switch: Dead", screens[1]);
+		Assert.Contains("Cause of Death=Cave Water", output);
+	}
+}
