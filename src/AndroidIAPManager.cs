@@ -10,6 +10,7 @@ public class AndroidIAPManager : Singleton<AndroidIAPManager>
     
     private List<GooglePurchase>    mPurchases;
     private List<GoogleSkuInfo>     mSkus;
+    private bool                    mRestoring;
 
     public void Init()
     {
@@ -76,11 +77,23 @@ public class AndroidIAPManager : Singleton<AndroidIAPManager>
 
         if( Singleton<IAP>.Instance.OnCacheUpdated != null )
             Singleton<IAP>.Instance.OnCacheUpdated();
+
+        if( mRestoring )
+        {
+            mRestoring = false;
+            Singleton<IAP>.Instance.OnRestorePurchasesSuccessfulEvent();
+        }
     }
 
     private void OnQueryInventoryFailed(string error)
     {
         Debug.Log("OnQueryInventoryFailed failed: " + error);
+
+        if( mRestoring )
+        {
+            mRestoring = false;
+            Singleton<IAP>.Instance.OnRestorePurchasesFailedEvent(error);
+        }
     }
     
     public void PurchaseProduct(string sku, int quantity)
@@ -100,6 +113,7 @@ public class AndroidIAPManager : Singleton<AndroidIAPManager>
 
     public void RestorePurchasedProducts()
     {
+        mRestoring = true;
         GoogleIAB.queryInventory(Singleton<AppSettings>.Instance.Data.IapSkus);
     }
 
