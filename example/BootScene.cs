@@ -67,6 +67,7 @@ namespace Example
 			box.BoxComponents = new List<GameObject> { Add<MeshRenderer>("Box", box.transform).gameObject };
 			Add<MysteryBoxController>("MysteryBoxController");
 			Interface();
+			Services();
 
 			Wiring.FillScene();
 			Singleton<DialogManager>.Instance.ActiveDialog = null;

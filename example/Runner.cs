@@ -18,6 +18,7 @@ namespace Example
 			UnityEngine.Random.seed = 1;
 			mQuit = false;
 			PlayerPrefs.FilePath = prefsFile;
+			FuseAPI.ConfigurationFile = System.IO.Path.ChangeExtension(prefsFile, "fuse.cfg");
 			Host.SceneBuilder = Scenes.Build;
 			Scenes.Build(scene);
 			Host.Frame();
@@ -67,6 +68,10 @@ namespace Example
 					break;
 				case "resume":
 					Host.ApplicationPause(false);
+					Host.Frame();
+					break;
+				case "network":
+					Application.internetReachability = rest == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
 					Host.Frame();
 					break;
 				case "screen":
