@@ -1,0 +1,119 @@
+using System;
+using System.IO;
+using Xunit;
+
+// Store, ads, sharing, remote configuration, holidays and no network, through the service stand-ins.
+public class ServiceTests
+{
+	static readonly (string, int)[] kUpdate2 = { ("DoneFlightTutorial", 1), ("DoneShootTutorial", 1), ("HasUnlockedUpdate2Features", 1), ("PlayedSinceUpdate2", 1) };
+
+	// Plays with the Fuse configuration file (key=value lines) that the example reads beside the prefs file.
+	static string Play(string prefs, string configuration, params string[] lines)
+	{
+		File.WriteAllText(Path.ChangeExtension(prefs, "fuse.cfg"), configuration);
+		return Session.Play(prefs, lines);
+	}
+
+	[Fact]
+	public void RestorePurchasesAsksRestoresAndTheAdsStay()
+	{
+		string[] screens = Session.Screens(Session.Play(Session.NewPrefs(kUpdate2), "wait 1", "send StateManager OnRestorePurchasesPressed", "wait 0.5",
+			"screen", "send IAPDialog(Clone) OnYes", "wait 1", "screen", "key Escape", "wait 1", "screen"));
+		Assert.Contains("Would you like to restore your purchases?", screens[0]);
+		Assert.Contains("Your purchases have been restored.", screens[1]);
+		Assert.Matches("buttons:.* DoublePlayAdButton .* StoreButton ", screens[2]);
+	}
+
+	[Fact]
+	public void AdsPlayAtBootGameOverAndForTheRewards()
+	{
+		string output = Play(Session.NewPrefs(kUpdate2), "AdFrequency=1\nAds_GameBoot_AdTypes=Fuse.100\n", "wait 1", "send StartScreen OnPlayPressed",
+			"wait 46", "send GetALifeState OnBuyForWatchAd", "wait 3", "screen", "wait 60", "send GameOverState OnQuitPressed", "wait 2",
+			"send StartScreen OnBoostPlayPressed", "wait 1", "screen");
+		string[] screens = Session.Screens(output);
+		Assert.Equal(2, output.Split("Fuse: showing an ad at Default").Length - 1);
+		Assert.Contains("Vungle: showing a video ad at Default", output);
+		Assert.Contains("Chartboost: showing an interstitial at SpeedBoost", output);
+		foreach (string location in new[] { "GameBoot", "ExtraLife", "GameOver", "SpeedBoost" })
+		{
+			Assert.Contains("Global Ad Controller: Ad was closed at location: " + location, output);
+		}
+		Assert.Contains("switch: Running", screens[0]);
+		Assert.StartsWith("state: Game", screens[1]);
+	}
+
+	[Fact]
+	public void NoAdPlaysWhereAdsAreRemoved()
+	{
+		string output = Play(Session.NewPrefs([.. kUpdate2, ("AdsRemoved", 1)]), "AdFrequency=1\nAds_GameBoot_AdTypes=Fuse.100\n", "wait 1",
+			"send StartScreen OnBoostPlayPressed", "wait 1", "screen", "send StartScreen OnPlayPressed", "wait 49", "screen",
+			"send GameOverState OnQuitPressed", "wait 2");
+		string[] screens = Session.Screens(output);
+		Assert.DoesNotContain("showing a", output);
+		Assert.Contains("player has paid to turn off adverts", output);
+		Assert.DoesNotContain(" StoreButton ", screens[0]);
+		Assert.StartsWith("state: GameOver", screens[1]);
+	}
+
+	[Fact]
+	public void SharingSignsInAndPostsForTheState()
+	{
+		string output = Session.Play(Session.NewPrefs(kUpdate2), "wait 1", "send StateManager OnFacebookPressed", "wait 0.5", "screen",
+			"send SocialDialog(Clone) OnYes", "wait 1", "screen", "key Escape", "send StartScreen OnPlayPressed", "wait 51",
+			"send StateManager OnTwitterPressed", "wait 0.5", "send SocialDialog(Clone) OnYes", "wait 1");
+		string[] screens = Session.Screens(output);
+		Assert.Contains("SocialNetworking:Facebook: Logged in", output);
+		Assert.Contains("SocialDialog(Clone)/Body: Come and play!", screens[0]);
+		Assert.Contains("Facebook: posting: Come and play!", output);
+		Assert.Contains("Thanks for sharing!", screens[1]);
+		Assert.Matches("Twitter: posting: I just scored 0 points, ran [1-9][0-9]* m and collected 0 Light Orbs", output);
+	}
+
+	[Fact]
+	public void TheCharityDialogSharesAndOpensTheCharityPage()
+	{
+		string output = Play(Session.NewPrefs(), "CharityURI=http://charity.test/page\n", "wait 1", "send CharityDialog(Clone) OnCharity1", "wait 0.5",
+			"send CharityDialog(Clone) OnTwitter", "wait 0.5", "screen", "send SocialDialog(Clone) OnYes", "wait 1");
+		Assert.Contains("Etcetera: web view: http://charity.test/page", output);
+		Assert.Contains("dialog: SocialDialog(Clone)", Session.Screens(output)[0]);
+		Assert.Contains("Twitter: posting: ", output);
+	}
+
+	[Fact]
+	public void RemoteConfigurationReachesTheGame()
+	{
+		string prefs = Session.NewPrefs(kUpdate2);
+		string[] screens = Session.Screens(Play(prefs, "# remote\nRemoveAdsPrice=1.49\nTrackSpeedMinimum=400\nAds_SpeedBoost_IsActive=false\nHolidayOverride=ChristmasOn\n",
+			"wait 1", "send CommonGUI OnStorePressed", "wait 0.5", "screen", "send IAPDialog(Clone) OnNo", "send StartScreen OnBoostPlayPressed", "wait 0.5",
+			"screen", "send StartScreen OnPlayPressed", "wait 1", "screen"));
+		Assert.Contains("remove all adverts for £1.49?", screens[0]);
+		Assert.DoesNotContain("DoublePlayAdButton", screens[1]);
+		Assert.InRange(Session.Number(screens[2], "track speed"), 400f, 800f);
+		Assert.Contains("i HolidayOverride_Christmas=1", File.ReadAllText(prefs));
+	}
+
+	[Fact]
+	public void HolidaysComeFromTheDateAndTheOverrides()
+	{
+		string byDate = Session.NewPrefs(kUpdate2);
+		string halloween = Session.NewPrefs([.. kUpdate2, ("HolidayOverrideByUser_Halloween", 1)]);
+		string[] lines = { "wait 1", "send StateManager OnOptionsPressed", "wait 0.5", "screen" };
+		DateTime now = DateTime.Now;
+		bool christmas = now.Month == 12 && now.Day >= 18 && now.Day < 31;
+		Assert.Contains(christmas ? "Theme: Halloween" : "Theme: Classic", Session.Play(byDate, lines));
+		Assert.Contains("i SeenChristmas=" + (christmas ? 1 : 0), File.ReadAllText(byDate));
+		Assert.Contains("Theme: Halloween", Session.Play(halloween, lines));
+		Assert.Contains("i SeenHalloween=1", File.ReadAllText(halloween));
+	}
+
+	[Fact]
+	public void WithoutTheNetworkTheButtonsSayNoInternetUntilItComesBack()
+	{
+		string output = Session.Play(Session.NewPrefs(kUpdate2), "wait 11", "network off", "send StateManager OnFacebookPressed",
+			"send CommonGUI OnStorePressed", "send StateManager OnRestorePurchasesPressed", "wait 11", "network on", "wait 11", "send CommonGUI OnStorePressed",
+			"wait 0.5", "screen");
+		Assert.Equal(3, output.Split("Etcetera: alert: No internet connection.").Length - 1);
+		Assert.Contains("Chartboost: Reinitialising now that an internet connection has been established", output);
+		Assert.Contains("remove all adverts for £0.69?", Session.Screens(output)[0]);
+	}
+}
