@@ -13,7 +13,7 @@ public class ThemeSwitcher : Singleton<ThemeSwitcher>
 		{
 			PerformSwitch = false;
 
-			if(Singleton<Holidays>.Instance.HolidayTheme == Holidays.HolidayThemes.None)
+			if(Singleton<Holidays>.Instance.HolidayTheme == Holidays.HolidayThemes.Halloween)
 			{
 				PlayerPrefs.DeleteKey("HolidayOverrideByUser_Halloween");
 			}
