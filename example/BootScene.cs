@@ -68,6 +68,7 @@ namespace Example
 			Add<MysteryBoxController>("MysteryBoxController");
 			Interface();
 			Services();
+			Options();
 
 			Wiring.FillScene();
 			Singleton<DialogManager>.Instance.ActiveDialog = null;
