@@ -4,8 +4,8 @@ using UnityEngine;
 
 namespace Example
 {
-	// What `screen` prints: the state, the text of every active label (with the object that holds it), the active
-	// buttons, the open dialog, and what OnGUI shows.
+	// What `screen` prints: the state, the text of every active label (with the object that holds it), named sprites
+	// (a toggle's state), the sounds playing (or muted), the active buttons, the open dialog, and what OnGUI shows.
 	public static class Screens
 	{
 		public static string Describe()
@@ -27,6 +27,7 @@ namespace Example
 				text.AppendLine("dialog: " + dialogs.ActiveDialog.name);
 			}
 			List<string> buttons = new List<string>();
+			List<string> playing = new List<string>();
 			foreach (GameObject go in Host.AllObjects)
 			{
 				if (!go.activeInHierarchy)
@@ -39,10 +40,27 @@ namespace Example
 					string parent = go.transform.parent != null ? go.transform.parent.name + "/" : "";
 					text.AppendLine("  " + parent + go.name + ": " + label.text.Replace("\n", " / "));
 				}
+				UISprite sprite = go.GetComponent<UISprite>();
+				if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName))
+				{
+					string parent = go.transform.parent != null ? go.transform.parent.name + "/" : "";
+					text.AppendLine("  " + parent + go.name + ": sprite " + sprite.spriteName);
+				}
+				foreach (AudioSource source in go.GetComponents<AudioSource>())
+				{
+					if (source.isPlaying && source.volume > 0f && source.clip != null)
+					{
+						playing.Add(source.clip.name);
+					}
+				}
 				if (go.name.EndsWith("Button"))
 				{
 					buttons.Add(go.name);
 				}
+			}
+			if (playing.Count > 0)
+			{
+				text.AppendLine("  sound: " + (AudioListener.volume > 0f ? string.Join(" ", playing) : "muted"));
 			}
 			if (buttons.Count > 0)
 			{
