@@ -49,4 +49,17 @@ public class RunTests
 		Assert.Contains("Tap the shoot button", screens[1]);
 		Assert.DoesNotContain("Touch and hold to fly!", Session.Play(prefs, [.. kStartARun, "screen"]));
 	}
+
+	[Fact]
+	public void TheExtraBoostStartCostsOrbsAndStartsFasterButNotWithTooFew()
+	{
+		string prefs = Session.NewPrefs(("DoneFlightTutorial", 1), ("DoneShootTutorial", 1), ("OrbCurrency", 800),
+			("HasUnlockedUpdate2Features", 1), ("PlayedSinceUpdate2", 1));
+		string[] screens = Session.Screens(Session.Play(prefs, "wait 1", "send StartScreen OnExtraBoostPlayPressed", "wait 3", "screen",
+			"send HUD OnPausePressed", "send PauseState OnQuitPressed", "wait 1", "screen", "send StartScreen OnExtraBoostPlayPressed", "wait 1", "screen"));
+		Assert.StartsWith("state: Game", screens[0]);
+		Assert.InRange(Session.Number(screens[0], "track speed"), 500f, 800f);
+		Assert.Contains("StartScreen/OrbCurrencyLabel: 300", screens[1]);
+		Assert.StartsWith("state: Start", screens[2]);
+	}
 }
