@@ -32,7 +32,7 @@ namespace Example
 		{
 			Host.BeginScene();
 			Add<BootLoader>("BootLoader");
-			foreach (Type manager in new[] { typeof(Holidays), typeof(Fuse), typeof(StatsController), typeof(GlobalGameVariables), typeof(Scoring),
+			foreach (Type manager in new[] { typeof(Holidays), typeof(Fuse), typeof(GlobalGameVariables), typeof(Scoring),
 				typeof(TutorialController), typeof(AchievementsManager), typeof(PlayGameServicesAchievementsManager), typeof(FontManager) })
 			{
 				new GameObject(manager.Name).AddComponent(manager);
@@ -42,6 +42,8 @@ namespace Example
 			camera.AddComponent<Camera>();
 			tk2dCamera tk2dCam = camera.AddComponent<tk2dCamera>();
 			Add<GameController>("GameController").tk2dCam = tk2dCam;
+			// After GameController: at the end of a run GameController reads this run's stats before StatsController clears them.
+			Add<StatsController>("StatsController");
 			SoundManager sound = Add<SoundManager>("SoundManager");
 
 			GameObject sky = new GameObject("Sky");
