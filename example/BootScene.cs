@@ -71,6 +71,7 @@ namespace Example
 			Interface();
 			Services();
 			Options();
+			Mystery();
 
 			Wiring.FillScene();
 			Singleton<DialogManager>.Instance.ActiveDialog = null;
