@@ -70,6 +70,7 @@ namespace Example
 			{
 				text.AppendLine("  gui: " + line);
 			}
+			text.AppendLine("--");
 			return text.ToString();
 		}
 	}

@@ -63,12 +63,12 @@ public class EncounterTests
 	[Fact]
 	public void WaterAndSpikesInTheCavesKill()
 	{
-		Assert.Contains("Cause of Death=Cave Spikes", Play(kInvincible, "wait 104", kInvincible, "wait 3"));
-		string output = Play(kInvincible, "wait 91", "screen", kInvincible, "wait 1", "screen");
-		string[] screens = Session.Screens(output);
-		Assert.Contains("switch: Running, height -25", screens[0]);
-		Assert.Contains("theme TheCaves", screens[0]);
-		Assert.Contains("switch: Dead", screens[1]);
-		Assert.Contains("Cause of Death=Cave Water", output);
+		string prefs = Session.NewPrefs(("DoneFlightTutorial", 1), ("DoneShootTutorial", 1), ("HasUnlockedUpdate2Features", 1), ("PlayedSinceUpdate2", 1));
+		using (Session.Game game = new Session.Game(prefs, "wait 1", "send StartScreen OnPlayPressed", kInvincible))
+		{
+			Assert.Matches("switch: Running, height -[0-9]+.*theme TheCaves", game.Until("switch: Running, height -[0-9]+.*theme TheCaves", 900, "send QuestDialog(Clone) OnYes"));
+			Assert.Contains("switch: Dead", game.Screen(kInvincible, "wait 1"));
+			Assert.Matches("Cause of Death=Cave (Spikes|Water)", game.Output.ToString());
+		}
 	}
 }

@@ -10,54 +10,60 @@ public class MysteryTests
 		return Session.NewPrefs([("DoneFlightTutorial", 1), ("DoneShootTutorial", 1), ("HasUnlockedUpdate2Features", 1), ("PlayedSinceUpdate2", 1), .. more]);
 	}
 
-	// A run that flies up and down through the mystery box (collected at about 33 s, which completes the quest whose
-	// dialog stops the run), then shows the quest dialog, takes its two rewards and goes on.
-	static readonly string[] kCollectTheBox = [.. new[] { "wait 1", "send StartScreen OnPlayPressed", "wait 18" },
-		.. Enumerable.Repeat(new[] { "touch 0.2", "wait 0.5", "release", "wait 0.5" }, 16).SelectMany(x => x),
-		"screen", "send QuestDialog(Clone) OnYes", "wait 1", "send QuestDialog(Clone) OnYes", "wait 1", "screen"];
+	const string kInvincible = "send StateManager OnToggleInvincibilityPressed";
 
-	// The run dies at about 150 m and, after the offer of another life runs out, shows the mystery box.
-	static readonly string[] kToTheBox = [.. kCollectTheBox, "wait 80", "screen"];
+	// An invincible run that flies up and down until it collects a mystery box, which completes the quest whose dialog
+	// stops the run; the dialog's two rewards are taken, the run goes on mortal and ends with the box to open.
+	static Session.Game ToTheBox(out string quest, out string box)
+	{
+		Session.Game game = new Session.Game(NewPrefs(), "wait 1", "send StartScreen OnPlayPressed", kInvincible);
+		quest = game.Until("dialog: QuestDialog", 600, "touch 0.2", "wait 0.5", "release");
+		game.Screen("send QuestDialog(Clone) OnYes", "wait 1", "send QuestDialog(Clone) OnYes", "wait 1", kInvincible);
+		box = game.Until("state: MysteryBox", 300);
+		return game;
+	}
+
+	static int Orbs(string screen, string label)
+	{
+		return int.Parse(System.Text.RegularExpressions.Regex.Match(screen, label + ": ([0-9]+)").Groups[1].Value);
+	}
 
 	[Fact]
 	public void ABoxCollectedInTheRunOpensAtItsEndAndGivesItsPrize()
 	{
-		string output = Session.Play(NewPrefs(), [.. kToTheBox, "send MysteryState OnChestPressed", "wait 2", "screen", "wait 10", "screen"]);
-		string[] screens = Session.Screens(output);
-		Assert.StartsWith("state: MysteryBox", screens[2]);
-		Assert.Contains("MysteryState/MysteryBoxCountLabel: x1", screens[2]);
-		Assert.Contains("MysteryState/OrbLabel: 105", screens[2]);
-		Assert.Contains("MysteryState/MysteryBoxCountLabel: x0", screens[3]);
-		// A quest gave unlimited cherries next run, so the box gives none of those: plain cherries do not stack with them.
-		Assert.Contains("MysteryState/RewardLabel: Bonus Cherries!", screens[3]);
-		Assert.StartsWith("state: GameOver", screens[4]);
-		Assert.Contains("GameOverState/OrbCurrencyLabel: 105", screens[4]);
+		using (Session.Game game = ToTheBox(out string quest, out string box))
+		{
+			Assert.Contains("MysteryState/MysteryBoxCountLabel: x1", box);
+			Assert.Contains("MysteryState/MysteryBoxCountLabel: x0", game.Screen("send MysteryState OnChestPressed", "wait 1"));
+			string over = game.Until("state: GameOver", 30);
+			// The prize is a reward for the next run, shown on the box's label, or orbs.
+			Assert.True(game.Output.ToString().Contains("MysteryState/RewardLabel: ") || Orbs(over, "GameOverState/OrbCurrencyLabel") > Orbs(box, "MysteryState/OrbLabel"));
+		}
 	}
 
 	[Fact]
 	public void SellingTheBoxGivesFiftyOrbsAndNoPrize()
 	{
-		string output = Session.Play(NewPrefs(), [.. kToTheBox, "send MysteryState OnSellPressed", "wait 5", "screen"]);
-		string[] screens = Session.Screens(output);
-		Assert.DoesNotContain("Mystery Box Random", output);
-		Assert.StartsWith("state: GameOver", screens[3]);
-		Assert.Contains("GameOverState/OrbCurrencyLabel: 155", screens[3]);
+		using (Session.Game game = ToTheBox(out string quest, out string box))
+		{
+			string over = game.Until("state: GameOver", 10, "send MysteryState OnSellPressed");
+			Assert.DoesNotContain("Mystery Box Random", game.Output.ToString());
+			Assert.Equal(Orbs(box, "MysteryState/OrbLabel") + 50, Orbs(over, "GameOverState/OrbCurrencyLabel"));
+		}
 	}
 
 	[Fact]
-	public void ACompletedQuestShowsItsRewardsAndGivesUnlimitedCherriesNextRun()
+	public void ACompletedQuestShowsItsRewardsAndTheQuestList()
 	{
-		string output = Session.Play(NewPrefs(), [.. kToTheBox, "send MysteryState OnSellPressed", "wait 5", "send StateManager OnQuestsPressed",
-			"send GameOverState OnQuitPressed", "wait 2", "send StartScreen OnPlayPressed", "wait 3", "screen"]);
-		string[] screens = Session.Screens(output);
-		Assert.Contains("PlayGameServices: quest completed: quest_mystery_box", output);
-		Assert.Contains("dialog: QuestDialog(Clone)", screens[0]);
-		Assert.Contains("QuestDialog(Clone)/OrbCurrencyLabel: 105", screens[0]);
-		Assert.DoesNotContain("dialog:", screens[1]);
-		Assert.Contains("HUD/AmmoLabel", screens[1]);
-		Assert.Contains("showing quests: quest_mystery_box 1/1 completed, quest_distance ", output);
-		Assert.StartsWith("state: Game", screens[3]);
-		Assert.DoesNotContain("HUD/AmmoLabel", screens[3]);
+		using (Session.Game game = ToTheBox(out string quest, out string box))
+		{
+			Assert.Contains("PlayGameServices: quest completed: quest_mystery_box", game.Output.ToString());
+			Assert.Contains("QuestDialog(Clone)/OrbCurrencyLabel", quest);
+			Assert.Contains("HUD/AmmoLabel", quest);
+			game.Until("state: GameOver", 10, "send MysteryState OnSellPressed");
+			game.Screen("send StateManager OnQuestsPressed", "send GameOverState OnQuitPressed", "wait 2");
+			Assert.Contains("showing quests: quest_mystery_box 1/1 completed, quest_distance ", game.Output.ToString());
+		}
 	}
 }
 

@@ -43,6 +43,59 @@ public static class Session
 		}
 	}
 
+	// A game that stays open, for a test that must act when something shows rather than at a set time.
+	public class Game : System.IDisposable
+	{
+		readonly Process mProcess;
+		public readonly System.Text.StringBuilder Output = new System.Text.StringBuilder();
+
+		public Game(string prefs, params string[] lines)
+		{
+			mProcess = Process.Start(new ProcessStartInfo("dotnet", new[] { typeof(Example.Runner).Assembly.Location, "Boot", prefs })
+			{
+				RedirectStandardInput = true,
+				RedirectStandardOutput = true,
+				WorkingDirectory = Path.GetTempPath()
+			});
+			Screen(lines);
+		}
+
+		// Types the lines, then `screen`, and returns that screen.
+		public string Screen(params string[] lines)
+		{
+			foreach (string line in lines)
+			{
+				mProcess.StandardInput.WriteLine(line);
+			}
+			mProcess.StandardInput.WriteLine("screen");
+			int start = Output.Length;
+			for (string line = mProcess.StandardOutput.ReadLine(); line != null && line != "--"; line = mProcess.StandardOutput.ReadLine())
+			{
+				Output.AppendLine(line);
+			}
+			string printed = Output.ToString(start, Output.Length - start);
+			return printed.Substring(System.Math.Max(0, printed.LastIndexOf("state: ")));
+		}
+
+		// Runs the game a second at a time (typing the given lines too) until the screen matches, for at most the given seconds.
+		public string Until(string pattern, int seconds, params string[] lines)
+		{
+			string screen = Screen();
+			for (int i = 0; i < seconds && !Regex.IsMatch(screen, pattern); i++)
+			{
+				screen = Screen([.. lines, "wait 1"]);
+			}
+			return screen;
+		}
+
+		public void Dispose()
+		{
+			mProcess.StandardInput.WriteLine("quit");
+			mProcess.WaitForExit();
+			mProcess.Dispose();
+		}
+	}
+
 	// The screens that `screen` printed, in order.
 	public static string[] Screens(string output)
 	{
