@@ -40,7 +40,7 @@ namespace ChartboostSDK
 
 		public static void cacheInterstitial(CBLocation location)
 		{
-			Later(() => Cache(location));
+			Host.Later(() => Cache(location));
 		}
 
 		private static void Cache(CBLocation location)
@@ -64,7 +64,7 @@ namespace ChartboostSDK
 		{
 			if (!sCached.Remove(location))
 			{
-				Later(() =>
+				Host.Later(() =>
 				{
 					if (didFailToLoadInterstitial != null)
 					{
@@ -74,7 +74,7 @@ namespace ChartboostSDK
 				return;
 			}
 			Debug.Log("Chartboost: showing an interstitial at " + location);
-			Later(() =>
+			Host.Later(() =>
 			{
 				if (didDisplayInterstitial != null)
 				{
@@ -99,37 +99,5 @@ namespace ChartboostSDK
 			}
 		}
 
-		// Runs the action at the next Update of a hidden object (the next frame).
-		internal static void Later(Action action)
-		{
-			if (sCallbacks == null)
-			{
-				GameObject go = new GameObject("ChartboostCallbacks");
-				UnityEngine.Object.DontDestroyOnLoad(go);
-				sCallbacks = go.AddComponent<Callbacks>();
-			}
-			sCallbacks.mPending.Add(action);
-		}
-
-		private static Callbacks sCallbacks;
-
-		private class Callbacks : MonoBehaviour
-		{
-			public List<Action> mPending = new List<Action>();
-
-			private void Update()
-			{
-				if (mPending.Count == 0)
-				{
-					return;
-				}
-				List<Action> due = mPending;
-				mPending = new List<Action>();
-				for (int i = 0; i < due.Count; i++)
-				{
-					due[i]();
-				}
-			}
-		}
 	}
 }

@@ -36,7 +36,7 @@ public static class FuseAPI
 				sConfiguration[line.Substring(0, equals).Trim()] = line.Substring(equals + 1).Trim();
 			}
 		}
-		Later(() =>
+		Host.Later(() =>
 		{
 			if (GameConfigurationReceived != null)
 			{
@@ -88,7 +88,7 @@ public static class FuseAPI
 	public static void ShowAd(string adZone)
 	{
 		Debug.Log("Fuse: showing an ad at " + adZone);
-		Later(() =>
+		Host.Later(() =>
 		{
 			if (AdWillClose != null)
 			{
@@ -97,36 +97,4 @@ public static class FuseAPI
 		});
 	}
 
-	// Runs the action at the next Update of a hidden object (the next frame).
-	private static void Later(Action action)
-	{
-		if (sCallbacks == null)
-		{
-			GameObject go = new GameObject("FuseCallbacks");
-			UnityEngine.Object.DontDestroyOnLoad(go);
-			sCallbacks = go.AddComponent<Callbacks>();
-		}
-		sCallbacks.mPending.Add(action);
-	}
-
-	private static Callbacks sCallbacks;
-
-	private class Callbacks : MonoBehaviour
-	{
-		public List<Action> mPending = new List<Action>();
-
-		private void Update()
-		{
-			if (mPending.Count == 0)
-			{
-				return;
-			}
-			List<Action> due = mPending;
-			mPending = new List<Action>();
-			for (int i = 0; i < due.Count; i++)
-			{
-				due[i]();
-			}
-		}
-	}
 }

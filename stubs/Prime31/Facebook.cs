@@ -15,12 +15,12 @@ public class Facebook
 	{
 		if (!FacebookAndroid.isSessionValid())
 		{
-			P31Callbacks.Later(() => completionHandler("no open session", null));
+			Host.Later(() => completionHandler("no open session", null));
 			return;
 		}
 		Debug.Log("Facebook: posting: " + message + " | " + linkName + " " + link + " | image " + linkToImage + " | " + caption);
 		Dictionary<string, object> result = new Dictionary<string, object>();
 		result["id"] = "post_" + (++mPostCount);
-		P31Callbacks.Later(() => completionHandler(null, result));
+		Host.Later(() => completionHandler(null, result));
 	}
 }

@@ -2,6 +2,7 @@
 // vendor's code). A login always succeeds with the asked permissions (FacebookManager.sessionOpenedEvent on the
 // next frame); the session is kept in memory.
 using System.Collections.Generic;
+using UnityEngine;
 
 public static class FacebookAndroid
 {
@@ -21,7 +22,7 @@ public static class FacebookAndroid
 
 	public static void loginWithPublishPermissions(string[] permissions)
 	{
-		P31Callbacks.Later(() =>
+		Host.Later(() =>
 		{
 			sSessionValid = true;
 			AddPermissions(permissions);
@@ -41,7 +42,7 @@ public static class FacebookAndroid
 
 	public static void reauthorizeWithPublishPermissions(string[] permissions, FacebookSessionDefaultAudience defaultAudience)
 	{
-		P31Callbacks.Later(() =>
+		Host.Later(() =>
 		{
 			if (sSessionValid)
 			{

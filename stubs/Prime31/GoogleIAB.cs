@@ -2,6 +2,7 @@
 // Billing is reported supported; the inventory answers the asked skus with no purchases; every purchase fails
 // (UNPAID) and nothing can be consumed. Answers arrive through GoogleIABManager's events on the next frame.
 using System.Collections.Generic;
+using UnityEngine;
 
 public static class GoogleIAB
 {
@@ -10,7 +11,7 @@ public static class GoogleIAB
 
 	public static void init(string publicKey)
 	{
-		P31Callbacks.Later(GoogleIABManager.FireBillingSupported);
+		Host.Later(GoogleIABManager.FireBillingSupported);
 	}
 
 	public static void queryInventory(string[] skus)
@@ -27,19 +28,19 @@ public static class GoogleIAB
 				skuInfos.Add(info);
 			}
 		}
-		P31Callbacks.Later(() => GoogleIABManager.FireQueryInventorySucceeded(purchases, skuInfos));
+		Host.Later(() => GoogleIABManager.FireQueryInventorySucceeded(purchases, skuInfos));
 	}
 
 	public static void purchaseProduct(string sku)
 	{
 		string error = "UNPAID: no payment can be made here, " + sku + " was not bought";
-		P31Callbacks.Later(() => GoogleIABManager.FirePurchaseFailed(error));
+		Host.Later(() => GoogleIABManager.FirePurchaseFailed(error));
 	}
 
 	public static void consumeProduct(string sku)
 	{
 		string error = "Item not owned: " + sku;
-		P31Callbacks.Later(() => GoogleIABManager.FireConsumePurchaseFailed(error));
+		Host.Later(() => GoogleIABManager.FireConsumePurchaseFailed(error));
 	}
 
 	public static void consumeProducts(string[] skus)

@@ -60,12 +60,12 @@ public static class PlayGameServices
 
 	public static void authenticate()
 	{
-		P31Callbacks.Later(SignIn);
+		Host.Later(SignIn);
 	}
 
 	public static void attemptSilentAuthentication()
 	{
-		P31Callbacks.Later(SignIn);
+		Host.Later(SignIn);
 	}
 
 	private static void SignIn()
@@ -77,7 +77,7 @@ public static class PlayGameServices
 	public static void reloadAchievementAndLeaderboardData()
 	{
 		const string key = "achievementsAndLeaderboards";
-		P31Callbacks.Later(() =>
+		Host.Later(() =>
 		{
 			if (sSignedIn)
 			{
@@ -124,7 +124,7 @@ public static class PlayGameServices
 		if (!sSignedIn || a == null)
 		{
 			string error = !sSignedIn ? "not signed in" : "unknown achievement";
-			P31Callbacks.Later(() => GPGManager.FireUnlockAchievementFailed(achievementId, error));
+			Host.Later(() => GPGManager.FireUnlockAchievementFailed(achievementId, error));
 			return;
 		}
 		if (a.progress >= 1f)
@@ -239,7 +239,7 @@ public static class PlayGameServices
 				quest.currentMilestone = new GPGQuestMilestone();
 				quest.currentMilestone.rewardData = q.RewardData;
 				Debug.Log("PlayGameServices: quest completed: " + q.QuestId);
-				P31Callbacks.Later(() => GPGManager.FireQuestCompleted(quest));
+				Host.Later(() => GPGManager.FireQuestCompleted(quest));
 			}
 		}
 	}

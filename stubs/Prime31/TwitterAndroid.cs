@@ -23,7 +23,7 @@ public static class TwitterAndroid
 
 	public static void showLoginDialog(bool useExternalBrowserForAuthentication)
 	{
-		P31Callbacks.Later(() =>
+		Host.Later(() =>
 		{
 			sLoggedIn = true;
 			TwitterManager.FireLoginSucceeded(kScreenName);
@@ -39,13 +39,13 @@ public static class TwitterAndroid
 	{
 		if (!sLoggedIn)
 		{
-			P31Callbacks.Later(() => TwitterManager.FireRequestDidFail("not logged in"));
+			Host.Later(() => TwitterManager.FireRequestDidFail("not logged in"));
 			return;
 		}
 		Debug.Log("Twitter: posting: " + status);
 		Dictionary<string, object> result = new Dictionary<string, object>();
 		result["id"] = "tweet_" + (++sPostCount);
 		result["text"] = status;
-		P31Callbacks.Later(() => TwitterManager.FireRequestDidFinish(result));
+		Host.Later(() => TwitterManager.FireRequestDidFinish(result));
 	}
 }

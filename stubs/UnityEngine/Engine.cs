@@ -36,6 +36,7 @@ namespace UnityEngine
 		private static readonly Dictionary<Type, Dictionary<string, MagicMethod[]>> sMethodCache = new Dictionary<Type, Dictionary<string, MagicMethod[]>>();
 
 		internal static bool sInFrame;
+		private static List<Action> sLater = new List<Action>();
 		internal static bool sLoadingScene;
 		private static bool sPastEndOfFrame;
 		internal static string sPendingLevel;
@@ -639,6 +640,7 @@ namespace UnityEngine
 				Input.BeginFrame();
 				ProcessDelayedDestroys();
 				StartPass();
+				LaterPass();
 				UpdatePass("Update");
 				CoroutinePass();
 				InvokePass();
@@ -664,6 +666,20 @@ namespace UnityEngine
 			}
 		}
 
+		internal static void Later(Action action) { sLater.Add(action); }
+
+		// What a plugin's service answered since the last frame arrives now, before Update.
+		private static void LaterPass()
+		{
+			List<Action> due = sLater;
+			sLater = new List<Action>();
+			foreach (Action action in due)
+			{
+				try { action(); }
+				catch (Exception e) { Host.Log(e.ToString()); }
+			}
+		}
+
 		internal static void ApplicationPause(bool paused)
 		{
 			foreach (MonoBehaviour mb in BehavioursSnapshot())
@@ -677,6 +693,7 @@ namespace UnityEngine
 			foreach (GameObject go in sObjects) go.mIsDestroyed = true;
 			sObjects.Clear();
 			sLoadingScene = false;
+			sLater.Clear();
 			sComponents.Clear();
 			sBehaviours.Clear();
 			foreach (Coroutine co in sCoroutines) co.mDone = true;

@@ -57,6 +57,9 @@ namespace UnityEngine
 		public static void BeginScene() { Engine.sLoadingScene = true; }
 		public static void EndScene() { Engine.EndScene(); }
 
+		// A plugin's service answers on the next frame, as a device's answer arrives (ads, billing, sign-in...).
+		public static void Later(Action action) { Engine.Later(action); }
+
 		public static IEnumerable<GameObject> AllObjects { get { return Engine.LiveObjects(); } }
 
 		// A fresh engine for the next test: every object is destroyed at once WITHOUT callbacks (no OnDisable/OnDestroy);

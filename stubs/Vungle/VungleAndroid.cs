@@ -15,7 +15,7 @@ public static class VungleAndroid
 	public static void playAd(string placement)
 	{
 		Debug.Log("Vungle: showing a video ad at " + placement);
-		Later(() =>
+		Host.Later(() =>
 		{
 			if (onAdEndedEvent != null)
 			{
@@ -32,36 +32,4 @@ public static class VungleAndroid
 	{
 	}
 
-	// Runs the action at the next Update of a hidden object (the next frame).
-	private static void Later(Action action)
-	{
-		if (sCallbacks == null)
-		{
-			GameObject go = new GameObject("VungleCallbacks");
-			UnityEngine.Object.DontDestroyOnLoad(go);
-			sCallbacks = go.AddComponent<Callbacks>();
-		}
-		sCallbacks.mPending.Add(action);
-	}
-
-	private static Callbacks sCallbacks;
-
-	private class Callbacks : MonoBehaviour
-	{
-		public List<Action> mPending = new List<Action>();
-
-		private void Update()
-		{
-			if (mPending.Count == 0)
-			{
-				return;
-			}
-			List<Action> due = mPending;
-			mPending = new List<Action>();
-			for (int i = 0; i < due.Count; i++)
-			{
-				due[i]();
-			}
-		}
-	}
 }
