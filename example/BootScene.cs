@@ -250,9 +250,11 @@ namespace Example
 		// The Player (the game calls it Switch) with its own parts.
 		static void PlayerObjects()
 		{
-			Player player = Add<Player>("Switch");
+			// The floor wakes first: at a restart it goes back to the standard height before the Player's Reset reads it.
+			GameObject switchObject = new GameObject("Switch");
+			FloorHeightController floor = Add<FloorHeightController>("FloorHeightController", switchObject.transform);
+			Player player = switchObject.AddComponent<Player>();
 			player.gameObject.AddComponent<Animation>();
-			FloorHeightController floor = Add<FloorHeightController>("FloorHeightController", player.transform);
 			player.Fhc = floor;
 			SkinnedMeshRenderer body = Add<SkinnedMeshRenderer>("Body", player.transform);
 			body.sharedMaterials = Materials(2);
