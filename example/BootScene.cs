@@ -72,6 +72,7 @@ namespace Example
 			Services();
 			Options();
 			Mystery();
+			Rewards();
 
 			Wiring.FillScene();
 			Singleton<DialogManager>.Instance.ActiveDialog = null;

@@ -14,7 +14,7 @@ public class MysteryTests
 
 	// An invincible run that flies up and down until it collects a mystery box, which completes the quest whose dialog
 	// stops the run; the dialog's two rewards are taken, the run goes on mortal and ends with the box to open.
-	static Session.Game ToTheBox(out string quest, out string box)
+	internal static Session.Game ToTheBox(out string quest, out string box)
 	{
 		Session.Game game = new Session.Game(NewPrefs(), "wait 1", "send StartScreen OnPlayPressed", kInvincible);
 		quest = game.Until("dialog: QuestDialog", 600, "touch 0.2", "wait 0.5", "release");
