@@ -23,7 +23,8 @@ namespace Example
 			("SlugBullet", typeof(BaddieBullet), "Obstacle_Slime"), ("AmmoCrate", typeof(AmmoCrate), "Ammo"), ("Key", typeof(Key), "Key"),
 			("Kite", typeof(KiteCollectable), "Kite"), ("MysteryBox", typeof(MysteryBoxCollectable), "MysteryBox"),
 			("FlightFlourish", typeof(FlightFlourish), "FlightLoop"), ("SpeedHoop", typeof(SpeedHoop), "SpeedHoop"),
-			("RockTrap", typeof(FallingRock), "Obstacle_RockTraps"), ("FishTrap", typeof(FishFormation), "")
+			("RockTrap", typeof(FallingRock), "Obstacle_RockTraps"), ("FishTrap", typeof(FishFormation), ""),
+			("LordaLia", typeof(LordaLia), ""), ("LordaLiaPlacement", typeof(LordaLiaPlacement), "")
 		};
 
 		static readonly Dictionary<string, GameObject> mPrefabs = new Dictionary<string, GameObject>();
@@ -73,6 +74,7 @@ namespace Example
 			Options();
 			Mystery();
 			Rewards();
+			Collect();
 
 			Wiring.FillScene();
 			Singleton<DialogManager>.Instance.ActiveDialog = null;

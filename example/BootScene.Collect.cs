@@ -1,0 +1,46 @@
+using UnityEngine;
+
+namespace Example
+{
+	// What the collectables add to the pooled prefabs: hoops and flourishes ride the game layer (MoveWithGameLayer, back
+	// to the pool when far behind) and have a height for their grading (the renderer's bounds; the trigger is scaled with
+	// it); each countryside piece pops a LordaLia placement when it is laid, which (by day, past the Fuse KiteRequiredScore)
+	// brings LordaLia, who lets her kite go; the kite spawner then always gives it on the next plain piece, as big as a
+	// kite, with a three-second jingle.
+	public static partial class BootScene
+	{
+		static void Collect()
+		{
+			foreach (string name in new[] { "SpeedHoop", "FlightFlourish" })
+			{
+				mPrefabs[name].AddComponent<MoveWithGameLayer>().Recycle = true;
+				mPrefabs[name].transform.localScale = new Vector3(1f, 200f, 1f);
+				mPrefabs[name].GetComponent<BoxCollider>().size = new Vector3(60f, 1f, 2000f);
+			}
+
+			mPrefabs["LordaLia"].GetComponent<LordaLia>().Kite = Add<Animation>("Kite", mPrefabs["LordaLia"].transform).gameObject;
+			PieceController pieces = Object.FindObjectOfType(typeof(PieceController)) as PieceController;
+			foreach (PieceMetadata piece in pieces.TheCountrysidePieces_NoTheme)
+			{
+				PooledObjectSpawner placement = Add<PooledObjectSpawner>("LordaLiaSpawner", piece.transform);
+				placement.transform.localPosition = new Vector3(512f, 300f, 0f);
+				placement.PrefabName = "LordaLiaPlacement";
+				piece.PooledObjectSpawners.Add(placement);
+				Prefabs.SetField(piece, "mPooledObjectSpawnersCount", 1);
+			}
+			mPrefabs["Kite"].GetComponent<BoxCollider>().size = new Vector3(100f, 200f, 2000f);
+			KiteSpawner kites = Object.FindObjectOfType(typeof(KiteSpawner)) as KiteSpawner;
+			kites.SpawnChance = 100f;
+			kites.MinSpawnTime = 0f;
+			(Object.FindObjectOfType(typeof(SoundManager)) as SoundManager).KiteCollected = new AudioClip("KiteCollected", 3f);
+
+			// The HUD's flight badge for each of the eleven ranks, which the scores these pickups bring soon reach
+			// (without them the new-rank display never ends, and neither does a run after its death).
+			HUD hud = Object.FindObjectOfType(typeof(HUD)) as HUD;
+			for (int i = hud.Badges.Count; i < 11; i++)
+			{
+				hud.Badges.Add(Add<UISprite>("Badge" + (i + 1), hud.transform));
+			}
+		}
+	}
+}
