@@ -2,8 +2,8 @@ using UnityEngine;
 
 namespace Example
 {
-	// What the collectables add to the pooled prefabs: hoops and flourishes ride the game layer (MoveWithGameLayer, back
-	// to the pool when far behind) and have a height for their grading (the renderer's bounds; the trigger is scaled with
+	// What the collectables add to the pooled prefabs: hoops and flourishes ride the game layer (MoveWithGameLayer; a
+	// flourish goes back to the pool when far behind, a hoop pools itself) and have a height for their grading (the renderer's bounds; the trigger is scaled with
 	// it); each countryside piece pops a LordaLia placement when it is laid, which (by day, past the Fuse KiteRequiredScore)
 	// brings LordaLia, who lets her kite go; the kite spawner then always gives it on the next plain piece, as big as a
 	// kite, with a three-second jingle.
@@ -13,7 +13,10 @@ namespace Example
 		{
 			foreach (string name in new[] { "SpeedHoop", "FlightFlourish" })
 			{
-				mPrefabs[name].AddComponent<MoveWithGameLayer>().Recycle = true;
+				MoveWithGameLayer move = mPrefabs[name].AddComponent<MoveWithGameLayer>();
+				move.Recycle = true;
+				// A hoop pools itself once it is behind and its boost is over.
+				move.RemoveWhenOffScreen = name != "SpeedHoop";
 				mPrefabs[name].transform.localScale = new Vector3(1f, 200f, 1f);
 				mPrefabs[name].GetComponent<BoxCollider>().size = new Vector3(60f, 1f, 2000f);
 			}

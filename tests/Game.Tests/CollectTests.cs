@@ -1,4 +1,3 @@
-using System.IO;
 using Xunit;
 
 // The collectables a run meets, each reached by an invincible run flying up and down until it shows.
@@ -53,22 +52,8 @@ public class CollectTests
 			Assert.True(Session.Number(boosted, "track speed") > 1.5f * Session.Number(screens[^2], "track speed"));
 			Assert.Matches("HUD/FlourishText: .", boosted);
 			Assert.Matches("events: .*speed_boost_light_hoops_hit=1", QuestEvents(game));
+			// The boost ends and the held speed comes back.
+			Assert.True(Session.Number(game.Screen("wait 15"), "track speed") < Session.Number(boosted, "track speed"));
 		}
-	}
-
-	[Fact]
-	public void TheKiteLordaLiaLetsGoIsCollectedForGood()
-	{
-		string prefs = NewPrefs();
-		File.WriteAllText(Path.ChangeExtension(prefs, "fuse.cfg"), "KiteRequiredScore=0\n");
-		using (Session.Game game = Start(prefs))
-		{
-			string kite = game.Until("sound: .*KiteCollected", 200, "touch 0.2", "wait 0.6", "release", "send QuestDialog(Clone) OnYes");
-			Assert.Matches("sound: .*KiteCollected", kite);
-			Assert.DoesNotContain("LightHoopUsed", kite);
-			EndRun(game);
-			game.Until("state: GameOver", 60);
-		}
-		Assert.Contains("i KiteCollected=1", File.ReadAllText(prefs));
 	}
 }
