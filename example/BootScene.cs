@@ -75,6 +75,7 @@ namespace Example
 			Mystery();
 			Rewards();
 			Collect();
+			Friends();
 
 			Wiring.FillScene();
 			Singleton<DialogManager>.Instance.ActiveDialog = null;

@@ -56,4 +56,15 @@ public class CollectTests
 			Assert.True(Session.Number(game.Screen("wait 15"), "track speed") < Session.Number(boosted, "track speed"));
 		}
 	}
+
+	[Fact]
+	public void AfterAKeyTheFriendPieceComesAndTheFriendsAreSaved()
+	{
+		using (Session.Game game = Start(NewPrefs()))
+		{
+			Assert.Matches("sound: .*FriendsSaved", game.Until("sound: .*FriendsSaved", 150, kZigzag));
+			EndRun(game);
+			Assert.Matches("Run Complete: .*Friends Saved=2", game.Output.ToString());
+		}
+	}
 }
