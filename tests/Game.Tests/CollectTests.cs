@@ -1,3 +1,4 @@
+using System.IO;
 using Xunit;
 
 // The collectables a run meets, each reached by an invincible run flying up and down until it shows.
@@ -66,5 +67,37 @@ public class CollectTests
 			EndRun(game);
 			Assert.Matches("Run Complete: .*Friends Saved=2", game.Output.ToString());
 		}
+	}
+
+	[Fact]
+	public void AFlightFlourishLoopsThePlayerAndCountsAsALightHoop()
+	{
+		using (Session.Game game = Start(NewPrefs()))
+		{
+			string loop = game.Until("switch: Flourish", 600, kZigzag);
+			Assert.Contains("switch: Flourish", loop);
+			EndRun(game);
+			Assert.Matches("Run Complete: .*Light Hoops Used=[1-9]", game.Output.ToString());
+		}
+	}
+
+	// The kite LordaLia lets go (from the first score with the Fuse KiteRequiredScore at 0), met by holding about
+	// the middle height, is the player's for good: the prefs saved at the end of the run hold it.
+	[Fact]
+	public void TheKiteIsCollectedForGood()
+	{
+		string prefs = NewPrefs();
+		File.WriteAllText(Path.ChangeExtension(prefs, "fuse.cfg"), "KiteRequiredScore=0\n");
+		using (Session.Game game = Start(prefs))
+		{
+			string screen = game.Screen();
+			for (int i = 0; i < 1500; i++)
+			{
+				screen = game.Screen(Session.Number(screen, "height") < 300 ? "touch 0.2" : "release", "send QuestDialog(Clone) OnYes", "wait 0.2");
+			}
+			EndRun(game);
+			game.Until("state: GameOver", 60);
+		}
+		Assert.Contains("i KiteCollected=1", File.ReadAllText(prefs));
 	}
 }
