@@ -27,13 +27,7 @@ public static class Session
 	// The same, starting the named scene.
 	public static string PlayScene(string scene, string prefs, params string[] lines)
 	{
-		ProcessStartInfo start = new ProcessStartInfo("dotnet", new[] { typeof(Example.Runner).Assembly.Location, scene, prefs })
-		{
-			RedirectStandardInput = true,
-			RedirectStandardOutput = true,
-			WorkingDirectory = Path.GetTempPath()
-		};
-		using (Process process = Process.Start(start))
+		using (Process process = Launch(scene, prefs))
 		{
 			process.StandardInput.WriteLine(string.Join("\n", lines));
 			process.StandardInput.Close();
@@ -41,6 +35,17 @@ public static class Session
 			process.WaitForExit();
 			return output;
 		}
+	}
+
+	// The example's start, its input and output redirected.
+	static Process Launch(string scene, string prefs)
+	{
+		return Process.Start(new ProcessStartInfo("dotnet", new[] { typeof(Example.Runner).Assembly.Location, scene, prefs })
+		{
+			RedirectStandardInput = true,
+			RedirectStandardOutput = true,
+			WorkingDirectory = Path.GetTempPath()
+		});
 	}
 
 	// A game that stays open, for a test that must act when something shows rather than at a set time.
@@ -51,12 +56,7 @@ public static class Session
 
 		public Game(string prefs, params string[] lines)
 		{
-			mProcess = Process.Start(new ProcessStartInfo("dotnet", new[] { typeof(Example.Runner).Assembly.Location, "Boot", prefs })
-			{
-				RedirectStandardInput = true,
-				RedirectStandardOutput = true,
-				WorkingDirectory = Path.GetTempPath()
-			});
+			mProcess = Launch("Boot", prefs);
 			Screen(lines);
 		}
 
