@@ -43,6 +43,8 @@ namespace Example
 
 		static void Mystery()
 		{
+			// The Christmas present waits ahead of the player, at a pickup's height, until a run brings it along.
+			mPrefabs["ChristmasPresent"].GetComponent<Present>().StartPos = new Vector3(1000f, 100f, 0f);
 			MysteryBoxController box = Object.FindObjectOfType(typeof(MysteryBoxController)) as MysteryBoxController;
 			foreach (var reward in kMysteryRewards)
 			{

@@ -53,6 +53,7 @@ namespace Example
 			skyController.Materials = Materials(4);
 			skyController.LowEndMaterials = Materials(4);
 			skyController.Cam = tk2dCam;
+			HolidayObjects(camera.GetComponent<Camera>(), sky.transform);
 
 			Pools();
 			Level();

@@ -28,6 +28,7 @@ namespace Example
 			}
 			List<string> buttons = new List<string>();
 			List<string> playing = new List<string>();
+			List<string> decorations = new List<string>();
 			foreach (GameObject go in Host.AllObjects)
 			{
 				if (!go.activeInHierarchy)
@@ -53,6 +54,10 @@ namespace Example
 						playing.Add(source.clip.name);
 					}
 				}
+				if (go.GetComponent<HolidaySpecificObject>() != null)
+				{
+					decorations.Add(go.name);
+				}
 				if (go.name.EndsWith("Button"))
 				{
 					buttons.Add(go.name);
@@ -65,6 +70,12 @@ namespace Example
 			if (buttons.Count > 0)
 			{
 				text.AppendLine("  buttons: " + string.Join(" ", buttons));
+			}
+			MoonLoader moon = Object.FindObjectOfType(typeof(MoonLoader)) as MoonLoader;
+			if (moon != null)
+			{
+				text.AppendLine(string.Format("  holiday: moon {0}, background {1}, decorations {2}", moon.NormalMoon ? "NormalMoon" : "HalloweenMoon",
+					Camera.main.backgroundColor, decorations.Count > 0 ? string.Join(" ", decorations) : "none"));
 			}
 			foreach (string line in Host.GuiLines)
 			{

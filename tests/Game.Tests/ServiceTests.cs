@@ -100,10 +100,38 @@ public class ServiceTests
 		string[] lines = { "wait 1", "send StateManager OnOptionsPressed", "wait 0.5", "screen" };
 		DateTime now = DateTime.Now;
 		bool christmas = now.Month == 12 && now.Day >= 18 && now.Day < 31;
-		Assert.Contains(christmas ? "Theme: Halloween" : "Theme: Classic", Session.Play(byDate, lines));
+		string dated = Session.Play(byDate, lines), overridden = Session.Play(halloween, lines);
+		Assert.Contains(christmas ? "Theme: Halloween" : "Theme: Classic", dated);
+		Assert.Contains(christmas ? "moon NormalMoon, background RGBA(0.000, 0.500, 0.200, 1.000), decorations ChristmasDecorations" : "moon HalloweenMoon", dated);
 		Assert.Contains("i SeenChristmas=" + (christmas ? 1 : 0), File.ReadAllText(byDate));
-		Assert.Contains("Theme: Halloween", Session.Play(halloween, lines));
+		Assert.Contains("Theme: Halloween", overridden);
+		Assert.Contains("moon NormalMoon, background RGBA(1.000, 0.500, 0.000, 1.000), decorations HalloweenDecorations", overridden);
 		Assert.Contains("i SeenHalloween=1", File.ReadAllText(halloween));
+	}
+
+	// In the Christmas period, with the remote ChristmasPresent on, the present waits on the track of the first run (to
+	// Christmas music) and opens at its end as a mystery box of a thousand orbs; it is given once. Out of it, neither.
+	[Fact]
+	public void TheChristmasPresentIsGivenOnceAndOpensAsAMysteryBox()
+	{
+		string prefs = Session.NewPrefs(kUpdate2);
+		File.WriteAllText(Path.ChangeExtension(prefs, "fuse.cfg"), "ChristmasPresent=true\n");
+		DateTime now = DateTime.Now;
+		bool christmas = now.Month == 12 && now.Day >= 18 && now.Day < 31;
+		for (int boot = 0; boot < 2; boot++)
+		{
+			using (Session.Game game = new Session.Game(prefs, "wait 1", "send StartScreen OnPlayPressed", "wait 3"))
+			{
+				Assert.Equal(christmas, game.Screen().Contains("ChristmasClips"));
+				string end = game.Until("state: (MysteryBox|GameOver)", 120);
+				Assert.Equal(christmas && boot == 0, end.StartsWith("state: MysteryBox"));
+				if (end.StartsWith("state: MysteryBox"))
+				{
+					Assert.Contains("MysteryState/RewardLabel: Merry Christmas!", game.Screen("send MysteryState OnChestPressed", "wait 3"));
+					Assert.Contains("GameOverState/OrbCurrencyLabel: 1000", game.Until("state: GameOver", 30));
+				}
+			}
+		}
 	}
 
 	[Fact]
