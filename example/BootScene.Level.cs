@@ -44,6 +44,35 @@ namespace Example
 				FloorChanger(outOf, 512f, floor.Item4, FloorHeightChanger.HeightTypes.Standard);
 				outOf.PieceRef.CanTransitionThemesFrom = true;
 			}
+			Signs(caves, id);
+		}
+
+		// The signs in the caves: a fish sign in the water brings the jumping fish next (a FishFormation of three angler
+		// fish at the height of the water, a FishSet), and a rock-trap sign on the way out of the water brings a piece of
+		// rock traps (a falling rock's trigger is at a flying height, so running under it or flying over it passes).
+		static void Signs(List<PieceMetadata> caves, int id)
+		{
+			FloorHeightChanger.HeightTypes water = FloorHeightChanger.HeightTypes.Water;
+			Hazard("Cave_Water_FishSign", FloorType.Water, FloorType.Water, water, 0f, caves, ++id).PieceRef.SignType = SignPieceType.Fish;
+			PieceMetadata fish = Hazard("Cave_Water_Fish", FloorType.Water, FloorType.Water, water, 0f, caves, ++id);
+			fish.PieceRef.Obstacle = ObstacleType.Fish;
+			fish.PieceRef.ValidNextFloorTypes.Add(FloorType.Water_To_Path);
+			PieceMetadata rockSign = Hazard("Cave_Water_To_Path_RockTrapSign", FloorType.Water_To_Path, FloorType.Path, water, -512f, caves, ++id);
+			FloorChanger(rockSign, 512f, water, FloorHeightChanger.HeightTypes.Standard);
+			rockSign.PieceRef.SignType = SignPieceType.RockTraps;
+			PieceMetadata rocks = Piece("Cave_RockTraps", PieceTheme.TheCaves, FloorType.Path, FloorType.Path, caves[0].transform.parent, ++id);
+			rocks.PieceRef.Obstacle = ObstacleType.RockTrap;
+			caves.Add(rocks);
+
+			GameObject formation = mPrefabs["FishTrap"];
+			formation.AddComponent<MoveWithGameLayer>().Recycle = true;
+			for (int i = 1; i <= 3; i++)
+			{
+				FishPlacement placement = Add<FishPlacement>("FishPlacement" + i, formation.transform);
+				placement.transform.localPosition = new Vector3(256f * i, 0f, 0f);
+				formation.GetComponent<FishFormation>().Fishes.Add(placement);
+			}
+			Add<FishSet>("FishSet");
 		}
 
 		// A cave piece with water or spikes over the part of its width from `start` on (or up to -start).

@@ -17,9 +17,10 @@ namespace Example
 			if (game != null && game.Switch != null && states != null && states.State != StateManager.States.Start)
 			{
 				LevelController level = Singleton<LevelController>.Instance;
-				text.AppendLine(string.Format("switch: {0}, height {1:0}, ceiling {6:0}, track speed {2:0}, distance {3:0}, orbs {4}, score {5}, theme {7}, sky {8}, fog {9}",
+				text.AppendLine(string.Format("switch: {0}, height {1:0}, ceiling {6:0}, track speed {2:0}, distance {3:0}, orbs {4}, score {5}, theme {7}, sky {8}, fog {9}, piece {10}",
 					game.Switch.m_state, game.Switch.transform.position.y, game.TrackSpeed, game.DistanceRan, game.OrbsCollected, Singleton<Scoring>.Instance.Score,
-					game.CeilingHeight, level.CurrentTheme, Singleton<SkyController>.Instance.CurrentSky, level.FogRef.mSprite.color));
+					game.CeilingHeight, level.CurrentTheme, Singleton<SkyController>.Instance.CurrentSky, level.FogRef.mSprite.color,
+					level.GetPieceAtPosition(game.Switch.transform.position.x)?.name));
 			}
 			DialogManager dialogs = Object.FindObjectOfType(typeof(DialogManager)) as DialogManager;
 			if (dialogs != null && dialogs.ActiveDialog != null)

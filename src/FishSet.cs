@@ -54,12 +54,13 @@ public class FishSet : Singleton<FishSet>
 
 	public void DeregisterFish(FishSetPiece fsp)
 	{
-		if (mFishes.Remove(fsp) && fsp.HasBeenCollected)
+		bool removed = mFishes.Remove(fsp);
+		if (removed && fsp.HasBeenCollected)
 		{
 			mFishCollectedCount++;
 			Singleton<QuestManager>.Instance.CachedQuestEventEntries["jumping_fish_light_orbs_collected"].Value++;
 		}
-		if (mFishes.Count <= 0)
+		if (removed && mFishes.Count <= 0)
 		{
 			if (mFishCollectedCount == mFishInThisSet)
 			{

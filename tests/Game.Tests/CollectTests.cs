@@ -69,6 +69,32 @@ public class CollectTests
 		}
 	}
 
+	// A missed key brings the friend piece too; with no key the friends are ignored.
+	[Fact]
+	public void WithoutAKeyTheFriendsAreIgnored()
+	{
+		using (Session.Game game = Start(NewPrefs()))
+		{
+			Assert.Matches("sound: .*FriendsIgnored", game.Until("sound: .*FriendsIgnored", 150, "send QuestDialog(Clone) OnYes"));
+			EndRun(game);
+			Assert.Matches("Run Complete: .*Friends Ignored=[1-9][0-9]*, Friends Saved=0", game.Output.ToString());
+		}
+	}
+
+	// A fish sign in the cave water brings a set of three jumping fish; running through all of them completes the set.
+	[Fact]
+	public void AWholeFishSetIsPraisedCountedAndReported()
+	{
+		using (Session.Game game = Start(NewPrefs()))
+		{
+			game.Until("piece Cave_Water_Fish", 900, "send QuestDialog(Clone) OnYes");
+			Assert.Contains("HUD/FlourishText: Perfect!", game.Until("HUD/FlourishText: Perfect!", 5));
+			Assert.Matches("events: .*jumping_fish_light_orbs_collected=3\\b", QuestEvents(game));
+			EndRun(game);
+			Assert.Matches("Run Complete: .*Fish Sets Completed=1,", game.Output.ToString());
+		}
+	}
+
 	[Fact]
 	public void AFlightFlourishLoopsThePlayerAndCountsAsALightHoop()
 	{

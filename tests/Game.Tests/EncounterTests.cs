@@ -60,6 +60,28 @@ public class EncounterTests
 		Assert.Contains("theme TheForest, sky Night, fog RGBA(0.200, 0.400, 0.200, 1.000)", screens[1]);
 	}
 
+	// A rock-trap sign on the way out of the cave water brings the falling rocks: met at their height they kill, and
+	// the second death by them brings the hint at game over.
+	[Fact]
+	public void FallingRocksKillAndTheSecondDeathByThemBringsTheHint()
+	{
+		string prefs = Session.NewPrefs(("DoneFlightTutorial", 1), ("DoneShootTutorial", 1), ("HasUnlockedUpdate2Features", 1), ("PlayedSinceUpdate2", 1),
+			("DeathByRockTrapsTotal", 1));
+		using (Session.Game game = new Session.Game(prefs, "wait 1", "send StartScreen OnPlayPressed", kInvincible))
+		{
+			string screen = game.Until("piece Cave_Water_To_Path_RockTrapSign", 900, "send QuestDialog(Clone) OnYes");
+			bool mortal = false;
+			for (int i = 0; i < 300 && !screen.Contains("switch: Dead"); i++)
+			{
+				bool rocks = !mortal && screen.Contains("piece Cave_RockTraps");
+				mortal |= rocks;
+				screen = game.Screen(Session.Number(screen, "height") < 160 ? "touch 0.2" : "release", rocks ? kInvincible : "#", "wait 0.1");
+			}
+			Assert.Contains("Cause of Death=Rock Traps", game.Output.ToString());
+			Assert.Contains("Watch out for the sign", game.Until("Watch out for the sign", 60));
+		}
+	}
+
 	[Fact]
 	public void WaterAndSpikesInTheCavesKill()
 	{
