@@ -41,4 +41,21 @@ public class RunEndTests
 		Assert.StartsWith("state: Start", screens[2]);
 		Assert.Contains("StartScreen/BestDistance: " + distance, screens[2]);
 	}
+
+	// Before the start modes are unlocked, game over tells how far is left to run; past that distance in all runs it
+	// unlocks them with a gift of orbs.
+	[Fact]
+	public void GameOverUnlocksTheStartModesPastTheirDistance()
+	{
+		foreach (int ranBefore in new[] { 0, 280 })
+		{
+			string prefs = Session.NewPrefs(("DoneFlightTutorial", 1), ("DoneShootTutorial", 1), ("PlayedSinceUpdate2", 1), ("DistanceRanTotal", ranBefore));
+			using (Session.Game game = new Session.Game(prefs, "wait 1", "send StartScreen OnPlayPressed"))
+			{
+				string over = game.Until("dialog: ", 120);
+				Assert.StartsWith("state: GameOver", over);
+				Assert.Matches(ranBefore == 0 ? "Run another [0-9]+ m in one run" : "(?s)OrbCurrencyLabel: 1000.*You have unlocked the start modes!", over);
+			}
+		}
+	}
 }
