@@ -64,13 +64,13 @@ namespace Example
 			rocks.PieceRef.Obstacle = ObstacleType.RockTrap;
 			caves.Add(rocks);
 
-			GameObject formation = mPrefabs["FishTrap"];
-			formation.AddComponent<MoveWithGameLayer>().Recycle = true;
+			FishFormation formation = mPrefabs["FishTrap"].GetComponent<FishFormation>();
+			formation.gameObject.AddComponent<MoveWithGameLayer>().Recycle = true;
 			for (int i = 1; i <= 3; i++)
 			{
 				FishPlacement placement = Add<FishPlacement>("FishPlacement" + i, formation.transform);
 				placement.transform.localPosition = new Vector3(256f * i, 0f, 0f);
-				formation.GetComponent<FishFormation>().Fishes.Add(placement);
+				formation.Fishes.Add(placement);
 			}
 			Add<FishSet>("FishSet");
 		}

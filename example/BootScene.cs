@@ -24,7 +24,8 @@ namespace Example
 			("Kite", typeof(KiteCollectable), "Kite"), ("MysteryBox", typeof(MysteryBoxCollectable), "MysteryBox"),
 			("FlightFlourish", typeof(FlightFlourish), "FlightLoop"), ("SpeedHoop", typeof(SpeedHoop), "SpeedHoop"),
 			("RockTrap", typeof(FallingRock), "Obstacle_RockTraps"), ("FishTrap", typeof(FishFormation), ""),
-			("AnglerFish", typeof(FishSetPiece), "Fish"), ("AnglerFishCave", typeof(FishSetPiece), "Fish"), ("LordaLia", typeof(LordaLia), ""), ("LordaLiaPlacement", typeof(LordaLiaPlacement), "")
+			("AnglerFish", typeof(FishSetPiece), "Fish"), ("AnglerFishCave", typeof(FishSetPiece), "Fish"),
+			("LordaLia", typeof(LordaLia), ""), ("LordaLiaPlacement", typeof(LordaLiaPlacement), "")
 		};
 
 		static readonly Dictionary<string, GameObject> mPrefabs = new Dictionary<string, GameObject>();

@@ -10,11 +10,14 @@ public class EncounterTests
 		return Play(0, lines);
 	}
 
+	static string NewPrefs(params (string key, int value)[] more)
+	{
+		return Session.NewPrefs([("DoneFlightTutorial", 1), ("DoneShootTutorial", 1), ("HasUnlockedUpdate2Features", 1), ("PlayedSinceUpdate2", 1), .. more]);
+	}
+
 	static string Play(int doubleOrbs, params string[] lines)
 	{
-		string prefs = Session.NewPrefs(("DoneFlightTutorial", 1), ("DoneShootTutorial", 1), ("HasUnlockedUpdate2Features", 1),
-			("PlayedSinceUpdate2", 1), ("OrbCurrency", 10), ("DoubleOrbReward", doubleOrbs));
-		return Session.Play(prefs, ["wait 1", "send StartScreen OnPlayPressed", .. lines]);
+		return Session.Play(NewPrefs(("OrbCurrency", 10), ("DoubleOrbReward", doubleOrbs)), ["wait 1", "send StartScreen OnPlayPressed", .. lines]);
 	}
 
 	// Invincible, it flies up and falls twelve times through the orb waves, then dies and the run ends.
@@ -65,9 +68,7 @@ public class EncounterTests
 	[Fact]
 	public void FallingRocksKillAndTheSecondDeathByThemBringsTheHint()
 	{
-		string prefs = Session.NewPrefs(("DoneFlightTutorial", 1), ("DoneShootTutorial", 1), ("HasUnlockedUpdate2Features", 1), ("PlayedSinceUpdate2", 1),
-			("DeathByRockTrapsTotal", 1));
-		using (Session.Game game = new Session.Game(prefs, "wait 1", "send StartScreen OnPlayPressed", kInvincible))
+		using (Session.Game game = new Session.Game(NewPrefs(("DeathByRockTrapsTotal", 1)), "wait 1", "send StartScreen OnPlayPressed", kInvincible))
 		{
 			string screen = game.Until("piece Cave_Water_To_Path_RockTrapSign", 900, "send QuestDialog(Clone) OnYes");
 			bool mortal = false;
@@ -85,8 +86,7 @@ public class EncounterTests
 	[Fact]
 	public void WaterAndSpikesInTheCavesKill()
 	{
-		string prefs = Session.NewPrefs(("DoneFlightTutorial", 1), ("DoneShootTutorial", 1), ("HasUnlockedUpdate2Features", 1), ("PlayedSinceUpdate2", 1));
-		using (Session.Game game = new Session.Game(prefs, "wait 1", "send StartScreen OnPlayPressed", kInvincible))
+		using (Session.Game game = new Session.Game(NewPrefs(), "wait 1", "send StartScreen OnPlayPressed", kInvincible))
 		{
 			Assert.Matches("switch: Running, height -[0-9]+.*theme TheCaves", game.Until("switch: Running, height -[0-9]+.*theme TheCaves", 900, "send QuestDialog(Clone) OnYes"));
 			Assert.Contains("switch: Dead", game.Screen(kInvincible, "wait 1"));

@@ -7,6 +7,9 @@ public class ServiceTests
 {
 	static readonly (string, int)[] kUpdate2 = { ("DoneFlightTutorial", 1), ("DoneShootTutorial", 1), ("HasUnlockedUpdate2Features", 1), ("PlayedSinceUpdate2", 1) };
 
+	// Today is in the Christmas period (18 to 30 December), as Holidays reckons it.
+	static readonly bool kChristmas = DateTime.Now.Month == 12 && DateTime.Now.Day >= 18 && DateTime.Now.Day < 31;
+
 	// Plays with the Fuse configuration file (key=value lines) that the example reads beside the prefs file.
 	static string Play(string prefs, string configuration, params string[] lines)
 	{
@@ -98,12 +101,10 @@ public class ServiceTests
 		string byDate = Session.NewPrefs(kUpdate2);
 		string halloween = Session.NewPrefs([.. kUpdate2, ("HolidayOverrideByUser_Halloween", 1)]);
 		string[] lines = { "wait 1", "send StateManager OnOptionsPressed", "wait 0.5", "screen" };
-		DateTime now = DateTime.Now;
-		bool christmas = now.Month == 12 && now.Day >= 18 && now.Day < 31;
 		string dated = Session.Play(byDate, lines), overridden = Session.Play(halloween, lines);
-		Assert.Contains(christmas ? "Theme: Halloween" : "Theme: Classic", dated);
-		Assert.Contains(christmas ? "moon NormalMoon, background RGBA(0.000, 0.500, 0.200, 1.000), decorations ChristmasDecorations" : "moon HalloweenMoon", dated);
-		Assert.Contains("i SeenChristmas=" + (christmas ? 1 : 0), File.ReadAllText(byDate));
+		Assert.Contains(kChristmas ? "Theme: Halloween" : "Theme: Classic", dated);
+		Assert.Contains(kChristmas ? "moon NormalMoon, background RGBA(0.000, 0.500, 0.200, 1.000), decorations ChristmasDecorations" : "moon HalloweenMoon", dated);
+		Assert.Contains("i SeenChristmas=" + (kChristmas ? 1 : 0), File.ReadAllText(byDate));
 		Assert.Contains("Theme: Halloween", overridden);
 		Assert.Contains("moon NormalMoon, background RGBA(1.000, 0.500, 0.000, 1.000), decorations HalloweenDecorations", overridden);
 		Assert.Contains("i SeenHalloween=1", File.ReadAllText(halloween));
@@ -116,15 +117,13 @@ public class ServiceTests
 	{
 		string prefs = Session.NewPrefs(kUpdate2);
 		File.WriteAllText(Path.ChangeExtension(prefs, "fuse.cfg"), "ChristmasPresent=true\n");
-		DateTime now = DateTime.Now;
-		bool christmas = now.Month == 12 && now.Day >= 18 && now.Day < 31;
 		for (int boot = 0; boot < 2; boot++)
 		{
 			using (Session.Game game = new Session.Game(prefs, "wait 1", "send StartScreen OnPlayPressed", "wait 3"))
 			{
-				Assert.Equal(christmas, game.Screen().Contains("ChristmasClips"));
+				Assert.Equal(kChristmas, game.Screen().Contains("ChristmasClips"));
 				string end = game.Until("state: (MysteryBox|GameOver)", 120);
-				Assert.Equal(christmas && boot == 0, end.StartsWith("state: MysteryBox"));
+				Assert.Equal(kChristmas && boot == 0, end.StartsWith("state: MysteryBox"));
 				if (end.StartsWith("state: MysteryBox"))
 				{
 					Assert.Contains("MysteryState/RewardLabel: Merry Christmas!", game.Screen("send MysteryState OnChestPressed", "wait 3"));
