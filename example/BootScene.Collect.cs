@@ -20,6 +20,14 @@ namespace Example
 				mPrefabs[name].transform.localScale = new Vector3(1f, 200f, 1f);
 				mPrefabs[name].GetComponent<BoxCollider>().size = new Vector3(60f, 1f, 2000f);
 			}
+			// A flourish's light orbs lie along the way the player is carried through it (to 500 ahead, 30 below its middle).
+			FlightFlourish flourish = mPrefabs["FlightFlourish"].GetComponent<FlightFlourish>();
+			for (int i = 1; i <= 4; i++)
+			{
+				LightOrbPlacement orb = Add<LightOrbPlacement>("LightOrbPlacement" + i, flourish.transform);
+				orb.transform.localPosition = new Vector3(100f * i, -30f / 200f, 0f);
+				flourish.LightOrbPlacements.Add(orb);
+			}
 
 			mPrefabs["LordaLia"].GetComponent<LordaLia>().Kite = Add<Animation>("Kite", mPrefabs["LordaLia"].transform).gameObject;
 			PieceController pieces = Object.FindObjectOfType(typeof(PieceController)) as PieceController;

@@ -73,6 +73,13 @@ namespace Example
 				formation.Fishes.Add(placement);
 			}
 			Add<FishSet>("FishSet");
+			// Each fish jumps with a light orb (worth a fish's points) that follows it.
+			foreach (string angler in new[] { "AnglerFish", "AnglerFishCave" })
+			{
+				LightOrbPlacement orb = Add<LightOrbPlacement>("LightOrbPlacement", mPrefabs[angler].transform);
+				orb.IsForAFish = true;
+				mPrefabs[angler].AddComponent<Fish>().LightOrb = orb;
+			}
 		}
 
 		// A cave piece with water or spikes over the part of its width from `start` on (or up to -start).

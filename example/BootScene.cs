@@ -12,7 +12,7 @@ namespace Example
 	{
 		// Every pooled prefab the game pops by name: the component it carries and the tag of its trigger collider.
 		static readonly (string name, Type component, string tag)[] kPooled = {
-			("LightOrb", typeof(LightOrb), "LightOrb"), ("Bullet", typeof(Bullet), "Bullet"), ("Bullet_NonLethal", typeof(BaddieDeathEffectTracked), ""),
+			("LightOrb", typeof(LightOrb), "LightOrb"), ("Bullet", typeof(Bullet), ""), ("Bullet_NonLethal", typeof(BaddieDeathEffectTracked), ""),
 			("PlayerDeathEffect", typeof(PlayerDeathEffect), ""), ("PlayerDeathEffectWater", typeof(PlayerDeathEffect), ""),
 			("PlayerDeathEffectWaterCave", typeof(PlayerDeathEffect), ""), ("BaddieDeathEffectHornet", typeof(BaddieDeathEffect), ""),
 			("BaddieDeathEffectRedHornet", typeof(BaddieDeathEffect), ""), ("BaddieDeathEffectSlug", typeof(BaddieDeathEffect), ""),
@@ -25,7 +25,8 @@ namespace Example
 			("FlightFlourish", typeof(FlightFlourish), "FlightLoop"), ("SpeedHoop", typeof(SpeedHoop), "SpeedHoop"),
 			("RockTrap", typeof(FallingRock), "Obstacle_RockTraps"), ("FishTrap", typeof(FishFormation), ""),
 			("AnglerFish", typeof(FishSetPiece), "Fish"), ("AnglerFishCave", typeof(FishSetPiece), "Fish"),
-			("LordaLia", typeof(LordaLia), ""), ("LordaLiaPlacement", typeof(LordaLiaPlacement), "")
+			("LordaLia", typeof(LordaLia), ""), ("LordaLiaPlacement", typeof(LordaLiaPlacement), ""),
+			("AmmoCrateSlug", typeof(AmmoCrate), "Ammo"), ("KeySlug", typeof(Key), "Key"), ("MysteryBoxSlug", typeof(MysteryBoxCollectable), "MysteryBox")
 		};
 
 		static readonly Dictionary<string, GameObject> mPrefabs = new Dictionary<string, GameObject>();
@@ -140,11 +141,24 @@ namespace Example
 				{
 					Trigger(prefab, pooled.tag);
 				}
+				// A baddie bursts into its light orbs (from its LocalSpawnPosition) when shot.
+				if (typeof(Baddie).IsAssignableFrom(pooled.component))
+				{
+					prefab.AddComponent<LocalSpawnPosition>();
+					Add<LightOrbExplosion>("LightOrbExplosion", prefab.transform);
+				}
 				mPrefabs[pooled.name] = Pooled(pool, prefab);
 			}
+			// The cherry's trigger is its own unit sphere, which grows with it as it flies (75 times: a cherry's width).
+			GameObject bullet = mPrefabs["Bullet"];
+			bullet.tag = "Bullet";
+			bullet.GetComponent<Bullet>().BulletCollider = bullet.AddComponent<SphereCollider>();
+			bullet.GetComponent<SphereCollider>().isTrigger = true;
 			Add<Animation>("Mantis", mPrefabs["RockTrap"].transform);
 			Add<Animation>("RockTrap", mPrefabs["RockTrap"].transform);
 			mPrefabs["Slug"].GetComponent<Slug>().Bullet = mPrefabs["SlugBullet"];
+			// The slime grows a hundred times as it flies: its trigger is a slime's size then.
+			mPrefabs["SlugBullet"].GetComponent<BoxCollider>().size = new Vector3(0.6f, 0.6f, 20f);
 
 			Add<LightOrbSpawner>("LightOrbSpawner").LightOrbPrefab = mPrefabs["LightOrb"];
 			Add<BaddieSpawner>("BaddieSpawner");
@@ -159,11 +173,17 @@ namespace Example
 			Collectables(Add<MysteryBoxSpawner>("MysteryBoxSpawner"), mPrefabs["MysteryBox"]);
 		}
 
-		// A collectable spawner: a slug drops the same collectable that the track gives.
+		// A collectable spawner: a slug fires its own variant of the collectable, which a BaddieBullet lobs at the player.
 		static void Collectables(CollectableSpawner spawner, GameObject prefab)
 		{
 			spawner.Prefab = prefab;
-			spawner.SlugPrefab = prefab;
+			spawner.SlugPrefab = mPrefabs.ContainsKey(prefab.name + "Slug") ? mPrefabs[prefab.name + "Slug"] : prefab;
+			if (spawner.SlugPrefab != prefab)
+			{
+				BaddieBullet lob = spawner.SlugPrefab.AddComponent<BaddieBullet>();
+				lob.m_bulletType = BaddieBullet.BulletType.Normal;
+				lob.m_gravity = 650f;
+			}
 		}
 
 		static GameObject Pooled(GOPool pool, GameObject prefab)
@@ -215,9 +235,10 @@ namespace Example
 			}
 
 			LevelController level = Add<LevelController>("LevelController");
-			level.Background1 = new LayerRange { LayerType = ParallaxLayer.Background1 };
-			level.Background2 = new LayerRange { LayerType = ParallaxLayer.Background2 };
-			level.Background3 = new LayerRange { LayerType = ParallaxLayer.Background3 };
+			// Each layer scrolls at its own part of the track speed, the farther the slower.
+			level.Background1 = new LayerRange { LayerType = ParallaxLayer.Background1, CountrysideParallaxSpeed = 0.6f, ForestParallaxSpeed = 0.6f, CavesParallaxedSpeed = 0.6f };
+			level.Background2 = new LayerRange { LayerType = ParallaxLayer.Background2, CountrysideParallaxSpeed = 0.4f, ForestParallaxSpeed = 0.4f, CavesParallaxedSpeed = 0.4f };
+			level.Background3 = new LayerRange { LayerType = ParallaxLayer.Background3, CountrysideParallaxSpeed = 0.2f, ForestParallaxSpeed = 0.2f, CavesParallaxedSpeed = 0.2f };
 		}
 
 		static PieceMetadata Piece(string name, PieceTheme theme, FloorType floor, FloorType next, Transform holder, int id)
@@ -283,18 +304,24 @@ namespace Example
 		static void Interface()
 		{
 			UIRoot root = Add<UIRoot>("UI Root");
-			Add<Camera>("UI Camera", root.transform).gameObject.AddComponent<UICamera>();
+			Camera uiCamera = Add<Camera>("UI Camera", root.transform);
+			uiCamera.gameObject.AddComponent<UICamera>();
 			StateManager states = Add<StateManager>("StateManager", root.transform);
 			states.StartState = Screen<StartScreen>(root).gameObject;
 			HUD hud = Add<HUD>("HUD", root.transform);
 			states.HudState = hud.gameObject;
 			hud.PauseButton = Add<BoxCollider>("PauseButton", hud.transform).gameObject;
+			// In the HUD's top right corner, out of the way of the touches that fly and shoot.
+			hud.PauseButton.transform.position = uiCamera.ViewportToWorldPoint(new Vector3(0.95f, 0.9f, 0f));
 			Add<HUDFlyButton>("HUDFlyButton", hud.transform);
 			Add<HUDShootButton>("HUDShootButton", hud.transform);
 			states.PauseState = Screen<PauseState>(root).gameObject;
 			states.GameOverState = Screen<GameOverState>(root);
 			states.CreditsState = Screen<CreditsState>(root).gameObject;
-			states.GetALifeState = Screen<GetALifeState>(root).gameObject;
+			GetALifeState getALife = Screen<GetALifeState>(root);
+			// The hearts that beat while it waits: the orb heart, and the ad heart that goes when the extra-life ad is off.
+			getALife.HeartsToBeat = new[] { Add<UISprite>("OrbHeart", getALife.transform).gameObject, Add<UISprite>("AdHeart", getALife.transform).gameObject };
+			states.GetALifeState = getALife.gameObject;
 			states.MysteryState = Screen<MysteryState>(root).gameObject;
 			states.Options = Screen<OptionsState>(root).gameObject;
 			states.Common = Screen<CommonGUI>(root);

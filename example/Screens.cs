@@ -17,10 +17,10 @@ namespace Example
 			if (game != null && game.Switch != null && states != null && states.State != StateManager.States.Start)
 			{
 				LevelController level = Singleton<LevelController>.Instance;
-				text.AppendLine(string.Format("switch: {0}, height {1:0}, ceiling {6:0}, track speed {2:0}, distance {3:0}, orbs {4}, score {5}, theme {7}, sky {8}, fog {9}, piece {10}",
+				text.AppendLine(string.Format("switch: {0}, height {1:0}, ceiling {6:0}, track speed {2:0}, distance {3:0}, orbs {4}, score {5}, theme {7}, sky {8}, fog {9}, piece {10}, parallax {11}",
 					game.Switch.m_state, game.Switch.transform.position.y, game.TrackSpeed, game.DistanceRan, game.OrbsCollected, Singleton<Scoring>.Instance.Score,
 					game.CeilingHeight, level.CurrentTheme, Singleton<SkyController>.Instance.CurrentSky, level.FogRef.mSprite.color,
-					level.GetPieceAtPosition(game.Switch.transform.position.x)?.name));
+					level.GetPieceAtPosition(game.Switch.transform.position.x)?.name, Parallax(level)));
 			}
 			DialogManager dialogs = Object.FindObjectOfType(typeof(DialogManager)) as DialogManager;
 			if (dialogs != null && dialogs.ActiveDialog != null)
@@ -84,6 +84,18 @@ namespace Example
 			}
 			text.AppendLine("--");
 			return text.ToString();
+		}
+
+		// The x of the first object still scrolling in each parallax layer, nearest first.
+		static string Parallax(LevelController level)
+		{
+			List<string> xs = new List<string>();
+			foreach (ParallaxLayer layer in new[] { ParallaxLayer.Background1, ParallaxLayer.Background2, ParallaxLayer.Background3 })
+			{
+				ParallaxedObjectMetadata first = level.ActiveParallaxedObjects.Find(scrolling => scrolling.PORef.IsActive && scrolling.PORef.Layer == layer);
+				xs.Add(first != null ? first.transform.position.x.ToString("0") : "none");
+			}
+			return string.Join(" ", xs);
 		}
 	}
 }

@@ -38,12 +38,26 @@ public class EncounterTests
 		Assert.Contains("GameOverState/OrbCurrencyLabel: 16", twice[1]);
 	}
 
+	// A touch in the middle of the screen shoots: the ground spider hit dies for its points and its kill, and bursts
+	// into orbs that fly to the player; a bullet with nothing in its path hits nothing.
 	[Fact]
-	public void ABulletKillsABaddieForScoreAndTheStats()
+	public void AShotGroundSpiderDiesForItsPointsAndBurstsItsOrbs()
 	{
-		string output = Play("wait 3", "touch 0.8", "release", "wait 2", "screen", "quit");
-		Assert.Contains("score 2500", Session.Screens(output)[0]);
-		Assert.Contains("Spiders Killed=1", Play("wait 3", "touch 0.8", "release", "wait 40"));
+		using (Session.Game game = new Session.Game(NewPrefs(("OrbCurrency", 10)), "wait 1", "send StartScreen OnPlayPressed"))
+		{
+			string screen = game.Screen();
+			for (int i = 0; i < 900 && !screen.Contains("SpiderWalk"); i++)
+			{
+				screen = game.Screen("wait 0.1");
+			}
+			string before = game.Screen("wait 1.2", "touch 0.5", "release");
+			string shot = game.Screen("wait 2");
+			Assert.Contains("switch: Running", shot);
+			Assert.Equal(Session.Number(before, "score") + 2500, Session.Number(shot, "score"));
+			Assert.Equal(Session.Number(before, "orbs") + 3, Session.Number(shot, "orbs"));
+			Assert.Matches("Spiders Killed=1,", game.Until("switch: Dead", 120) + game.Output);
+		}
+		Assert.Contains("score 0,", Session.Screens(Play("wait 3", "touch 0.8", "release", "wait 2", "screen", "quit"))[0]);
 	}
 
 	[Fact]

@@ -2,44 +2,56 @@ using Xunit;
 
 public class RunEndTests
 {
-	static string[] PlayUntilDeath(int orbs, params string[] lines)
+	// A run with no input, on the given orbs and Fuse configuration, until the player dies and the offer of another life shows.
+	static Session.Game UntilTheOffer(int orbs, string configuration, out string offer)
 	{
 		string prefs = Session.NewPrefs(("DoneFlightTutorial", 1), ("DoneShootTutorial", 1), ("OrbCurrency", orbs),
 			("HasUnlockedUpdate2Features", 1), ("PlayedSinceUpdate2", 1));
-		return Session.Screens(Session.Play(prefs, ["wait 1", "send StartScreen OnPlayPressed", "wait 46", "screen", .. lines]));
+		System.IO.File.WriteAllText(System.IO.Path.ChangeExtension(prefs, "fuse.cfg"), configuration);
+		Session.Game game = new Session.Game(prefs, "wait 1", "send StartScreen OnPlayPressed");
+		offer = game.Until("state: GetALife", 120);
+		return game;
 	}
 
+	// With the extra-life ad off, the offer is for orbs alone; bought, the run goes on.
 	[Fact]
 	public void AnotherLifeForOrbsGoesOnWithTheRun()
 	{
-		string[] screens = PlayUntilDeath(5000, "send GetALifeState OnBuyForOrbsPressed", "wait 3", "screen");
-		Assert.StartsWith("state: GetALife", screens[0]);
-		Assert.Contains("Continue your run for 500 Light Orbs.", screens[0]);
-		Assert.StartsWith("state: Game", screens[1]);
-		Assert.Contains("switch: Running", screens[1]);
-		Assert.InRange(Session.Number(screens[1], "distance"), Session.Number(screens[0], "distance") + 1f, 10000f);
+		using (Session.Game game = UntilTheOffer(5000, "Ads_ExtraLife_IsActive=false\n", out string offer))
+		{
+			Assert.StartsWith("state: GetALife", offer);
+			Assert.Contains("you can continue your run for 500 Light Orbs.", offer);
+			Assert.Contains("ExtraLifeHeartBeat", offer);
+			string after = game.Screen("send GetALifeState OnBuyForOrbsPressed", "wait 3");
+			Assert.StartsWith("state: Game", after);
+			Assert.Contains("switch: Running", after);
+			Assert.InRange(Session.Number(after, "distance"), Session.Number(offer, "distance") + 1f, 10000f);
+		}
 	}
 
 	[Fact]
 	public void TooFewOrbsBuyNoLifeAndTheCountdownEndsTheRun()
 	{
-		string[] screens = PlayUntilDeath(100, "send GetALifeState OnBuyForOrbsPressed", "wait 1", "screen", "wait 30", "screen");
-		Assert.Contains("You do not have enough Light Orbs", screens[0]);
-		Assert.StartsWith("state: GetALife", screens[1]);
-		Assert.StartsWith("state: GameOver", screens[2]);
-		Assert.Contains("GameOverState/OrbCurrencyLabel: 100", screens[2]);
+		using (Session.Game game = UntilTheOffer(100, "", out string offer))
+		{
+			Assert.Contains("You do not have enough Light Orbs", game.Screen("send GetALifeState OnBuyForOrbsPressed", "wait 1"));
+			Assert.Contains("GameOverState/OrbCurrencyLabel: " + (100 + Session.Number(offer, "orbs")), game.Until("state: GameOver", 30));
+		}
 	}
 
 	[Fact]
 	public void GameOverKeepsTheBestsForTheStartScreen()
 	{
-		string[] screens = PlayUntilDeath(0, "wait 5", "screen", "send GameOverState OnQuitPressed", "wait 2", "screen");
-		Assert.StartsWith("state: GameOver", screens[1]);
-		Assert.Contains("GameOverState/ScoreTitle: New best score!", screens[1]);
-		string distance = System.Text.RegularExpressions.Regex.Match(screens[1], "GameOverState/Distance: ([0-9]+)").Groups[1].Value;
-		Assert.Matches("0*[1-9]", distance);
-		Assert.StartsWith("state: Start", screens[2]);
-		Assert.Contains("StartScreen/BestDistance: " + distance, screens[2]);
+		using (Session.Game game = UntilTheOffer(0, "", out string offer))
+		{
+			string over = game.Until("state: GameOver", 30);
+			Assert.Contains("GameOverState/ScoreTitle: New best score", over);
+			string distance = System.Text.RegularExpressions.Regex.Match(over, "GameOverState/Distance: ([0-9]+)").Groups[1].Value;
+			Assert.Matches("0*[1-9]", distance);
+			string start = game.Screen("send GameOverState OnQuitPressed", "wait 2");
+			Assert.StartsWith("state: Start", start);
+			Assert.Contains("StartScreen/BestDistance: " + distance, start);
+		}
 	}
 
 	// Before the start modes are unlocked, game over tells how far is left to run; past that distance in all runs it
@@ -54,7 +66,7 @@ public class RunEndTests
 			{
 				string over = game.Until("dialog: ", 120);
 				Assert.StartsWith("state: GameOver", over);
-				Assert.Matches(ranBefore == 0 ? "Run another [0-9]+ m in one run" : "(?s)OrbCurrencyLabel: 1000.*You have unlocked the start modes!", over);
+				Assert.Matches(ranBefore == 0 ? "Run another [0-9]+ m in one run" : "(?s)OrbCurrencyLabel: 10[0-9]{2}\\b.*You have unlocked the start modes!", over);
 			}
 		}
 	}
