@@ -632,6 +632,8 @@ namespace UnityEngine
 		internal static void Frame()
 		{
 			if (sInFrame) return;
+			// Destroys asked for between frames (by the host's input, a scene's build) take effect before this frame.
+			ProcessDestroyQueue();
 			sInFrame = true;
 			sPastEndOfFrame = false;
 			try

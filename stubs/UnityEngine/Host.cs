@@ -7,7 +7,8 @@
 // are queued; Start for every enabled active behaviour not started yet; Update; coroutines; Invoke/InvokeRepeating
 // timers; animations, audio sources and particle systems advance; LateUpdate; trigger physics (OnTriggerEnter/Exit);
 // OnBecameVisible/OnBecameInvisible; OnGUI; coroutines waiting for the end of the frame; pending destroys; a pending
-// Application.LoadLevel.
+// Application.LoadLevel. Destroys asked for between frames (by the host's input, a scene's build) take effect
+// before the next frame begins.
 using System;
 using System.Collections.Generic;
 

@@ -39,7 +39,7 @@ namespace UnityEngine
 		public override int GetHashCode() { return mInstanceId; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
-		// Destroy: at the end of the current frame (or of the next frame when called outside a frame).
+		// Destroy: at the end of the current frame (called outside a frame, before the next frame).
 		public static void Destroy(Object obj) { Engine.QueueDestroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { Engine.QueueDestroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }

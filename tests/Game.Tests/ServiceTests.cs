@@ -58,6 +58,16 @@ public class ServiceTests
 		Assert.StartsWith("state: GameOver", screens[1]);
 	}
 
+	// Yes on the remove-ads question after the game-over ad: the purchase fails (unpaid) and the game stays on Game Over.
+	[Fact]
+	public void AFailedPurchaseAtGameOverStaysOnGameOver()
+	{
+		string screen = Session.Screens(Play(Session.NewPrefs(kUpdate2), "AdFrequency=1\nAdvertMessageFrequency=1\n", "wait 1", "send StartScreen OnPlayPressed",
+			"wait 80", "send GameOverState OnQuitPressed", "wait 1", "send YesNoDialog(Clone) OnYes", "wait 1", "screen"))[0];
+		Assert.StartsWith("state: GameOver", screen);
+		Assert.Contains("Your purchase could not be completed.", screen);
+	}
+
 	[Fact]
 	public void SharingSignsInAndPostsForTheState()
 	{
