@@ -3,7 +3,8 @@ using System;
 namespace Example
 {
 	// The start: builds the named scene (Boot by default) as Unity would load it, runs frames and hands on the typed
-	// input lines (see the README) until `quit`, the end of the input or Application.Quit.
+	// input lines (see the README) until `quit`, the end of the input or Application.Quit, then saves the PlayerPrefs as
+	// quitting does.
 	public static class Program
 	{
 		public static int Main(string[] args)
@@ -16,6 +17,7 @@ namespace Example
 			{
 				Runner.Execute(line);
 			}
+			UnityEngine.PlayerPrefs.Save();
 			return 0;
 		}
 	}
