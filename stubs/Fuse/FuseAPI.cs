@@ -1,6 +1,7 @@
 // Stand-in for the Fuse SDK's FuseAPI (plain stand-in, not the vendor's code). Events are printed; the game
-// configuration is read from a plain key=value file (FuseAPI.ConfigurationFile) when a session starts; an ad
-// shows by printing its zone and closes at once (AdWillClose). Answers arrive on the next frame.
+// configuration is read from a plain key=value file (FuseAPI.ConfigurationFile) when a session starts and
+// announced a second later (GameConfigurationReceived); an ad shows by printing its zone and closes at once
+// (AdWillClose) on the next frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,7 +20,8 @@ public static class FuseAPI
 
 	private static Dictionary<string, string> sConfiguration = new Dictionary<string, string>();
 
-	// Starts a session: reads the configuration file now; GameConfigurationReceived follows on the next frame.
+	// Starts a session: reads the configuration file now; GameConfigurationReceived follows a second later, after the
+	// server's round trip.
 	public static void StartSession(string appId)
 	{
 		sConfiguration = new Dictionary<string, string>();
@@ -36,13 +38,20 @@ public static class FuseAPI
 				sConfiguration[line.Substring(0, equals).Trim()] = line.Substring(equals + 1).Trim();
 			}
 		}
-		Host.Later(() =>
+		float due = Time.realtimeSinceStartup + 1f;
+		Action answer = null;
+		answer = () =>
 		{
-			if (GameConfigurationReceived != null)
+			if (Time.realtimeSinceStartup < due)
+			{
+				Host.Later(answer);
+			}
+			else if (GameConfigurationReceived != null)
 			{
 				GameConfigurationReceived();
 			}
-		});
+		};
+		Host.Later(answer);
 	}
 
 	// The configuration value of the key as written in the file, or null when the key is not there.

@@ -20,8 +20,8 @@ public class ServiceTests
 	[Fact]
 	public void RestorePurchasesAsksRestoresAndTheAdsStay()
 	{
-		string[] screens = Session.Screens(Session.Play(Session.NewPrefs(kUpdate2), "wait 1", "send StateManager OnRestorePurchasesPressed", "wait 0.5",
-			"screen", "send IAPDialog(Clone) OnYes", "wait 1", "screen", "key Escape", "wait 1", "screen"));
+		string[] screens = Session.Screens(Play(Session.NewPrefs(kUpdate2), "Ads_SpeedBoost_IsActive=true\n", "wait 1", "send StateManager OnRestorePurchasesPressed",
+			"wait 0.5", "screen", "send IAPDialog(Clone) OnYes", "wait 1", "screen", "key Escape", "wait 1", "screen"));
 		Assert.Contains("Would you like to restore your purchases?", screens[0]);
 		Assert.Contains("Your purchases have been restored.", screens[1]);
 		Assert.Matches("buttons:.* DoublePlayAdButton .* StoreButton ", screens[2]);
@@ -97,7 +97,7 @@ public class ServiceTests
 	{
 		string prefs = Session.NewPrefs(kUpdate2);
 		string[] screens = Session.Screens(Play(prefs, "# remote\nRemoveAdsPrice=1.49\nTrackSpeedMinimum=400\nAds_SpeedBoost_IsActive=false\nHolidayOverride=ChristmasOn\n",
-			"wait 1", "send CommonGUI OnStorePressed", "wait 0.5", "screen", "send IAPDialog(Clone) OnNo", "send StartScreen OnBoostPlayPressed", "wait 0.5",
+			"wait 1", "send CommonGUI OnStorePressed", "wait 0.5", "screen", "send IAPDialog(Clone) OnNo", "wait 0.5",
 			"screen", "send StartScreen OnPlayPressed", "wait 1", "screen"));
 		Assert.Contains("remove all adverts for £1.49?", screens[0]);
 		Assert.DoesNotContain("DoublePlayAdButton", screens[1]);
