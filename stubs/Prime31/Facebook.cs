@@ -1,6 +1,6 @@
 // Stand-in for Prime31's Facebook graph helper, Facebook (plain stand-in, not the vendor's code). A post prints
-// its text and answers through the completion handler on the next frame: an error when no session is open,
-// otherwise success with the new post's id.
+// its text and answers through the completion handler on the next frame: an error when no session is open or
+// there is no network, otherwise success with the new post's id.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -16,6 +16,11 @@ public class Facebook
 		if (!FacebookAndroid.isSessionValid())
 		{
 			Host.Later(() => completionHandler("no open session", null));
+			return;
+		}
+		if (Application.internetReachability == NetworkReachability.NotReachable)
+		{
+			Host.Later(() => completionHandler("no internet connection", null));
 			return;
 		}
 		Debug.Log("Facebook: posting: " + message + " | " + linkName + " " + link + " | image " + linkToImage + " | " + caption);

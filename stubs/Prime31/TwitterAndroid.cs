@@ -1,6 +1,6 @@
 // Stand-in for Prime31's Twitter plugin call surface on Android, TwitterAndroid (plain stand-in, not the
 // vendor's code). The login always succeeds; a status update prints its text. Answers arrive through
-// TwitterManager's events on the next frame; a post without a login fails.
+// TwitterManager's events on the next frame; a post without a login or a network fails.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -40,6 +40,11 @@ public static class TwitterAndroid
 		if (!sLoggedIn)
 		{
 			Host.Later(() => TwitterManager.FireRequestDidFail("not logged in"));
+			return;
+		}
+		if (Application.internetReachability == NetworkReachability.NotReachable)
+		{
+			Host.Later(() => TwitterManager.FireRequestDidFail("no internet connection"));
 			return;
 		}
 		Debug.Log("Twitter: posting: " + status);

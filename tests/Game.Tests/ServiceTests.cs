@@ -73,13 +73,16 @@ public class ServiceTests
 	{
 		string output = Session.Play(Session.NewPrefs(kUpdate2), "wait 1", "send StateManager OnFacebookPressed", "wait 0.5", "screen",
 			"send SocialDialog(Clone) OnYes", "wait 1", "screen", "key Escape", "send StartScreen OnPlayPressed", "wait 51",
-			"send StateManager OnTwitterPressed", "wait 0.5", "send SocialDialog(Clone) OnYes", "wait 1");
+			"send StateManager OnTwitterPressed", "wait 0.5", "send SocialDialog(Clone) OnYes", "wait 1", "key Escape", "send StateManager OnTwitterPressed",
+			"wait 0.5", "network off", "send SocialDialog(Clone) OnYes", "wait 1", "screen");
 		string[] screens = Session.Screens(output);
 		Assert.Contains("SocialNetworking:Facebook: Logged in", output);
 		Assert.Contains("SocialDialog(Clone)/Body: Come and play!", screens[0]);
 		Assert.Contains("Facebook: posting: Come and play!", output);
 		Assert.Contains("Thanks for sharing!", screens[1]);
 		Assert.Matches("Twitter: posting: I just scored 0 points, ran [1-9][0-9]* m and collected 0 Light Orbs", output);
+		Assert.Contains("Sharing failed.", screens[2]);
+		Assert.DoesNotContain("Thanks for sharing!", screens[2]);
 	}
 
 	[Fact]
