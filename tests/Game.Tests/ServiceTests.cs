@@ -20,8 +20,8 @@ public class ServiceTests
 	[Fact]
 	public void RestorePurchasesAsksRestoresAndTheAdsStay()
 	{
-		string[] screens = Session.Screens(Session.Play(Session.NewPrefs(kUpdate2), "wait 1", "send StateManager OnRestorePurchasesPressed", "wait 0.5",
-			"screen", "send IAPDialog(Clone) OnYes", "wait 1", "screen", "key Escape", "wait 1", "screen"));
+		string[] screens = Session.Screens(Play(Session.NewPrefs(kUpdate2), "Ads_SpeedBoost_IsActive=true\n", "wait 1", "send StateManager OnRestorePurchasesPressed",
+			"wait 0.5", "screen", "send IAPDialog(Clone) OnYes", "wait 1", "screen", "key Escape", "wait 1", "screen"));
 		Assert.Contains("Would you like to restore your purchases?", screens[0]);
 		Assert.Contains("Your purchases have been restored.", screens[1]);
 		Assert.Matches("buttons:.* DoublePlayAdButton .* StoreButton ", screens[2]);
@@ -58,18 +58,31 @@ public class ServiceTests
 		Assert.StartsWith("state: GameOver", screens[1]);
 	}
 
+	// Yes on the remove-ads question after the game-over ad: the purchase fails (unpaid) and the game stays on Game Over.
+	[Fact]
+	public void AFailedPurchaseAtGameOverStaysOnGameOver()
+	{
+		string screen = Session.Screens(Play(Session.NewPrefs(kUpdate2), "AdFrequency=1\nAdvertMessageFrequency=1\n", "wait 1", "send StartScreen OnPlayPressed",
+			"wait 80", "send GameOverState OnQuitPressed", "wait 1", "send YesNoDialog(Clone) OnYes", "wait 1", "screen"))[0];
+		Assert.StartsWith("state: GameOver", screen);
+		Assert.Contains("Your purchase could not be completed.", screen);
+	}
+
 	[Fact]
 	public void SharingSignsInAndPostsForTheState()
 	{
 		string output = Session.Play(Session.NewPrefs(kUpdate2), "wait 1", "send StateManager OnFacebookPressed", "wait 0.5", "screen",
 			"send SocialDialog(Clone) OnYes", "wait 1", "screen", "key Escape", "send StartScreen OnPlayPressed", "wait 51",
-			"send StateManager OnTwitterPressed", "wait 0.5", "send SocialDialog(Clone) OnYes", "wait 1");
+			"send StateManager OnTwitterPressed", "wait 0.5", "send SocialDialog(Clone) OnYes", "wait 1", "key Escape", "send StateManager OnTwitterPressed",
+			"wait 0.5", "network off", "send SocialDialog(Clone) OnYes", "wait 1", "screen");
 		string[] screens = Session.Screens(output);
 		Assert.Contains("SocialNetworking:Facebook: Logged in", output);
 		Assert.Contains("SocialDialog(Clone)/Body: Come and play!", screens[0]);
 		Assert.Contains("Facebook: posting: Come and play!", output);
 		Assert.Contains("Thanks for sharing!", screens[1]);
 		Assert.Matches("Twitter: posting: I just scored 0 points, ran [1-9][0-9]* m and collected 0 Light Orbs", output);
+		Assert.Contains("Sharing failed.", screens[2]);
+		Assert.DoesNotContain("Thanks for sharing!", screens[2]);
 	}
 
 	[Fact]
@@ -87,7 +100,7 @@ public class ServiceTests
 	{
 		string prefs = Session.NewPrefs(kUpdate2);
 		string[] screens = Session.Screens(Play(prefs, "# remote\nRemoveAdsPrice=1.49\nTrackSpeedMinimum=400\nAds_SpeedBoost_IsActive=false\nHolidayOverride=ChristmasOn\n",
-			"wait 1", "send CommonGUI OnStorePressed", "wait 0.5", "screen", "send IAPDialog(Clone) OnNo", "send StartScreen OnBoostPlayPressed", "wait 0.5",
+			"wait 1", "send CommonGUI OnStorePressed", "wait 0.5", "screen", "send IAPDialog(Clone) OnNo", "wait 0.5",
 			"screen", "send StartScreen OnPlayPressed", "wait 1", "screen"));
 		Assert.Contains("remove all adverts for £1.49?", screens[0]);
 		Assert.DoesNotContain("DoublePlayAdButton", screens[1]);
