@@ -20,12 +20,13 @@ namespace Example
 				mPrefabs[name].transform.localScale = new Vector3(1f, 200f, 1f);
 				mPrefabs[name].GetComponent<BoxCollider>().size = new Vector3(60f, 1f, 2000f);
 			}
-			// A flourish's light orbs lie along the way the player is carried through it (to 500 ahead, 30 below its middle).
+			// A flourish's light orbs lie around the loop the player flies where it carries them (500 ahead, 30 below its
+			// middle; its height is scaled 200 times).
 			FlightFlourish flourish = mPrefabs["FlightFlourish"].GetComponent<FlightFlourish>();
-			for (int i = 1; i <= 4; i++)
+			for (int i = 0; i < 4; i++)
 			{
 				LightOrbPlacement orb = Add<LightOrbPlacement>("LightOrbPlacement" + i, flourish.transform);
-				orb.transform.localPosition = new Vector3(100f * i, -30f / 200f, 0f);
+				orb.transform.localPosition = new Vector3(500f + 40f * Mathf.Cos(i * Mathf.PI / 2f), (-30f + 40f * Mathf.Sin(i * Mathf.PI / 2f)) / 200f, 0f);
 				flourish.LightOrbPlacements.Add(orb);
 			}
 

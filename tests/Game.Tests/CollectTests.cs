@@ -87,8 +87,12 @@ public class CollectTests
 	{
 		using (Session.Game game = Start(NewPrefs()))
 		{
-			game.Until("piece Cave_Water_Fish", 900, "send QuestDialog(Clone) OnYes");
-			Assert.Contains("HUD/FlourishText: Perfect!", game.Until("HUD/FlourishText: Perfect!", 5));
+			string fish = game.Until("piece Cave_Water_Fish", 900, "send QuestDialog(Clone) OnYes");
+			string perfect = game.Until("HUD/FlourishText: Perfect!", 5);
+			Assert.Contains("HUD/FlourishText: Perfect!", perfect);
+			// Each fish carries a light orb worth a fish's points.
+			Assert.Equal(Session.Number(fish, "orbs") + 3, Session.Number(perfect, "orbs"));
+			Assert.Equal(Session.Number(fish, "score") + 3 * 5000, Session.Number(perfect, "score"));
 			Assert.Matches("events: .*jumping_fish_light_orbs_collected=3\\b", QuestEvents(game));
 			EndRun(game);
 			Assert.Matches("Run Complete: .*Fish Sets Completed=1,", game.Output.ToString());
@@ -102,6 +106,8 @@ public class CollectTests
 		{
 			string loop = game.Until("switch: Flourish", 600, kZigzag);
 			Assert.Contains("switch: Flourish", loop);
+			// The loop gathers the flourish's four light orbs.
+			Assert.Equal(Session.Number(Session.Screens(game.Output.ToString())[^2], "orbs") + 4, Session.Number(loop, "orbs"));
 			EndRun(game);
 			Assert.Matches("Run Complete: .*Light Hoops Used=[1-9]", game.Output.ToString());
 		}

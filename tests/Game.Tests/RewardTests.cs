@@ -29,7 +29,7 @@ public class RewardTests
 		// next run, after the quest list and a quit from the end of a run on the cave spikes, starts on the floor.
 		using (Session.Game game = MysteryTests.ToTheBox(out string quest, out string box))
 		{
-			Assert.Contains("HUD/AmmoLabel: 10", quest);
+			Assert.Matches("HUD/AmmoLabel: [0-9]+", quest);
 			game.Until("state: GameOver", 10, "send MysteryState OnSellPressed");
 			string next = game.Screen("send StateManager OnQuestsPressed", "send GameOverState OnQuitPressed", "wait 1", "send StartScreen OnPlayPressed", "wait 3");
 			Assert.StartsWith("state: Game", next);

@@ -46,6 +46,9 @@ public class RunEndTests
 		{
 			string over = game.Until("state: GameOver", 30);
 			Assert.Contains("GameOverState/ScoreTitle: New best score", over);
+			// The first rank's flight badge shows how far the score has come to it; the next ranks' are not reached.
+			Assert.Contains($"FlightBadge1/PercentCompleteLabel: {Session.Number(over, "score") / 500}%", over);
+			Assert.DoesNotContain("FlightBadge2", over);
 			string distance = System.Text.RegularExpressions.Regex.Match(over, "GameOverState/Distance: ([0-9]+)").Groups[1].Value;
 			Assert.Matches("0*[1-9]", distance);
 			string start = game.Screen("send GameOverState OnQuitPressed", "wait 2");

@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class RunTests
@@ -10,11 +11,20 @@ public class RunTests
 		return Session.Screens(Session.Play(prefs, [.. kStartARun, "screen", .. lines]));
 	}
 
+	static float[] Parallax(string screen)
+	{
+		Match xs = Regex.Match(screen, "parallax (-?[0-9]+) (-?[0-9]+) (-?[0-9]+)");
+		return new[] { float.Parse(xs.Groups[1].Value), float.Parse(xs.Groups[2].Value), float.Parse(xs.Groups[3].Value) };
+	}
+
 	[Fact]
 	public void PlayStartsARunThatSpeedsUpAndLaysTheTrack()
 	{
-		string[] screens = PlayPastTheTutorials("wait 10", "screen");
+		string[] screens = PlayPastTheTutorials("wait 10", "screen", "wait 0.1", "screen");
 		Assert.StartsWith("state: Game", screens[1]);
+		// Each parallax layer scrolls, the nearest fastest.
+		float[] before = Parallax(screens[1]), after = Parallax(screens[2]);
+		Assert.True(before[0] - after[0] > before[1] - after[1] && before[1] - after[1] > before[2] - after[2] && before[2] > after[2], screens[2]);
 		Assert.InRange(Session.Number(screens[0], "track speed"), 200f, Session.Number(screens[1], "track speed") - 10f);
 		Assert.InRange(Session.Number(screens[1], "distance"), Session.Number(screens[0], "distance") + 10f, 10000f);
 		Assert.Matches("HUD/DistanceLabel: 0*[1-9]", screens[1]);

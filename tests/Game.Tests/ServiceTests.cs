@@ -30,10 +30,14 @@ public class ServiceTests
 	[Fact]
 	public void AdsPlayAtBootGameOverAndForTheRewards()
 	{
-		string output = Play(Session.NewPrefs(kUpdate2), "AdFrequency=1\nAds_GameBoot_AdTypes=Fuse.100\n", "wait 1", "send StartScreen OnPlayPressed",
-			"wait 46", "send GetALifeState OnBuyForWatchAd", "wait 3", "screen", "wait 60", "send GameOverState OnQuitPressed", "wait 2",
-			"send StartScreen OnBoostPlayPressed", "wait 1", "screen");
-		string[] screens = Session.Screens(output);
+		string prefs = Session.NewPrefs(kUpdate2);
+		File.WriteAllText(Path.ChangeExtension(prefs, "fuse.cfg"), "AdFrequency=1\nAds_GameBoot_AdTypes=Fuse.100\n");
+		using Session.Game game = new Session.Game(prefs, "wait 1", "send StartScreen OnPlayPressed");
+		game.Until("state: GetALife", 120);
+		string resumed = game.Screen("send GetALifeState OnBuyForWatchAd", "wait 3");
+		game.Until("state: GameOver", 120);
+		string boosted = game.Screen("send GameOverState OnQuitPressed", "wait 2", "send StartScreen OnBoostPlayPressed", "wait 1");
+		string output = game.Output.ToString();
 		Assert.Equal(2, output.Split("Fuse: showing an ad at Default").Length - 1);
 		Assert.Contains("Vungle: showing a video ad at Default", output);
 		Assert.Contains("Chartboost: showing an interstitial at SpeedBoost", output);
@@ -41,8 +45,8 @@ public class ServiceTests
 		{
 			Assert.Contains("Global Ad Controller: Ad was closed at location: " + location, output);
 		}
-		Assert.Contains("switch: Running", screens[0]);
-		Assert.StartsWith("state: Game", screens[1]);
+		Assert.Contains("switch: Running", resumed);
+		Assert.StartsWith("state: Game", boosted);
 	}
 
 	[Fact]
@@ -134,13 +138,13 @@ public class ServiceTests
 		{
 			using (Session.Game game = new Session.Game(prefs, "wait 1", "send StartScreen OnPlayPressed", "wait 3"))
 			{
-				Assert.Equal(kChristmas, game.Screen().Contains("ChristmasClips"));
+				Assert.Equal(kChristmas, game.Until("ChristmasClips", 5).Contains("ChristmasClips"));
 				string end = game.Until("state: (MysteryBox|GameOver)", 120);
 				Assert.Equal(kChristmas && boot == 0, end.StartsWith("state: MysteryBox"));
 				if (end.StartsWith("state: MysteryBox"))
 				{
 					Assert.Contains("MysteryState/RewardLabel: Merry Christmas!", game.Screen("send MysteryState OnChestPressed", "wait 3"));
-					Assert.Contains("GameOverState/OrbCurrencyLabel: 1000", game.Until("state: GameOver", 30));
+					Assert.Contains("GameOverState/OrbCurrencyLabel: " + (1000 + Session.Number(end, "orbs")), game.Until("state: GameOver", 30));
 				}
 			}
 		}
