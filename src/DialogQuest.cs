@@ -71,6 +71,11 @@ public class DialogQuest : Dialog
         }
     }
 
+    public override void OnNo()
+    {
+        this.OnYes();
+    }
+
     private IEnumerator GiveOrbReward()
     {
         Singleton<StateManager>.Instance.ToggleChests(false);

@@ -18,7 +18,7 @@ public class MysteryTests
 	{
 		Session.Game game = new Session.Game(NewPrefs(), "wait 1", "send StartScreen OnPlayPressed", kInvincible);
 		quest = game.Until("dialog: QuestDialog", 600, "touch 0.2", "wait 0.5", "release");
-		game.Screen("send QuestDialog(Clone) OnYes", "wait 1", "send QuestDialog(Clone) OnYes", "wait 1", kInvincible);
+		game.Screen("send QuestDialog(Clone) OnYes", "wait 1", "key Escape", "wait 1", kInvincible);
 		box = game.Until("state: MysteryBox", 300);
 		return game;
 	}
