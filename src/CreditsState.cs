@@ -4,6 +4,6 @@ public class CreditsState : MonoBehaviour
 {
 	public void OnHomePressed()
 	{
-		Singleton<StateManager>.Instance.SetLastState();
+		Singleton<StateManager>.Instance.OnBackPressed();
 	}
 }

@@ -713,7 +713,7 @@ public class StateManager : Singleton<StateManager>
 					break;
 				case States.Credits:
 					
-					SetLastState();
+					OnBackPressed();
 					
 					break;
 				}

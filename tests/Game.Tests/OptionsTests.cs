@@ -47,12 +47,14 @@ public class OptionsTests
 	public void CreditsListTheirTextWithMusicAndGoBack()
 	{
 		string[] screens = Session.Screens(Session.Play(NewPrefs(), "wait 1", "send StateManager OnCreditsPressed", "wait 3", "screen",
-			"send CreditsState OnHomePressed", "send StateManager OnOptionsPressed", "send StateManager OnCreditsPressed", "send StateManager OnBackPressed", "screen"));
+			"send CreditsState OnHomePressed", "wait 3", "screen", "send StateManager OnOptionsPressed", "send StateManager OnCreditsPressed", "key Escape", "wait 3", "screen"));
 		Assert.StartsWith("state: Credits", screens[0]);
 		Assert.Contains("CreditsList/Credit: Credits", screens[0]);
 		Assert.Contains("CreditsList/Credit: Everyone who played", screens[0]);
 		Assert.Contains("sound: BackgroundMusic", screens[0]);
-		Assert.StartsWith("state: Options", screens[1]);
+		Assert.StartsWith("state: Start", screens[1]);
+		Assert.StartsWith("state: Options", screens[2]);
+		Assert.All(screens[1..], screen => Assert.DoesNotContain("BackgroundMusic", screen));
 	}
 
 	[Fact]
