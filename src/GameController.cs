@@ -543,11 +543,11 @@ public class GameController : Singleton<GameController>
     private void UpdateLeaderboards()
     {
         Leaderboards.UpdateLeaderboard("LEADERBOARD_ID_BEST_DISTANCE", (long)DistanceRan);   // highest distance
-        Leaderboards.UpdateLeaderboard("LEADERBOARD_ID_TOTAL_DISTANCE", Singleton<StatsController>.Instance.DistanceRanTotal);    // total distance
+        Leaderboards.UpdateLeaderboard("LEADERBOARD_ID_TOTAL_DISTANCE", (long)(Singleton<StatsController>.Instance.DistanceRanTotal + DistanceRan));    // total distance
         Leaderboards.UpdateLeaderboard("LEADERBOARD_ID_BEST_SCORE", (long)Singleton<Scoring>.Instance.Score); // highest score
         Leaderboards.UpdateLeaderboard("LEADERBOARD_ID_TOTAL_SCORE", (long)(Singleton<StatsController>.Instance.ScoreTotal + Singleton<Scoring>.Instance.Score));  // total score
         Leaderboards.UpdateLeaderboard("LEADERBOARD_ID_BEST_ORBS", this.OrbsCollected);  // highest orbs in a run
-        Leaderboards.UpdateLeaderboard("LEADERBOARD_ID_TOTAL_ORBS", Singleton<StatsController>.Instance.OrbsCollectedTotal);  // total orbs collected
+        Leaderboards.UpdateLeaderboard("LEADERBOARD_ID_TOTAL_ORBS", Singleton<StatsController>.Instance.OrbsCollectedTotal + this.OrbsCollected);  // total orbs collected
     }
 
     // runs once after the bug fix in version 1.0.2 to submit the best values, afterwards the above method is used

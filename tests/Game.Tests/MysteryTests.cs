@@ -93,7 +93,8 @@ public class AchievementAndLeaderboardTests
 			("DistanceRanBest", 500), ("ScoreBest", 7000));
 		string first = PlayARun(prefs, "send StateManager OnLeaderboardsPressed");
 		Assert.Contains("LEADERBOARD_ID_BEST_DISTANCE best 500, LEADERBOARD_ID_TOTAL_DISTANCE best 0, LEADERBOARD_ID_BEST_SCORE best 7000", first);
-		string second = PlayARun(prefs, "send StateManager OnLeaderboardsPressed");
-		Assert.Contains("LEADERBOARD_ID_BEST_DISTANCE best 101, LEADERBOARD_ID_TOTAL_DISTANCE best 101, LEADERBOARD_ID_BEST_SCORE best 0", second);
+		// The totals add the run just ended (87 m and an orb) to the first run's.
+		string second = Session.Play(prefs, "wait 1", "send StartScreen OnPlayPressed", "wait 5", "touch 0.2", "wait 1", "release", "wait 74", "send StateManager OnLeaderboardsPressed");
+		Assert.Contains("LEADERBOARD_ID_BEST_DISTANCE best 87, LEADERBOARD_ID_TOTAL_DISTANCE best 188, LEADERBOARD_ID_BEST_SCORE best 1000, LEADERBOARD_ID_TOTAL_SCORE best 1000, LEADERBOARD_ID_BEST_ORBS best 1, LEADERBOARD_ID_TOTAL_ORBS best 1", second);
 	}
 }
