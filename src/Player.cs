@@ -1195,10 +1195,8 @@ public class Player : CachedBehaviour {
 		
 		switch (collider.gameObject.tag)
 		{
-		// Hazard cases check only IsInvincible. The post-revive protection is checked after the
-		// switch, before the switch to Dead.
 		case "Baddie_RedHornet":
-		    if (!IsInvincible){
+		    if (!IsInvincible && !CannotBeHarmed()){
           Singleton<GameController>.Instance.ReportDeath(DeathTypes.RedHornet);
 			    Singleton<StatsController>.Instance.DeathByRedHornetTotal++;
           Singleton<StatsController>.Instance.DeathsTotal += 1;
@@ -1206,7 +1204,7 @@ public class Player : CachedBehaviour {
         }
 			break;
 		case "Baddie_Hornet":
-		    if (!IsInvincible)
+		    if (!IsInvincible && !CannotBeHarmed())
 {
           Singleton<GameController>.Instance.ReportDeath(DeathTypes.Hornet);
 			    Singleton<StatsController>.Instance.DeathByHornetTotal++;
@@ -1215,7 +1213,7 @@ public class Player : CachedBehaviour {
         }
 			break;
 		case "Baddie_Slug":
-		    if (!IsInvincible){
+		    if (!IsInvincible && !CannotBeHarmed()){
           Singleton<GameController>.Instance.ReportDeath(DeathTypes.Slug);
 			    Singleton<StatsController>.Instance.DeathBySlugTotal++;
           Singleton<StatsController>.Instance.DeathsTotal += 1;
@@ -1223,7 +1221,7 @@ public class Player : CachedBehaviour {
         }
 			break;
 		case "Baddie_Spider":
-		    if (!IsInvincible){
+		    if (!IsInvincible && !CannotBeHarmed()){
           Singleton<GameController>.Instance.ReportDeath(DeathTypes.Spider);
 			    Singleton<StatsController>.Instance.DeathBySpiderTotal++;
 			    Singleton<StatsController>.Instance.DeathsTotal += 1;
@@ -1233,7 +1231,7 @@ public class Player : CachedBehaviour {
 			
 			break;
 		case "Baddie_HangingSpider":
-		    if (!IsInvincible){
+		    if (!IsInvincible && !CannotBeHarmed()){
           Singleton<GameController>.Instance.ReportDeath(DeathTypes.HangingSpider);
 			    Singleton<StatsController>.Instance.DeathBySpiderTotal++;
 			    Singleton<StatsController>.Instance.DeathByHangingSpiderTotal++;
@@ -1243,7 +1241,7 @@ public class Player : CachedBehaviour {
 			
 			break;
 		case "Baddie_FallingSpider":
-		    if (!IsInvincible){
+		    if (!IsInvincible && !CannotBeHarmed()){
           Singleton<GameController>.Instance.ReportDeath(DeathTypes.FallingSpider);
 			    Singleton<StatsController>.Instance.DeathBySpiderTotal++;
 			    Singleton<StatsController>.Instance.DeathByFallingSpiderTotal++;
@@ -1253,7 +1251,7 @@ public class Player : CachedBehaviour {
 			
 			break;
 		case "Obstacle_RockTraps":
-		    if (!IsInvincible){
+		    if (!IsInvincible && !CannotBeHarmed()){
           Singleton<GameController>.Instance.ReportDeath(DeathTypes.RockTraps);
 			    Singleton<StatsController>.Instance.DeathByRockTrapsTotal++;
 			    Singleton<StatsController>.Instance.DeathsTotal += 1;
@@ -1262,7 +1260,7 @@ public class Player : CachedBehaviour {
 			
 			break;
 		case "Obstacle_Spikes":
-		    if (!IsInvincible){
+		    if (!IsInvincible && !CannotBeHarmed()){
           Singleton<GameController>.Instance.ReportDeath(DeathTypes.CaveSpikes);
 			    Singleton<StatsController>.Instance.DeathBySpikesTotal++;
 			    Singleton<StatsController>.Instance.DeathsTotal += 1;
@@ -1271,7 +1269,7 @@ public class Player : CachedBehaviour {
 				
 			break;
 		case "Obstacle_Slime":
-		    if (!IsInvincible){
+		    if (!IsInvincible && !CannotBeHarmed()){
           Singleton<GameController>.Instance.ReportDeath(DeathTypes.Slime);
 			    Singleton<StatsController>.Instance.DeathsTotal += 1;
 				deadlyObstacle = true;

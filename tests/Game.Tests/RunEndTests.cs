@@ -6,14 +6,16 @@ public class RunEndTests
 	{
 		string prefs = Session.NewPrefs(("DoneFlightTutorial", 1), ("DoneShootTutorial", 1), ("OrbCurrency", orbs),
 			("HasUnlockedUpdate2Features", 1), ("PlayedSinceUpdate2", 1));
-		return Session.Screens(Session.Play(prefs, ["wait 1", "send StartScreen OnPlayPressed", "wait 46", "screen", .. lines]));
+		return Session.Screens(Session.Play(prefs, ["wait 1", "send StartScreen OnPlayPressed", .. lines]));
 	}
 
 	[Fact]
 	public void AnotherLifeForOrbsGoesOnWithTheRun()
 	{
-		string[] screens = PlayUntilDeath(5000, "send GetALifeState OnBuyForOrbsPressed", "wait 3", "screen");
+		// Flown up into a slug's slime, the player dies; the slug met in the protection after the life bought is no death.
+		string[] screens = PlayUntilDeath(5000, "wait 16", "touch 0.2", "wait 1.5", "release", "wait 7", "screen", "send GetALifeState OnBuyForOrbsPressed", "wait 5", "screen");
 		Assert.StartsWith("state: GetALife", screens[0]);
+		Assert.DoesNotContain("Cause of Death", screens[0]);
 		Assert.Contains("Continue your run for 500 Light Orbs.", screens[0]);
 		Assert.StartsWith("state: Game", screens[1]);
 		Assert.Contains("switch: Running", screens[1]);
@@ -23,7 +25,7 @@ public class RunEndTests
 	[Fact]
 	public void TooFewOrbsBuyNoLifeAndTheCountdownEndsTheRun()
 	{
-		string[] screens = PlayUntilDeath(100, "send GetALifeState OnBuyForOrbsPressed", "wait 1", "screen", "wait 30", "screen");
+		string[] screens = PlayUntilDeath(100, "wait 46", "screen", "send GetALifeState OnBuyForOrbsPressed", "wait 1", "screen", "wait 30", "screen");
 		Assert.Contains("You do not have enough Light Orbs", screens[0]);
 		Assert.StartsWith("state: GetALife", screens[1]);
 		Assert.StartsWith("state: GameOver", screens[2]);
@@ -33,7 +35,7 @@ public class RunEndTests
 	[Fact]
 	public void GameOverKeepsTheBestsForTheStartScreen()
 	{
-		string[] screens = PlayUntilDeath(0, "wait 5", "screen", "send GameOverState OnQuitPressed", "wait 2", "screen");
+		string[] screens = PlayUntilDeath(0, "wait 46", "screen", "wait 5", "screen", "send GameOverState OnQuitPressed", "wait 2", "screen");
 		Assert.StartsWith("state: GameOver", screens[1]);
 		Assert.Contains("GameOverState/ScoreTitle: New best score!", screens[1]);
 		string distance = System.Text.RegularExpressions.Regex.Match(screens[1], "GameOverState/Distance: ([0-9]+)").Groups[1].Value;
