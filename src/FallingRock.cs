@@ -14,6 +14,8 @@ public class FallingRock : MonoBehaviour
 
 	private bool m_started;
 
+	private bool m_passed;
+
 	private GameObject m_mantis;
 
 	private GameObject m_trap;
@@ -50,6 +52,12 @@ public class FallingRock : MonoBehaviour
 			m_started = true;
 			m_mantis.animation.Play("chop");
 			m_trap.animation.Play("idle");
+		}
+		if (!m_passed && Singleton<GameController>.Instance.Switch.transform.position.x > base.transform.position.x && Singleton<GameController>.Instance.Switch.IsAlive())
+		{
+			m_passed = true;
+			Singleton<StatsController>.Instance.RockTrapsAvoidedTotal++;
+			Singleton<StatsController>.Instance.ThisRun.RockTrapsAvoided++;
 		}
 	}
 }

@@ -63,12 +63,13 @@ public class EncounterTests
 		Assert.Contains("theme TheForest, sky Night, fog RGBA(0.200, 0.400, 0.200, 1.000)", screens[1]);
 	}
 
-	// A rock-trap sign on the way out of the cave water brings the falling rocks: met at their height they kill, and
-	// the second death by them brings the hint at game over.
+	// A rock-trap sign on the way out of the cave water brings the falling rocks: the first is passed and counts as
+	// avoided, the second, met at its height, kills, and the second death by them brings the hint at game over.
 	[Fact]
 	public void FallingRocksKillAndTheSecondDeathByThemBringsTheHint()
 	{
-		using (Session.Game game = new Session.Game(NewPrefs(("DeathByRockTrapsTotal", 1)), "wait 1", "send StartScreen OnPlayPressed", kInvincible))
+		string prefs = NewPrefs(("DeathByRockTrapsTotal", 1));
+		using (Session.Game game = new Session.Game(prefs, "wait 1", "send StartScreen OnPlayPressed", kInvincible))
 		{
 			string screen = game.Until("piece Cave_Water_To_Path_RockTrapSign", 900, "send QuestDialog(Clone) OnYes");
 			bool mortal = false;
@@ -78,8 +79,9 @@ public class EncounterTests
 				mortal |= rocks;
 				screen = game.Screen(Session.Number(screen, "height") < 160 ? "touch 0.2" : "release", rocks ? kInvincible : "#", "wait 0.1");
 			}
-			Assert.Contains("Cause of Death=Rock Traps", game.Output.ToString());
+			Assert.Matches("Cause of Death=Rock Traps .*Rock Traps Avoided=1,", game.Output.ToString());
 			Assert.Contains("Watch out for the sign", game.Until("Watch out for the sign", 60));
+			Assert.Contains("i RockTrapsAvoidedTotal=1", System.IO.File.ReadAllText(prefs));
 		}
 	}
 
