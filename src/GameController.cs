@@ -238,7 +238,7 @@ public class GameController : Singleton<GameController>
                 Singleton<GlobalGameVariables>.Instance.HasUnlockedUpdate2Features = true;
                 Debug.Log("UNLOCKED UPDATE 2!!!");
 
-                ChangeOrbs(1000);
+                ChangeOrbs(Singleton<FuseServerVariables>.Instance.Update2FreeOrbs);
 
                 string dialogBodyText1 = Language.Get("S_POSITIVE_FEEDBACK_01");
                 string dialogBodyText2 = Language.GetFormatted("S_START_MODES_UNLOCKED", Singleton<FuseServerVariables>.Instance.Update2FreeOrbs);

@@ -45,18 +45,19 @@ public class RunEndTests
 	}
 
 	// Before the start modes are unlocked, game over tells how far is left to run; past that distance in all runs it
-	// unlocks them with a gift of orbs.
+	// unlocks them with the gift of orbs the game configuration names.
 	[Fact]
 	public void GameOverUnlocksTheStartModesPastTheirDistance()
 	{
 		foreach (int ranBefore in new[] { 0, 280 })
 		{
 			string prefs = Session.NewPrefs(("DoneFlightTutorial", 1), ("DoneShootTutorial", 1), ("PlayedSinceUpdate2", 1), ("DistanceRanTotal", ranBefore));
+			System.IO.File.WriteAllText(System.IO.Path.ChangeExtension(prefs, "fuse.cfg"), "Update2FreeOrbs=250\n");
 			using (Session.Game game = new Session.Game(prefs, "wait 1", "send StartScreen OnPlayPressed"))
 			{
 				string over = game.Until("dialog: ", 120);
 				Assert.StartsWith("state: GameOver", over);
-				Assert.Matches(ranBefore == 0 ? "Run another [0-9]+ m in one run" : "(?s)OrbCurrencyLabel: 1000.*You have unlocked the start modes!", over);
+				Assert.Matches(ranBefore == 0 ? "Run another [0-9]+ m in one run" : "(?s)OrbCurrencyLabel: 250.*You have unlocked the start modes!", over);
 			}
 		}
 	}
