@@ -55,7 +55,7 @@ public class OptionsState : MonoBehaviour
 
 	private void SetThemeText()
 	{
-		if( Singleton<Holidays>.Instance.HolidayTheme == Holidays.HolidayThemes.None )
+		if( Singleton<Holidays>.Instance.HolidayTheme != Holidays.HolidayThemes.Halloween )
 		{
 			ThemeText.text = Language.Get( "S_SWAP_THEME_CLASSIC" );
 		}

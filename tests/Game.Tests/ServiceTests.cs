@@ -102,7 +102,7 @@ public class ServiceTests
 		string halloween = Session.NewPrefs([.. kUpdate2, ("HolidayOverrideByUser_Halloween", 1)]);
 		string[] lines = { "wait 1", "send StateManager OnOptionsPressed", "wait 0.5", "screen" };
 		string dated = Session.Play(byDate, lines), overridden = Session.Play(halloween, lines);
-		Assert.Contains(kChristmas ? "Theme: Halloween" : "Theme: Classic", dated);
+		Assert.Contains("Theme: Classic", dated);
 		Assert.Contains(kChristmas ? "moon NormalMoon, background RGBA(0.000, 0.500, 0.200, 1.000), decorations ChristmasDecorations" : "moon HalloweenMoon", dated);
 		Assert.Contains("i SeenChristmas=" + (kChristmas ? 1 : 0), File.ReadAllText(byDate));
 		Assert.Contains("Theme: Halloween", overridden);
