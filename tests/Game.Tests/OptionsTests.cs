@@ -19,7 +19,7 @@ public class OptionsTests
 			"send HUD OnPausePressed", "send PauseState OnQuitPressed", "wait 1", "key Escape");
 		string[] screens = Session.Screens(output);
 		Assert.StartsWith("state: Options", screens[0]);
-		Assert.Contains("YesNoDialog(Clone)/Body: This will restart the game. Are you sure?", screens[0]);
+		Assert.Contains("YesNoDialog(Clone)/Body: Are you sure?", screens[0]);
 		Assert.Contains("AudioToggleButton: sprite AudioOff", screens[0]);
 		Assert.Contains("PlayGameServices doesn't allow you to reset achievements", output);
 		Assert.StartsWith("state: Start", screens[1]);

@@ -57,7 +57,7 @@ public class RunEndTests
 			{
 				string over = game.Until("dialog: ", 120);
 				Assert.StartsWith("state: GameOver", over);
-				Assert.Matches(ranBefore == 0 ? "Run another [0-9]+ m in one run" : "(?s)OrbCurrencyLabel: 250.*You have unlocked the start modes!", over);
+				Assert.Matches(ranBefore == 0 ? "Run another [0-9]+ m to unlock the start modes." : "(?s)OrbCurrencyLabel: 250.*You have unlocked the start modes!", over);
 			}
 		}
 	}
