@@ -157,7 +157,9 @@ namespace Example
 			Add<Animation>("Mantis", mPrefabs["RockTrap"].transform);
 			Add<Animation>("RockTrap", mPrefabs["RockTrap"].transform);
 			mPrefabs["Slug"].GetComponent<Slug>().Bullet = mPrefabs["SlugBullet"];
-			// The slime grows a hundred times as it flies: its trigger is a slime's size then.
+			// The slime is lobbed as a slug's collectables are (below), and grows a hundred times as it flies: its trigger
+			// is a slime's size then.
+			mPrefabs["SlugBullet"].GetComponent<BaddieBullet>().m_gravity = 650f;
 			mPrefabs["SlugBullet"].GetComponent<BoxCollider>().size = new Vector3(0.6f, 0.6f, 20f);
 
 			Add<LightOrbSpawner>("LightOrbSpawner").LightOrbPrefab = mPrefabs["LightOrb"];
