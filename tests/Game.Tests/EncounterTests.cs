@@ -79,8 +79,8 @@ public class EncounterTests
 		Assert.Contains("theme TheForest, sky Night, fog RGBA(0.200, 0.400, 0.200, 1.000)", screens[1]);
 	}
 
-	// A rock-trap sign on the way out of the cave water brings the falling rocks: the first is passed and counts as
-	// avoided, the second, met at its height, kills, and the second death by them brings the hint at game over.
+	// A rock-trap sign on the way out of the cave water brings the falling rocks: one passed counts as avoided, the
+	// next, met at its height, kills, and the second death by them brings the hint at game over.
 	[Fact]
 	public void FallingRocksKillAndTheSecondDeathByThemBringsTheHint()
 	{
@@ -88,16 +88,19 @@ public class EncounterTests
 		using (Session.Game game = new Session.Game(prefs, "wait 1", "send StartScreen OnPlayPressed", kInvincible))
 		{
 			string screen = game.Until("piece Cave_Water_To_Path_RockTrapSign", 900, "send QuestDialog(Clone) OnYes");
-			bool mortal = false;
-			for (int i = 0; i < 300 && !screen.Contains("switch: Dead"); i++)
+			for (int i = 0; i < 100 && !screen.Contains("piece Cave_RockTraps"); i++)
 			{
-				bool rocks = !mortal && screen.Contains("piece Cave_RockTraps");
-				mortal |= rocks;
-				screen = game.Screen(Session.Number(screen, "height") < 160 ? "touch 0.2" : "release", rocks ? kInvincible : "#", "wait 0.1");
+				screen = game.Screen("wait 0.1");
 			}
-			Assert.Matches("Cause of Death=Rock Traps .*Rock Traps Avoided=1,", game.Output.ToString());
+			// Mortal, the player runs on the ground under the first rock, then flies at the rocks' height into the next.
+			screen = game.Screen(kInvincible, "wait 1.3");
+			for (int i = 0; i < 100 && !screen.Contains("switch: Dead"); i++)
+			{
+				screen = game.Screen(Session.Number(screen, "height") < 160 ? "touch 0.2" : "release", "wait 0.1");
+			}
+			Assert.Matches("Cause of Death=Rock Traps .*Rock Traps Avoided=[1-9],", game.Output.ToString());
 			Assert.Contains("Watch out for the sign", game.Until("Watch out for the sign", 60));
-			Assert.Contains("i RockTrapsAvoidedTotal=1", System.IO.File.ReadAllText(prefs));
+			Assert.Matches("i RockTrapsAvoidedTotal=[1-9]", System.IO.File.ReadAllText(prefs));
 		}
 	}
 

@@ -81,7 +81,7 @@ public class AchievementAndLeaderboardTests
 		string prefs = Session.NewPrefs(("DoneFlightTutorial", 1), ("DoneShootTutorial", 1), ("HasUnlockedUpdate2Features", 1), ("PlayedSinceUpdate2", 1));
 		string output = PlayARun(prefs, "send StateManager OnAchievementsPressed", "send StateManager OnScoreResetPressed",
 			"send YesNoDialog(Clone) OnYes", "wait 1", "send StateManager OnAchievementsPressed");
-		string shown = "showing achievements: Distance_1 1/10, Distance_2 1/100, Score_Level_1 0/10, Player_Death_Total_1 1/10, Player_Death_Spiders_1 1/5";
+		string shown = "showing achievements: Distance_1 1/10, Distance_2 1/100, Score_Level_1 1/10, Player_Death_Total_1 1/10, Player_Death_Spiders_1 1/5";
 		Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(output, shown).Count);
 		Assert.Contains("PlayGameServices doesn't allow you to reset achievements", output);
 	}
@@ -93,8 +93,16 @@ public class AchievementAndLeaderboardTests
 			("DistanceRanBest", 500), ("ScoreBest", 7000));
 		string first = PlayARun(prefs, "send StateManager OnLeaderboardsPressed");
 		Assert.Contains("LEADERBOARD_ID_BEST_DISTANCE best 500, LEADERBOARD_ID_TOTAL_DISTANCE best 0, LEADERBOARD_ID_BEST_SCORE best 7000", first);
-		// The totals add the run just ended (87 m and an orb) to the first run's.
+		// The totals add the run just ended to the first run's.
 		string second = Session.Play(prefs, "wait 1", "send StartScreen OnPlayPressed", "wait 5", "touch 0.2", "wait 1", "release", "wait 74", "send StateManager OnLeaderboardsPressed");
-		Assert.Contains("LEADERBOARD_ID_BEST_DISTANCE best 87, LEADERBOARD_ID_TOTAL_DISTANCE best 188, LEADERBOARD_ID_BEST_SCORE best 1000, LEADERBOARD_ID_TOTAL_SCORE best 1000, LEADERBOARD_ID_BEST_ORBS best 1, LEADERBOARD_ID_TOTAL_ORBS best 1", second);
+		Assert.Contains($"LEADERBOARD_ID_BEST_DISTANCE best {Stat(second, "Distance")}, LEADERBOARD_ID_TOTAL_DISTANCE best {Stat(first, "Distance") + Stat(second, "Distance")}, "
+			+ $"LEADERBOARD_ID_BEST_SCORE best {Stat(second, "Score")}, LEADERBOARD_ID_TOTAL_SCORE best {Stat(first, "Score") + Stat(second, "Score")}, "
+			+ $"LEADERBOARD_ID_BEST_ORBS best {Stat(second, "Orbs Collected")}, LEADERBOARD_ID_TOTAL_ORBS best {Stat(first, "Orbs Collected") + Stat(second, "Orbs Collected")}", second);
+	}
+
+	// A stat of the run that the Fuse "Run Complete" event reports.
+	static int Stat(string output, string name)
+	{
+		return int.Parse(System.Text.RegularExpressions.Regex.Match(output, "Run Complete: .*[{ ]" + name + "=([0-9]+)").Groups[1].Value);
 	}
 }

@@ -62,7 +62,7 @@ public class OptionsTests
 	{
 		string prefs = Session.NewPrefs(("DoneFlightTutorial", 1), ("DoneShootTutorial", 1));
 		string output = Session.Play(prefs, "wait 1", "key Escape", "send StateManager OnOptionsPressed", "key Escape", "screen", "send StartScreen OnPlayPressed",
-			"wait 5", "key Escape", "screen", "wait 1", "key Escape", "wait 50", "screen", "key Escape", "wait 1", "key Escape", "screen", "wait 1", "key Escape", "screen");
+			"wait 5", "key Escape", "screen", "wait 1", "key Escape", "wait 80", "screen", "key Escape", "wait 1", "key Escape", "screen", "wait 1", "key Escape", "screen");
 		string[] screens = Session.Screens(output);
 		Assert.StartsWith("state: Start", screens[0]);
 		Assert.DoesNotContain("dialog:", screens[0]);
