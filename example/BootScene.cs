@@ -31,6 +31,9 @@ namespace Example
 
 		static readonly Dictionary<string, GameObject> mPrefabs = new Dictionary<string, GameObject>();
 
+		// How fast a slug's lobbed slime and collectables fall back towards the player.
+		const float kSlugLobGravity = 650f;
+
 		public static void Build()
 		{
 			Host.BeginScene();
@@ -150,16 +153,16 @@ namespace Example
 				mPrefabs[pooled.name] = Pooled(pool, prefab);
 			}
 			// The cherry's trigger is its own unit sphere, which grows with it as it flies (75 times: a cherry's width).
-			GameObject bullet = mPrefabs["Bullet"];
-			bullet.tag = "Bullet";
-			bullet.GetComponent<Bullet>().BulletCollider = bullet.AddComponent<SphereCollider>();
-			bullet.GetComponent<SphereCollider>().isTrigger = true;
+			SphereCollider cherry = mPrefabs["Bullet"].AddComponent<SphereCollider>();
+			cherry.isTrigger = true;
+			cherry.tag = "Bullet";
+			cherry.GetComponent<Bullet>().BulletCollider = cherry;
 			Add<Animation>("Mantis", mPrefabs["RockTrap"].transform);
 			Add<Animation>("RockTrap", mPrefabs["RockTrap"].transform);
 			mPrefabs["Slug"].GetComponent<Slug>().Bullet = mPrefabs["SlugBullet"];
 			// The slime is lobbed as a slug's collectables are (below), and grows a hundred times as it flies: its trigger
 			// is a slime's size then.
-			mPrefabs["SlugBullet"].GetComponent<BaddieBullet>().m_gravity = 650f;
+			mPrefabs["SlugBullet"].GetComponent<BaddieBullet>().m_gravity = kSlugLobGravity;
 			mPrefabs["SlugBullet"].GetComponent<BoxCollider>().size = new Vector3(0.6f, 0.6f, 20f);
 
 			Add<LightOrbSpawner>("LightOrbSpawner").LightOrbPrefab = mPrefabs["LightOrb"];
@@ -179,12 +182,13 @@ namespace Example
 		static void Collectables(CollectableSpawner spawner, GameObject prefab)
 		{
 			spawner.Prefab = prefab;
-			spawner.SlugPrefab = mPrefabs.ContainsKey(prefab.name + "Slug") ? mPrefabs[prefab.name + "Slug"] : prefab;
-			if (spawner.SlugPrefab != prefab)
+			spawner.SlugPrefab = prefab;
+			if (mPrefabs.TryGetValue(prefab.name + "Slug", out GameObject fired))
 			{
-				BaddieBullet lob = spawner.SlugPrefab.AddComponent<BaddieBullet>();
+				BaddieBullet lob = fired.AddComponent<BaddieBullet>();
 				lob.m_bulletType = BaddieBullet.BulletType.Normal;
-				lob.m_gravity = 650f;
+				lob.m_gravity = kSlugLobGravity;
+				spawner.SlugPrefab = fired;
 			}
 		}
 

@@ -47,11 +47,7 @@ public class EncounterTests
 	{
 		using (Session.Game game = new Session.Game(NewPrefs(("OrbCurrency", 10)), "wait 1", "send StartScreen OnPlayPressed"))
 		{
-			string screen = game.Screen();
-			for (int i = 0; i < 900 && !screen.Contains("SpiderWalk"); i++)
-			{
-				screen = game.Screen("wait 0.1");
-			}
+			game.UntilClose("SpiderWalk", 90);
 			string before = game.Screen("wait 1.2", "touch 0.5", "release");
 			string shot = game.Screen("wait 2");
 			Assert.Contains("switch: Running", shot);
@@ -87,13 +83,10 @@ public class EncounterTests
 		string prefs = NewPrefs(("DeathByRockTrapsTotal", 1));
 		using (Session.Game game = new Session.Game(prefs, "wait 1", "send StartScreen OnPlayPressed", kInvincible))
 		{
-			string screen = game.Until("piece Cave_Water_To_Path_RockTrapSign", 900, "send QuestDialog(Clone) OnYes");
-			for (int i = 0; i < 100 && !screen.Contains("piece Cave_RockTraps"); i++)
-			{
-				screen = game.Screen("wait 0.1");
-			}
+			game.Until("piece Cave_Water_To_Path_RockTrapSign", 900, "send QuestDialog(Clone) OnYes");
+			game.UntilClose("piece Cave_RockTraps", 10);
 			// Mortal, the player runs on the ground under the first rock, then flies at the rocks' height into the next.
-			screen = game.Screen(kInvincible, "wait 1.3");
+			string screen = game.Screen(kInvincible, "wait 1.3");
 			for (int i = 0; i < 100 && !screen.Contains("switch: Dead"); i++)
 			{
 				screen = game.Screen(Session.Number(screen, "height") < 160 ? "touch 0.2" : "release", "wait 0.1");

@@ -25,11 +25,8 @@ public class RunEndTests
 		System.IO.File.WriteAllText(System.IO.Path.ChangeExtension(prefs, "fuse.cfg"), "Ads_ExtraLife_IsActive=false\n");
 		using (Session.Game game = new Session.Game(prefs, "wait 1", "send StartScreen OnPlayPressed", kInvincible))
 		{
-			string screen = game.Until("SlugIdle", 600, "send QuestDialog(Clone) OnYes");
-			for (int i = 0; i < 100 && !screen.Contains("SlugAttack"); i++)
-			{
-				screen = game.Screen("wait 0.1");
-			}
+			game.Until("SlugIdle", 600, "send QuestDialog(Clone) OnYes");
+			game.UntilClose("SlugAttack", 10);
 			game.Screen(kInvincible, "wait 0.1", "touch 0.2", "wait 0.8", "release");
 			string offer = game.Until("state: GetALife", 10);
 			Assert.Contains("you can continue your run for 500 Light Orbs.", offer);

@@ -88,6 +88,17 @@ public static class Session
 			return screen;
 		}
 
+		// The same a tenth of a second at a time, for a test that must act at a close moment.
+		public string UntilClose(string pattern, int seconds)
+		{
+			string screen = Screen();
+			for (int i = 0; i < seconds * 10 && !Regex.IsMatch(screen, pattern); i++)
+			{
+				screen = Screen("wait 0.1");
+			}
+			return screen;
+		}
+
 		public void Dispose()
 		{
 			mProcess.StandardInput.WriteLine("quit");
