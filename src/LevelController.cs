@@ -250,7 +250,8 @@ public class LevelController : Singleton<LevelController> {
     Debug.LogWarning("\t\t" + floorType);
    }
    Debug.LogWarning("Current Spawning Theme: " + SpawningCurrentTheme);
-   Debug.LogWarning(new System.Exception(string.Format("Unable to find a valid next piece for {0} in the {1} theme.", this.mLastSpawnedPiece.PieceRef.Floor, this.SpawningCurrentTheme.ToString())));
+   Debug.LogWarning(new System.Exception(string.Format("Unable to find a valid next piece for {0} in the {1} theme.", this.mLastSpawnedPiece ? this.mLastSpawnedPiece.PieceRef.Floor.ToString() : StartingTheme.ToString(), this.SpawningCurrentTheme.ToString())));
+   return;
   }
   newPiece.gameObject.SetActive(true);
   newPiece.Setup(this.mModularPiecesRoot);
@@ -334,7 +335,7 @@ public class LevelController : Singleton<LevelController> {
   this.mThemeSeperatedFloorTypePieces.Shuffle();
   this.mThemeSeperatedFloorTypePieces.Sort(
     delegate(PieceMetadata a, PieceMetadata b) {
-     return a.PieceRef.IsFloorTransitionPiece ? -1 : 1;
+     return b.PieceRef.IsFloorTransitionPiece.CompareTo(a.PieceRef.IsFloorTransitionPiece);
     }
   );
   if (!KiteActive || mSpawnedKite) {
@@ -500,7 +501,8 @@ public class LevelController : Singleton<LevelController> {
    if (layer.LayerType == ParallaxLayer.Background2) {
     if (CurrentTheme == PieceTheme.Transition_Cave_To_Countryside || CurrentTheme == PieceTheme.Transition_Cave_To_Forest) {
      if (newParallaxedObject.PORef.IsInverted && !mLastSpawnedParallaxedObjects[(int)ParallaxLayer.Background2].PORef.IsInverted) {
-      return;
+      newParallaxedObject.PORef.Invert();
+      newParallaxedObject.PORef.IsInverted = false;
      }
     }
    }

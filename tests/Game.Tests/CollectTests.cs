@@ -24,10 +24,10 @@ public class CollectTests
 		return game.Output.ToString();
 	}
 
-	// Mortal again, the player dies; the Fuse "Run Complete" event line holds the run's stats.
+	// Mortal again and the finger lifted, the player dies; the Fuse "Run Complete" event line holds the run's stats.
 	static void EndRun(Session.Game game)
 	{
-		game.Screen(kInvincible);
+		game.Screen("release", kInvincible);
 		Assert.Contains("switch: Dead", game.Until("switch: Dead", 120, "send QuestDialog(Clone) OnYes"));
 	}
 
@@ -113,8 +113,9 @@ public class CollectTests
 		}
 	}
 
-	// The kite LordaLia lets go (from the first score with the Fuse KiteRequiredScore at 0), met by holding about
-	// the middle height, is the player's for good: the prefs saved at the end of the run hold it.
+	// The kite LordaLia lets go (from the first score with the Fuse KiteRequiredScore at 0), met by hovering about
+	// the middle height (touching while the height, carried on by its last change, is under it), is the player's for
+	// good: the prefs saved at the end of the run hold it.
 	[Fact]
 	public void TheKiteIsCollectedForGood()
 	{
@@ -123,9 +124,12 @@ public class CollectTests
 		using (Session.Game game = Start(prefs))
 		{
 			string screen = game.Screen();
-			for (int i = 0; i < 1500; i++)
+			float previous = Session.Number(screen, "height");
+			for (int i = 0; i < 3000; i++)
 			{
-				screen = game.Screen(Session.Number(screen, "height") < 300 ? "touch 0.2" : "release", "send QuestDialog(Clone) OnYes", "wait 0.2");
+				float height = Session.Number(screen, "height");
+				screen = game.Screen(2 * height - previous < 300 ? "touch 0.2" : "release", "send QuestDialog(Clone) OnYes", "wait 0.1");
+				previous = height;
 			}
 			EndRun(game);
 			game.Until("state: GameOver", 60);
