@@ -141,7 +141,7 @@ public class GlobalAdController : Singleton<GlobalAdController>
         {
             int chance = 0;
 
-            if (!int.TryParse(splitRawAdType[i + 1], out chance))
+            if (i + 1 >= iCount || !int.TryParse(splitRawAdType[i + 1], out chance))
             {
                 chance = 0;
             }

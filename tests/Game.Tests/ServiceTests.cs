@@ -31,14 +31,16 @@ public class ServiceTests
 	public void AdsPlayAtBootGameOverAndForTheRewards()
 	{
 		string prefs = Session.NewPrefs(kUpdate2);
-		File.WriteAllText(Path.ChangeExtension(prefs, "fuse.cfg"), "AdFrequency=1\nAds_GameBoot_AdTypes=Fuse.100\n");
+		File.WriteAllText(Path.ChangeExtension(prefs, "fuse.cfg"), "AdFrequency=1\nAds_GameBoot_AdTypes=Fuse.100\nAds_GameOver_AdTypes=Chartboost\n");
 		using Session.Game game = new Session.Game(prefs, "wait 1", "send StartScreen OnPlayPressed");
 		game.Until("state: GetALife", 120);
 		string resumed = game.Screen("send GetALifeState OnBuyForWatchAd", "wait 3");
 		game.Until("state: GameOver", 120);
 		string boosted = game.Screen("send GameOverState OnQuitPressed", "wait 2", "send StartScreen OnBoostPlayPressed", "wait 1");
 		string output = game.Output.ToString();
-		Assert.Equal(2, output.Split("Fuse: showing an ad at Default").Length - 1);
+		Assert.Equal(1, output.Split("Fuse: showing an ad at Default").Length - 1);
+		// A provider named without a weight is the game over's own.
+		Assert.Contains("Chartboost: showing an interstitial at GameOver", output);
 		Assert.Contains("Vungle: showing a video ad at Default", output);
 		Assert.Contains("Chartboost: showing an interstitial at SpeedBoost", output);
 		foreach (string location in new[] { "GameBoot", "ExtraLife", "GameOver", "SpeedBoost" })
