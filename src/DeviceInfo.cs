@@ -38,7 +38,7 @@ public static class DeviceInfo
 			//now loop, incrementing x and y
 			float x = 1.0f;
 			float y = inversedRatio;
-			while( ( y % 1.0f ) > float.Epsilon )
+			while( Mathf.Abs( y - Mathf.Round( y ) ) > 0.01f )
 			{
 				x += 1.0f;
 				y += inversedRatio;

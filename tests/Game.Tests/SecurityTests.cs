@@ -23,6 +23,7 @@ public class SecurityTests
 		string screen = LoginScreen(out string output, "type tester", "type secret");
 		Assert.StartsWith("state: none", screen);
 		Assert.Contains("gui: Internal Server Reached? No", screen);
+		Assert.Contains("gui: Screen: 1,136x640 (71:40)", screen);
 		Assert.Contains("gui: [tester]", screen);
 		Assert.Contains("gui: <Login>", screen);
 		Assert.Contains("gui: Login Attempt Result: Username doesn't exist", screen);
