@@ -127,7 +127,7 @@ public class BaddieBullet : CachedBehaviour
             Vector3 targetPos = target.transform.position;
             targetPos.y += (adjust / 2);
             
-            m_direction = target.transform.position - transform.position;
+            m_direction = targetPos - transform.position;
             m_direction.Normalize();
             SetInitialspeed (m_speed);
         }
@@ -153,7 +153,7 @@ public class BaddieBullet : CachedBehaviour
     
     void SetInitialspeed(float speed)
     {
-        m_velocity = new Vector3(speed, speed, 0.0f);
+        m_velocity = m_direction * speed;
     }
     
     Vector3 GetEstimatedTarget(Vector3 target)

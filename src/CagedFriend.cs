@@ -36,7 +36,7 @@ public class CagedFriend : CachedBehaviour
 	{
 		if (BootLoader.sLowEnd)
 		{
-			if (ScoreEffect != ScoreEffectHalf)
+			if (ScoreEffect != ScoreEffectHalf && ScoreEffectHalf != null)
 			{
 				Object.DestroyImmediate(ScoreEffect.gameObject);
 				ScoreEffect = ScoreEffectHalf;

@@ -114,6 +114,8 @@ public class FloorHeightController : MonoBehaviour
             return;
         }
 
+        StopCoroutine("TranslateFloorHeightTo");
+
         if (FloorHeightType == FloorHeightChanger.HeightTypes.Water || FloorHeightType == FloorHeightChanger.HeightTypes.Spikes)
         {
             CurrentFloorHeight = newFloorHeight;
@@ -173,6 +175,7 @@ public class FloorHeightController : MonoBehaviour
             t += Time.deltaTime * (step * Singleton<GameController>.Instance.TrackSpeedIncrease);
             yield return null;
         }
+        CurrentFloorHeight = newFloorHeight;
     }
 
     IEnumerator DoLittleJumpOverWater(float newFloorHeight)

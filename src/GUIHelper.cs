@@ -157,7 +157,7 @@ public class GUIHelper : MonoBehaviour
         }
         else if (size == 1)
         {
-            objectList[0].transform.localPosition = startPos;
+            objectList.Find(o => o.activeInHierarchy).transform.localPosition = startPos;
             return;
         }
         

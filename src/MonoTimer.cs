@@ -25,7 +25,7 @@ public class MonoTimer : MonoBehaviour
 		{
 			m_active = true;
 			StopCoroutine("Count");
-			StartCoroutine(Count());
+			StartCoroutine("Count");
 		}
 	}
 	
@@ -34,7 +34,7 @@ public class MonoTimer : MonoBehaviour
 		m_counter = 0;
 		m_active = true;
 		StopCoroutine("Count");
-		StartCoroutine(Count());
+		StartCoroutine("Count");
 	}
 	
 	public void Stop()

@@ -658,6 +658,8 @@ public class MysteryState : MonoBehaviour
 		
 		mSceneSetup.EnableDoubleOrbs(false);
 		
+		mSceneSetup.EnableUnlimitedCherries(false);
+		
 		RewardLabel.text = string.Empty;
 	}
 	

@@ -109,6 +109,7 @@ public class PieceController : Singleton<PieceController>
                 Debug.LogException(new System.Exception("GetTransitionFor() has looped 50 times, " +
                         "something may be wrong. Theme transition requested: "
                         + themeTransitionType.ToString()));
+                break;
             }
         } while (newPiece == null);
 

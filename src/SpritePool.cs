@@ -65,6 +65,7 @@ public class SpritePool: CachedBehaviourCore
 
 		spoolEntry.Sprite.renderer.sortingLayerID = spmd.SortingLayerID;
 
+		Vector3 oldScale = spool.scale;
 		spool.scale = spmd.SpriteScale;
 		spool.color = spmd.SpriteTint * tk2dGlobalMaterialTinter.TintToUse;
 
@@ -73,7 +74,7 @@ public class SpritePool: CachedBehaviourCore
 		{
 			for (int i = 0, iLen = spool.meshColliderPositions.Length; i < iLen; i++)
 			{
-				spool.meshColliderPositions[i].Scale(spmd.SpriteScale);
+				spool.meshColliderPositions[i].Scale(new Vector3(spmd.SpriteScale.x / oldScale.x, spmd.SpriteScale.y / oldScale.y, spmd.SpriteScale.z / oldScale.z));
 			}
 
 			spool.CreateCollider();
