@@ -62,6 +62,10 @@ public class Bullet : CachedBehaviour
 			Singleton<StatsController>.Instance.ThisRun.BaddiesKilledInARowWithoutMissing = 0;
 			GOPool.Instance.Push(base.gameObject);
 		}
+		else if (mCleaningUp && base.gameObject.activeInHierarchy)
+		{
+			GOPool.Instance.Push(base.gameObject);
+		}
 		mHasFired = false;
 		TrailParticles.enableEmission = false;
 		TrailParticles.Stop();

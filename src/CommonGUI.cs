@@ -66,12 +66,12 @@ public class CommonGUI : MonoBehaviour
 
 		GUIHelper.OrganiseObjects(SideBarButtons, GUIHelper.OrganiseType.TopToBottom, kButtonSpriteHeight, kButtonSpacing, Vector3.zero);
 
+		QuestNotification.SetActive(false);
+
 		if(Singleton<GlobalGameVariables>.Instance.HasUnlockedUpdate2Features  && !Singleton<GlobalGameVariables>.Instance.QuestButtonPressed)
 		{
 			PulsateQuestButton();
 		}
-
-		QuestNotification.SetActive(false);
 
 		if(Singleton<GlobalGameVariables>.Instance.HasUnlockedUpdate2Features  && 
 		   Singleton<GlobalGameVariables>.Instance.LastKnownQuestID < Singleton<FuseServerVariables>.Instance.CurrentQuestID)
@@ -109,14 +109,14 @@ public class CommonGUI : MonoBehaviour
 
 	public void StopOptionsPulsate()
 	{
-		StopCoroutine( GUIHelper.Pulsate(OptionsButton.transform, 1.2f, 2.0f));
+		GUIHelper.RemoveFromPulsateList(OptionsButton.transform);
 		OptionsButton.transform.localScale = Vector3.one;
 		OptionsNotification.SetActive(false);
 	}
 
 	public void StopQuestPulsate()
 	{
-		StopCoroutine( GUIHelper.Pulsate(QuestButton.transform, 1.2f, 2.0f));
+		GUIHelper.RemoveFromPulsateList(QuestButton.transform);
 		QuestButton.transform.localScale = Vector3.one;
 	}
 

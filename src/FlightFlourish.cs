@@ -88,7 +88,7 @@ public class FlightFlourish : CachedBehaviour
         FlourishExtraType collType = GetSpawnExtraType();
         if (collType != FlourishExtraType.None)
         {
-            indexToGiveCollectable = UnityEngine.Random.Range(0, LightOrbPlacements.Count - 1);
+            indexToGiveCollectable = UnityEngine.Random.Range(0, LightOrbPlacements.Count);
         }
 
         for (int i = 0; i < LightOrbPlacements.Count; ++i)

@@ -10,7 +10,7 @@ public class FlourishSpawner : Singleton<FlourishSpawner>
 	{
 		bool isGameStart = (xPos <= 2000.0f);
 
-		bool spawn = (Random.Range(0, 100) <= SpawnChance && !isGameStart &&
+		bool spawn = (Random.Range(0, 100) < SpawnChance && !isGameStart &&
 					  !Singleton<LevelController>.Instance.mFavourRockTrapsPiece && !Singleton<LevelController>.Instance.mFavourFishPiece);
 		
 		if (spawn)

@@ -278,6 +278,7 @@ public class GameController : Singleton<GameController>
     {
         Fuse.GetValueAsFloat("TrackSpeedMinimum", ref _TrackSpeedMinimum);
         Fuse.GetValueAsFloat("TrackSpeedMaximum", ref _TrackSpeedMaximum);
+        mTrackSpeedDifference = TrackSpeedMaximum - TrackSpeedMinimum;
         Fuse.GetValueAsString("CharityMoneyRaised", ref _CharityMoneyRaised);           // can be retrieved from server, but always defaults to this
     }
 
@@ -826,6 +827,7 @@ public class GameController : Singleton<GameController>
         }
         else
         {
+            StopCoroutine("TranslateCeilingHeightTo");
             CeilingHeight = mOriginalCeilingHeight;
         }
     }
@@ -841,6 +843,7 @@ public class GameController : Singleton<GameController>
             t += (Time.deltaTime * (step * TrackSpeedIncrease));
             yield return null;
         }
+        CeilingHeight = newCeilingHeight;
     }
 
     public void SetTrackSpeed(float speed, float lerpTime, SlowDownCauses slowDownCause)

@@ -189,6 +189,7 @@ public class GetALifeState : MonoBehaviour
 		}        
 
         mState              = eState.WatchingAd;
+        mAdTimer            = 0.0f;
         mIsPlayingHeartbeat = false;
 
 		GlobalAdController.AdPlayResult watchingAdResult;

@@ -540,10 +540,15 @@ public class HUD : Singleton<HUD>
 		ExtraLifeIcon.SetActive(bVar);
 	}
 	
+	IEnumerator mMoveExtraLifeIconRoutine;
 	public void StartMoveExtraLifeIcon(Vector3 pos)
 	{
-		Singleton<GameController>.Instance.StopCoroutine(MoveExtraLifeIconToSpawnPoint(pos));
-		Singleton<GameController>.Instance.StartCoroutine(MoveExtraLifeIconToSpawnPoint(pos));
+		if (mMoveExtraLifeIconRoutine != null)
+		{
+			Singleton<GameController>.Instance.StopCoroutine(mMoveExtraLifeIconRoutine);
+		}
+		mMoveExtraLifeIconRoutine = MoveExtraLifeIconToSpawnPoint(pos);
+		Singleton<GameController>.Instance.StartCoroutine(mMoveExtraLifeIconRoutine);
 	}
 	
 	// Move from its position up to the spawn point

@@ -83,6 +83,7 @@ public class LightOrbStarController : MonoBehaviour
         }
         else
         {
+            m_nextBoundary = float.MaxValue;
             m_starTypeGO.PlatinumAchieved();
         }
     }

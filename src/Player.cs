@@ -244,7 +244,7 @@ public class Player : CachedBehaviour {
 		get 
 		{
 			float itemSpeedMinusBase = Singleton<GameController>.Instance.TrackSpeed - 280f;
-			float percentage = itemSpeedMinusBase * 100f / (Singleton<GameController>.Instance.TrackSpeed - 280f);
+			float percentage = itemSpeedMinusBase * 100f / (Singleton<GameController>.Instance.TrackSpeedMaximum - 280f);
 
 			return mTimeBetweenSteps - (0.0015f * percentage);
 		}

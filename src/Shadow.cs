@@ -258,6 +258,10 @@ public class Shadow : CachedBehaviour
 			{
 				ChangeState();
 			}
+			else
+			{
+				mChangingType = false;
+			}
 		}
 	}
 	

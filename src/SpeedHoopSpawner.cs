@@ -18,9 +18,9 @@ public class SpeedHoopSpawner : Singleton<SpeedHoopSpawner>
 	{
 		bool result = false;
 		
-		// A hoop spawns only when none is working, the 0-99 roll is at most SpawnChance, x is past
+		// A hoop spawns only when none is working, the 0-99 roll is under SpawnChance, x is past
 		// 2000 and the level is not favouring rock or fish pieces.
-		if((SpeedHoop.mNumWorkingSpeedHoops == 0) && UnityEngine.Random.Range(0, 100) <= SpawnChance && xPos > 2000 
+		if((SpeedHoop.mNumWorkingSpeedHoops == 0) && UnityEngine.Random.Range(0, 100) < SpawnChance && xPos > 2000 
 		   && !Singleton<LevelController>.Instance.mFavourRockTrapsPiece && !Singleton<LevelController>.Instance.mFavourFishPiece) // Spawn
 		{
 			Piece piece = Singleton<LevelController>.Instance.GetPieceAtPosition(xPos);
