@@ -10,13 +10,13 @@ public class CaveBats : MonoBehaviour
 
 	private void OnDisable()
 	{
-		if ((bool)Particles)
+		if (Particles)
 		{
 			Particles.Clear();
 			Particles.Stop();
 		}
 		mActive = false;
-		if ((bool)Singleton<SoundManager>.Instance)
+		if (Singleton<SoundManager>.Instance)
 		{
 			Singleton<SoundManager>.Instance.OnBatsDisappeared();
 		}

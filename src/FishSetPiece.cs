@@ -14,7 +14,7 @@ public class FishSetPiece : MonoBehaviour
 		if (!HasBeenCollected && other.tag == "PlayerBounds")
 		{
 			HasBeenCollected = true;
-			if ((bool)Singleton<FishSet>.Instance)
+			if (Singleton<FishSet>.Instance)
 			{
 				Singleton<FishSet>.Instance.DeregisterFish(this);
 			}

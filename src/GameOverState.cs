@@ -44,7 +44,7 @@ public class GameOverState : MonoBehaviour
 
     private void OnDisable()
     {
-        if ((bool)Singleton<GlobalAdController>.Instance)
+        if (Singleton<GlobalAdController>.Instance)
         {
             Singleton<GlobalAdController>.Instance.OnAdClosed -= this.OnAdClosed;
         }

@@ -138,7 +138,7 @@ public class StatsController : Singleton<StatsController>
 		#region Update Total Stats
 
 		DistanceRanTotal += (int)Singleton<GameController>.Instance.DistanceRan;
-		ScoreTotal += (int)Singleton<Scoring>.Instance.Score;
+		ScoreTotal += Singleton<Scoring>.Instance.Score;
 		OrbsCollectedTotal += Singleton<GameController>.Instance.OrbsCollected;
 
 		#endregion
