@@ -195,8 +195,8 @@ public class GameOverState : MonoBehaviour
         {
             if (Singleton<GlobalAdController>.Instance.GameOverAdsShown % Singleton<FuseServerVariables>.Instance.AdvertMessageFrequency == 0.0f)
             {
-                var s = Language.Get("S_ADVERTS_BODY") + "\n\n" + Language.GetFormatted("S_ADVERTS_Q", CurrencyHelper.Pound, Singleton<FuseServerVariables>.Instance.RemoveAdsPrice);
-                Singleton<DialogManager>.Instance.DisplayDialog(DialogManager.DialogTypes.YesNo, s, Language.Get("S_BUTTON_YES"), Language.Get("S_BUTTON_NO"), new System.Action(Singleton<StateManager>.Instance.Common.RemoveAds), new System.Action(OnQuitPressedInternal));
+                var message = Language.Get("S_ADVERTS_BODY") + "\n\n" + Language.GetFormatted("S_ADVERTS_Q", CurrencyHelper.Pound, Singleton<FuseServerVariables>.Instance.RemoveAdsPrice);
+                Singleton<DialogManager>.Instance.DisplayDialog(DialogManager.DialogTypes.YesNo, message, Language.Get("S_BUTTON_YES"), Language.Get("S_BUTTON_NO"), new System.Action(Singleton<StateManager>.Instance.Common.RemoveAds), new System.Action(OnQuitPressedInternal));
             }
             else
             {

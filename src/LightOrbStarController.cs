@@ -31,7 +31,7 @@ public class LightOrbStarController : MonoBehaviour
     private GameObject m_goldStar;
     private GameObject m_platinumStar;
 
-    private LightOrbStarTypeTextFader m_starTypeGO;
+    private LightOrbStarTypeTextFader m_starTypeFader;
 
     public void Awake() 
     {
@@ -47,7 +47,7 @@ public class LightOrbStarController : MonoBehaviour
         m_goldStar.renderer.enabled = false;
         m_platinumStar.renderer.enabled = false;
 
-        m_starTypeGO = GameObject.Find("/HUD/LightOrbBar/Label_StarType").GetComponent<LightOrbStarTypeTextFader>();
+        m_starTypeFader = GameObject.Find("/HUD/LightOrbBar/Label_StarType").GetComponent<LightOrbStarTypeTextFader>();
     }
 
     private void UpdateStarType()
@@ -62,7 +62,7 @@ public class LightOrbStarController : MonoBehaviour
             m_nextBoundary = GoldAt;
             m_bronzeStar.renderer.enabled = false;
             m_silverStar.renderer.enabled = true;
-            m_starTypeGO.BronzeAchieved();
+            m_starTypeFader.BronzeAchieved();
             return;
         }
         else if(Percentage <= PlatinumAt)
@@ -70,7 +70,7 @@ public class LightOrbStarController : MonoBehaviour
             m_nextBoundary = PlatinumAt;
             m_silverStar.renderer.enabled = false;
             m_goldStar.renderer.enabled = true;
-            m_starTypeGO.SilverAchieved();
+            m_starTypeFader.SilverAchieved();
             return;
         }
         else if(Percentage < 100.0f)
@@ -78,13 +78,13 @@ public class LightOrbStarController : MonoBehaviour
             m_nextBoundary = 100.0f;
             m_goldStar.renderer.enabled = false;
             m_platinumStar.renderer.enabled = true;
-            m_starTypeGO.GoldAchieved();
+            m_starTypeFader.GoldAchieved();
             return;
         }
         else
         {
             m_nextBoundary = float.MaxValue;
-            m_starTypeGO.PlatinumAchieved();
+            m_starTypeFader.PlatinumAchieved();
         }
     }
 }

@@ -243,8 +243,8 @@ public class Player : CachedBehaviour {
 	{
 		get 
 		{
-			float itemSpeedMinusBase = Singleton<GameController>.Instance.TrackSpeed - 280f;
-			float percentage = itemSpeedMinusBase * 100f / (Singleton<GameController>.Instance.TrackSpeedMaximum - 280f);
+			float trackSpeedMinusBase = Singleton<GameController>.Instance.TrackSpeed - 280f;
+			float percentage = trackSpeedMinusBase * 100f / (Singleton<GameController>.Instance.TrackSpeedMaximum - 280f);
 
 			return mTimeBetweenSteps - (0.0015f * percentage);
 		}
@@ -1959,7 +1959,7 @@ public class Player : CachedBehaviour {
 	/// </summary>
 	bool DoExtraLife()
 	{		
-		bool returnVal = false;
+		bool usedExtraLife = false;
 		
 		if(HasExtraLife())
 		{	
@@ -1967,10 +1967,10 @@ public class Player : CachedBehaviour {
 			Singleton<StatsController>.Instance.ExtraLivesUsedTotal++;
 			ContinueAfterDying();
 			
-			returnVal = true;
+			usedExtraLife = true;
 		}
 	
-		return returnVal;
+		return usedExtraLife;
 	}
 	
 	/// <summary>

@@ -128,12 +128,12 @@ public class QuestManager : Singleton<QuestManager>
     {
         if (mPlayerIsAuthenticated && Time.frameCount % Application.targetFrameRate == 0)
         {
-            foreach (string s in CachedQuestEventEntries.Keys)
+            foreach (string questId in CachedQuestEventEntries.Keys)
             {
-                if (CachedQuestEventEntries[s].Value > 0)
+                if (CachedQuestEventEntries[questId].Value > 0)
                 {
-                    PlayGameServices.incrementEvent(CachedQuestEventEntries[s].GpgsID, CachedQuestEventEntries[s].Value);
-                    CachedQuestEventEntries[s].Value = 0;
+                    PlayGameServices.incrementEvent(CachedQuestEventEntries[questId].GpgsID, CachedQuestEventEntries[questId].Value);
+                    CachedQuestEventEntries[questId].Value = 0;
                 }
             }
         }

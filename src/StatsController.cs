@@ -20,49 +20,49 @@ public class StatsController : Singleton<StatsController>
 	{
 		get
 		{
-			int goal = ScoreTotal + Score;
+			int totalScore = ScoreTotal + Score;
 			int rank = 0;
-			if(goal >= 200000000)
+			if(totalScore >= 200000000)
 			{
 				rank = 11;
 			}
-			else if(goal >= 150000000)
+			else if(totalScore >= 150000000)
 			{
 				rank = 10;
 			}
-			else if(goal >= 100000000)
+			else if(totalScore >= 100000000)
 			{
 				rank = 9;
 			}
-			else if(goal >= 50000000)
+			else if(totalScore >= 50000000)
 			{
 				rank = 8;
 			}
-			else if(goal >= 25000000)
+			else if(totalScore >= 25000000)
 			{
 				rank = 7;
 			}
-			else if(goal >= 10000000)
+			else if(totalScore >= 10000000)
 			{
 				rank = 6;
 			}
-			else if(goal >= 5000000)
+			else if(totalScore >= 5000000)
 			{
 				rank = 5;
 			}
-			else if(goal >= 1000000)
+			else if(totalScore >= 1000000)
 			{
 				rank = 4;
 			}
-			else if(goal >= 500000)
+			else if(totalScore >= 500000)
 			{
 				rank = 3;
 			}
-			else if(goal >= 250000)
+			else if(totalScore >= 250000)
 			{
 				rank = 2;
 			}
-			else if(goal >= 50000)
+			else if(totalScore >= 50000)
 			{
 				rank = 1;
 			}

@@ -14,8 +14,8 @@ public static class ThumbnailGenerator
         // create a camera and attach it to a hidden game object.
         // assign it various image-capture settings to control how the rendered image appears.
         //
-        var gameObject = new GameObject("ThumbnailCamera");
-        var camera     = (Camera)gameObject.AddComponent(typeof(Camera));
+        var cameraObject = new GameObject("ThumbnailCamera");
+        var camera     = (Camera)cameraObject.AddComponent(typeof(Camera));
         camera.cullingMask       = 1 << 0;
         camera.targetTexture     = renderTexture;
         
@@ -48,7 +48,7 @@ public static class ThumbnailGenerator
         //
         // clean up
         //
-        UnityEngine.Object.DestroyImmediate(gameObject);
+        UnityEngine.Object.DestroyImmediate(cameraObject);
         UnityEngine.Object.DestroyImmediate(renderTexture);
         
         rootObjectToCapture.transform.position -= offsetToRenderAt;
@@ -78,13 +78,13 @@ public static class ThumbnailGenerator
     private static Bounds CalculateBounds(GameObject go)
     {
         var bounds = new Bounds(Vector3.zero, Vector3.zero);
-        var doFirstElementCheck = false;
+        var foundFirstRenderer = false;
         
         foreach (var renderer in go.GetComponentsInChildren<Renderer>(true))
         {
-            if (!doFirstElementCheck)
+            if (!foundFirstRenderer)
             {
-                doFirstElementCheck = true;
+                foundFirstRenderer = true;
                 bounds = new Bounds(renderer.transform.position, Vector3.zero);
             }
             
