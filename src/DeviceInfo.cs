@@ -43,8 +43,7 @@ public static class DeviceInfo
 				x += 1.0f;
 				y += inversedRatio;
 			}
-			string ratioString = string.Format( "{0:n0}:{1:n0}", x, y );
-			return ratioString;
+			return string.Format( "{0:n0}:{1:n0}", x, y );
 		}
 	}
 	public static bool IsLandscape        { get { return Screen.width > Screen.height; } }

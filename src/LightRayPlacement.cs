@@ -23,8 +23,7 @@ public class LightRayPlacement : PooledObjectSpawner
         if (!Application.isPlaying)
         {
             Gizmos.color = Color.yellow;
-            Matrix4x4 rotMatrix = transform.localToWorldMatrix;
-            Gizmos.matrix = rotMatrix;
+            Gizmos.matrix = transform.localToWorldMatrix;
             Gizmos.DrawWireCube(new Vector3(0, -500f, 0), new Vector3(120, 1000, 10));
         }
     }

@@ -61,12 +61,10 @@ public class MysteryBoxSpawner : CollectableSpawner
 	{
 		// Within this class MysteryBoxActive is cleared only on level restart, so one spawned box
 		// blocks any other until then.
-		bool shouldSpawn = base.ShouldSpawn(ignoreSpawnChance)
+		return base.ShouldSpawn(ignoreSpawnChance)
 							&& Singleton<GlobalGameVariables>.Instance.HasUnlockedUpdate2Features
 							&& Singleton<GameController>.Instance.NumMysteryBoxesOwned < HardCap
 							&& !MysteryBoxActive;
-
-		return shouldSpawn;
 	}
 	
 	public override GameObject Spawn(Vector2 pos, bool fromSlug, bool ignoreSpawnChance)

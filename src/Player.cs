@@ -581,9 +581,7 @@ public class Player : CachedBehaviour {
 	{
 		mDoBigTakeOff = true;
 		
-		Vector3 veloc = new Vector3(0, 500, 0) * Time.fixedDeltaTime;
-		
-		Velocity = veloc;
+		Velocity = new Vector3(0, 500, 0) * Time.fixedDeltaTime;
 		IsUserHoldingToFly = true;
 		Ascend();
 	}
@@ -2106,7 +2104,6 @@ public class Player : CachedBehaviour {
 	Vector3 GetRespawnPos()
 	{
 		// Ensure position is within window		
-		Vector3 pos = new Vector3(XPosInfrontOfCamera, Singleton<GameController>.Instance.tk2dCam.ScreenExtents.height * 0.5f, Position.z);
-		return pos;
+		return new Vector3(XPosInfrontOfCamera, Singleton<GameController>.Instance.tk2dCam.ScreenExtents.height * 0.5f, Position.z);
 	}
 }
