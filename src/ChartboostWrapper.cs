@@ -48,7 +48,7 @@ public class ChartboostWrapper : Singleton<ChartboostWrapper>
 		Chartboost.setAutoCacheAds(true);
 
 		// Now loop and cache all of our interstitials from their locations		
-		for (int i = 0; i < 4; ++i)
+		for (int i = 0; i < (int)GlobalAdController.AdLocations.Count; ++i)
 		{
 			CacheInterstitial(CBLocation.locationFromName(((GlobalAdController.AdLocations)i).ToString()));
 		}
