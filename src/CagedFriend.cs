@@ -200,7 +200,7 @@ public class CagedFriend : CachedBehaviour
 
 	private void Update()
 	{
-		if ((bool)Singleton<GameController>.Instance && Singleton<GameController>.Instance.IsGamePaused)
+		if (Singleton<GameController>.Instance && Singleton<GameController>.Instance.IsGamePaused)
 		{
 			return;
 		}

@@ -436,7 +436,7 @@ public class GameController : Singleton<GameController>
 
         // update stats
         Singleton<StatsController>.Instance.DistanceRan = (int)DistanceRan;
-        Singleton<StatsController>.Instance.Score = (int)Singleton<Scoring>.Instance.Score;
+        Singleton<StatsController>.Instance.Score = Singleton<Scoring>.Instance.Score;
         Singleton<StatsController>.Instance.OrbsCollected = OrbsCollected;
 
         TrackSpeedIncrease = TrackSpeed / 280f;
@@ -545,8 +545,8 @@ public class GameController : Singleton<GameController>
     {
         Leaderboards.UpdateLeaderboard("LEADERBOARD_ID_BEST_DISTANCE", (long)DistanceRan);   // highest distance
         Leaderboards.UpdateLeaderboard("LEADERBOARD_ID_TOTAL_DISTANCE", (long)(Singleton<StatsController>.Instance.DistanceRanTotal + DistanceRan));    // total distance
-        Leaderboards.UpdateLeaderboard("LEADERBOARD_ID_BEST_SCORE", (long)Singleton<Scoring>.Instance.Score); // highest score
-        Leaderboards.UpdateLeaderboard("LEADERBOARD_ID_TOTAL_SCORE", (long)(Singleton<StatsController>.Instance.ScoreTotal + Singleton<Scoring>.Instance.Score));  // total score
+        Leaderboards.UpdateLeaderboard("LEADERBOARD_ID_BEST_SCORE", Singleton<Scoring>.Instance.Score); // highest score
+        Leaderboards.UpdateLeaderboard("LEADERBOARD_ID_TOTAL_SCORE", Singleton<StatsController>.Instance.ScoreTotal + Singleton<Scoring>.Instance.Score);  // total score
         Leaderboards.UpdateLeaderboard("LEADERBOARD_ID_BEST_ORBS", this.OrbsCollected);  // highest orbs in a run
         Leaderboards.UpdateLeaderboard("LEADERBOARD_ID_TOTAL_ORBS", Singleton<StatsController>.Instance.OrbsCollectedTotal + this.OrbsCollected);  // total orbs collected
     }
@@ -682,12 +682,12 @@ public class GameController : Singleton<GameController>
 
     public void ReportConnectionToTwitter()
     {
-        FuseAPI.RegisterEvent("Twitter Login", "Rank", "Rank " + Singleton<StatsController>.Instance.CurrentRank, "Number of Runs", (double)GetRunNumberRaw());
+        FuseAPI.RegisterEvent("Twitter Login", "Rank", "Rank " + Singleton<StatsController>.Instance.CurrentRank, "Number of Runs", GetRunNumberRaw());
     }
 
     public void ReportConnectionToFacebook()
     {
-        FuseAPI.RegisterEvent("Facebook Login", "Rank", "Rank " + Singleton<StatsController>.Instance.CurrentRank, "Number of Runs", (double)GetRunNumberRaw());
+        FuseAPI.RegisterEvent("Facebook Login", "Rank", "Rank " + Singleton<StatsController>.Instance.CurrentRank, "Number of Runs", GetRunNumberRaw());
     }
 
     public void ReportNewRank()
@@ -701,7 +701,7 @@ public class GameController : Singleton<GameController>
 
         Hashtable map = new Hashtable();
         map.Add("Distance", (int)DistanceRan);
-        map.Add("Score", (int)Singleton<Scoring>.Instance.Score);
+        map.Add("Score", Singleton<Scoring>.Instance.Score);
         map.Add("Orbs Collected", OrbsCollected);
         map.Add("Orbs Missed", statsThisRun.OrbsMissed);
         map.Add("Day Cycles Completed", statsThisRun.DayCyclesCompleted);
@@ -732,7 +732,7 @@ public class GameController : Singleton<GameController>
         StatsController.StatsThisRun statsThisRun = Singleton<StatsController>.Instance.ThisRun;
 
         dict.Add("Distance", ((int)DistanceRan).ToString());
-        dict.Add("Score", ((int)Singleton<Scoring>.Instance.Score).ToString());
+        dict.Add("Score", Singleton<Scoring>.Instance.Score.ToString());
         dict.Add("Orbs Collected", OrbsCollected.ToString());
         dict.Add("Orbs Missed", statsThisRun.OrbsMissed.ToString());
         dict.Add("Day Cycles Completed", statsThisRun.DayCyclesCompleted.ToString());

@@ -15,7 +15,7 @@ public class MoonLoader : MonoBehaviour
 			if (Screen.height <= 640)
 			{
 				tk2dSprite component = HalloweenMoon.GetComponent<tk2dSprite>();
-				if ((bool)component)
+				if (component)
 				{
 					component.scale = new Vector3(0.8f, 0.8f, 1f);
 				}
