@@ -164,10 +164,10 @@ public class BaddieSpawner : Singleton<BaddieSpawner>
 					(Singleton<TutorialController>.Instance.DoneShootTutorial ? UnityEngine.Random.Range(0, totalSpawnChance)
                                                        : (SlugSpawnChance + SpiderSpawnChance + SpiderHangingSpawnChance + SpiderFallingSpawnChance + HornetSpawnChance));
 
-				int x = 0;
+				int cumulativeChance = 0;
 				bool spawned = false;
 				
-				if (spawnThisBaddie <= (x += SlugSpawnChance))
+				if (spawnThisBaddie <= (cumulativeChance += SlugSpawnChance))
 				{
 					if (!isWaterAhead || (pieceRef != null && pieceRef.SlugSpawnLocations.Count > 0))
 					{
@@ -231,7 +231,7 @@ public class BaddieSpawner : Singleton<BaddieSpawner>
 					// SpawnMissed: falls back to the next spider type
 				}
 
-				if (!spawned && spawnThisBaddie <= (x += SpiderSpawnChance) && !mTwoSpiders)
+				if (!spawned && spawnThisBaddie <= (cumulativeChance += SpiderSpawnChance) && !mTwoSpiders)
 				{
 					// Large Spiders can't be on water
 					if (!isWaterAhead || isTheCaves)
@@ -300,7 +300,7 @@ public class BaddieSpawner : Singleton<BaddieSpawner>
 				if (!spawned)
 				{
 					// Falling spiders only spawn in caves
-					if (spawnThisBaddie <= (x += SpiderFallingSpawnChance) && !mTwoSpiders && isTheCaves && !isWaterAhead)
+					if (spawnThisBaddie <= (cumulativeChance += SpiderFallingSpawnChance) && !mTwoSpiders && isTheCaves && !isWaterAhead)
 					{
 						mActiveBaddie[0] = GOPool.Instance.PopDisabled("SpiderLargeFalling");
 						
@@ -328,7 +328,7 @@ public class BaddieSpawner : Singleton<BaddieSpawner>
 						Singleton<GameController>.Instance.Switch.RemoveCollidingObject(mActiveBaddie[0]);
 					}
 					// Do not spawn hanging spiders on more than two succeeding pieces
-					else if (spawnThisBaddie <= (x += SpiderHangingSpawnChance) && !nearPieceSpikes && !mTwoSpiderHangings && !performingSpeedHoop && !rockTrapSoon)
+					else if (spawnThisBaddie <= (cumulativeChance += SpiderHangingSpawnChance) && !nearPieceSpikes && !mTwoSpiderHangings && !performingSpeedHoop && !rockTrapSoon)
 					{
 						mActiveBaddie[0] = GOPool.Instance.PopDisabled("SpiderHanging");
 						
@@ -350,7 +350,7 @@ public class BaddieSpawner : Singleton<BaddieSpawner>
 						// Inform the switch that the baddie is out of the way
 						Singleton<GameController>.Instance.Switch.RemoveCollidingObject(mActiveBaddie[0]);
 					}
-					else if ((spawnThisBaddie <= (x += HornetSpawnChance)) && !nearPieceSpikes && !mTwoHornets && !performingSpeedHoop && !rockTrapSoon)
+					else if ((spawnThisBaddie <= (cumulativeChance += HornetSpawnChance)) && !nearPieceSpikes && !mTwoHornets && !performingSpeedHoop && !rockTrapSoon)
 					{
 						mActiveBaddie[0] = GOPool.Instance.PopDisabled("Hornet");
 						
@@ -375,7 +375,7 @@ public class BaddieSpawner : Singleton<BaddieSpawner>
 							Singleton<TutorialController>.Instance.StartShootTutorial();
 						}
 					}
-					else if (spawnThisBaddie <= (x += GetRedHornetSpawnChance()) && !nearPieceSpikes && !mTwoRedHornets && !rockTrapSoon && !performingSpeedHoop)
+					else if (spawnThisBaddie <= (cumulativeChance += GetRedHornetSpawnChance()) && !nearPieceSpikes && !mTwoRedHornets && !rockTrapSoon && !performingSpeedHoop)
 					{
 						mActiveBaddie[0] = GOPool.Instance.PopDisabled("RedHornet");
 						
@@ -397,7 +397,7 @@ public class BaddieSpawner : Singleton<BaddieSpawner>
 					}
 					
 					// Duel hornets spawn at the same time
-					else if (spawnThisBaddie <= (x += DualHornetSpawnChance) && !nearPieceSpikes && !mTwoHornets && !performingSpeedHoop && !rockTrapSoon)
+					else if (spawnThisBaddie <= (cumulativeChance += DualHornetSpawnChance) && !nearPieceSpikes && !mTwoHornets && !performingSpeedHoop && !rockTrapSoon)
 					{
 						mTwoHornets = (mLastBaddie == BaddieTypes.Hornet || mLastBaddie == BaddieTypes.DualHornets ? true : false);
 						mTwoRedHornets = false;

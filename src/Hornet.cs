@@ -133,9 +133,9 @@ public class Hornet : Baddie
 		
 		while(mHornetState == HornetStates.MoveOnScreen)
 		{
-			float currentTime = (Time.time - startTime) / timeToGetThere;
-			transform.position = Vector3.Lerp(startPos, mTarget, currentTime);
-			if (currentTime >= 1f)
+			float progress = (Time.time - startTime) / timeToGetThere;
+			transform.position = Vector3.Lerp(startPos, mTarget, progress);
+			if (progress >= 1f)
 			{
 				mHornetState = HornetStates.Hover;
 			}
@@ -212,9 +212,9 @@ public class Hornet : Baddie
 				mHornetState = HornetStates.ReactToBoost;
 				break;
 			}
-			float currentTime = (Time.time - startTime) / timeToGetThere;
-			transform.position = Vector3.Lerp(startPos, mTarget, AnimationCurves.EaseInOut((double)currentTime, EasingType.Quadratic));
-			if (currentTime >= 1f)
+			float progress = (Time.time - startTime) / timeToGetThere;
+			transform.position = Vector3.Lerp(startPos, mTarget, AnimationCurves.EaseInOut((double)progress, EasingType.Quadratic));
+			if (progress >= 1f)
 			{
 				HoverComplete = true;
 			}
@@ -234,9 +234,9 @@ public class Hornet : Baddie
 		float startTime = Time.time;
 		while(mHornetState == HornetStates.Flee)
 		{
-			float currentTime = (Time.time - startTime) / timeToGetThere;
-			transform.position = Vector3.Lerp(startPos, target, currentTime);
-			if ((currentTime >= 1f) && mIsAlive)
+			float progress = (Time.time - startTime) / timeToGetThere;
+			transform.position = Vector3.Lerp(startPos, target, progress);
+			if ((progress >= 1f) && mIsAlive)
 			{
 				OnHornetMissed();
 			}
@@ -359,10 +359,10 @@ public class Hornet : Baddie
 	
 	float GetFleeYPos()
 	{
-		float activeThreshould = 50f;
+		float fleeYPos = 50f;
 		if (Singleton<GameController>.Instance.Switch.transform.position.y < Singleton<GameController>.Instance.tk2dCam.ScreenExtents.height * 0.5f) 
 		{
-			activeThreshould = Singleton<GameController>.Instance.tk2dCam.ScreenExtents.height - 50f;
+			fleeYPos = Singleton<GameController>.Instance.tk2dCam.ScreenExtents.height - 50f;
 		}
 		
 		int otherIndex = (mHornetIndex == 0) ? 1 : 0;
@@ -374,16 +374,16 @@ public class Hornet : Baddie
 			if (otherHornetScript && mHornetIndex == 1) // always sort out the other hornet from this one to avoid ordering bugs etc...
 			{
 				// this hornet is fleeing and should favour the bottom position
-				if (activeThreshould == 50f)
+				if (fleeYPos == 50f)
 				{
-					activeThreshould += 150f;
+					fleeYPos += 150f;
 				}
 				else
 				{
-					activeThreshould -= 150f;
+					fleeYPos -= 150f;
 				}
 			}
 		}
-		return activeThreshould;
+		return fleeYPos;
 	}
 }

@@ -229,18 +229,18 @@ public class Slug : Baddie
         mFirePos.x                  -= 10f;
         mFirePos.y                  -= 5;
 
-        GameObject      _object     = null;
+        GameObject      _spawned    = null;
 
         switch (mBulletType)
         {
-            case SlugFireType.Key:                  _object = Keyspawner.Instance.Spawn(mFirePos.xy(), true, true);             break;            
-            case SlugFireType.Ammo:                 _object = AmmoSpawner.Instance.Spawn(mFirePos.xy(), true, true);            break;
-            case SlugFireType.MysteryBoxToken:      _object = MysteryBoxSpawner.Instance.Spawn(mFirePos.xy(), true, true);      break;
+            case SlugFireType.Key:                  _spawned = Keyspawner.Instance.Spawn(mFirePos.xy(), true, true);             break;            
+            case SlugFireType.Ammo:                 _spawned = AmmoSpawner.Instance.Spawn(mFirePos.xy(), true, true);            break;
+            case SlugFireType.MysteryBoxToken:      _spawned = MysteryBoxSpawner.Instance.Spawn(mFirePos.xy(), true, true);      break;
         }
 
-        if (_object)
+        if (_spawned)
         {
-            Collectable     _col    = _object.GetComponent<Collectable>();
+            Collectable     _col    = _spawned.GetComponent<Collectable>();
 
             if (_col != null)
             {
@@ -248,7 +248,7 @@ public class Slug : Baddie
                 _col.WasSpawnedBySlug();
             }
 
-            BaddieBullet    _baddieBullet   = _object.GetComponent<BaddieBullet>();
+            BaddieBullet    _baddieBullet   = _spawned.GetComponent<BaddieBullet>();
 
             if (_baddieBullet != null)
                 _baddieBullet.Shoot(Singleton<GameController>.Instance.Switch.gameObject, BaddieBullet.ShotType.Normal);
@@ -256,6 +256,6 @@ public class Slug : Baddie
             Singleton<SoundManager>.Instance.OnSlugAttack();
         }
 
-        return (_object != null);
+        return (_spawned != null);
     }
 }
