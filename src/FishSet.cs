@@ -78,14 +78,14 @@ public class FishSet : Singleton<FishSet>
 			return;
 		}
 		mResultDisplayed = true;
-		float num = (float)mFishCollectedCount / (float)mFishInThisSet * 100f;
-		if (num > 0f)
+		float percentCollected = (float)mFishCollectedCount / (float)mFishInThisSet * 100f;
+		if (percentCollected > 0f)
 		{
-			if (num <= 33.4f)
+			if (percentCollected <= 33.4f)
 			{
 				Singleton<HUD>.Instance.DisplayFlourishText(Language.Get("S_POSITIVE_FEEDBACK_04"), PoorlyColour, delay);
 			}
-			else if (num <= 66.7f)
+			else if (percentCollected <= 66.7f)
 			{
 				Singleton<HUD>.Instance.DisplayFlourishText(Language.Get("S_POSITIVE_FEEDBACK_05"), WellColour, delay);
 			}

@@ -6,9 +6,9 @@ using UnityEngine.SocialPlatforms;
 
 public static class Leaderboards
 {
-	public static void UpdateLeaderboard( string leaderboardID, long val)
+	public static void UpdateLeaderboard( string leaderboardID, long score)
 	{
-		PlayGameServices.submitScore(leaderboardID, val);
+		PlayGameServices.submitScore(leaderboardID, score);
 	}
 
     public static void ShowOverlay()

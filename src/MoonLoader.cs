@@ -14,10 +14,10 @@ public class MoonLoader : MonoBehaviour
 			NormalMoon = null;
 			if (Screen.height <= 640)
 			{
-				tk2dSprite component = HalloweenMoon.GetComponent<tk2dSprite>();
-				if (component)
+				tk2dSprite moonSprite = HalloweenMoon.GetComponent<tk2dSprite>();
+				if (moonSprite)
 				{
-					component.scale = new Vector3(0.8f, 0.8f, 1f);
+					moonSprite.scale = new Vector3(0.8f, 0.8f, 1f);
 				}
 			}
 		}

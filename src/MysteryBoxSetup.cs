@@ -41,122 +41,122 @@ public class MysteryBoxSetup: Singleton<MysteryBoxSetup>
         Singleton<MysteryBoxController>.Instance.InitMysteryBoxScene(gameObject, this);
     }
 
-    public void EnableSpring(bool bVar)
+    public void EnableSpring(bool enable)
     {
-        Spring.SetActive(bVar);
+        Spring.SetActive(enable);
     }
 
-    public void EnableLightOrb(bool bVar)
+    public void EnableLightOrb(bool enable)
     {
         // The light orb prize always hides the spring, whatever the flag is.
         EnableSpring(false);
-        LightOrb.SetActive(bVar);
+        LightOrb.SetActive(enable);
     }
 
-    public void EnableOrbs1(bool bVar)
+    public void EnableOrbs1(bool enable)
     {
-        Orbs1.SetActive(bVar);
+        Orbs1.SetActive(enable);
     }
 
-    public void EnableOrbs5(bool bVar)
+    public void EnableOrbs5(bool enable)
     {
-        Orbs5.SetActive(bVar);
+        Orbs5.SetActive(enable);
     }
 
-    public void EnableOrbs10(bool bVar)
+    public void EnableOrbs10(bool enable)
     {
-        Orbs10.SetActive(bVar);
+        Orbs10.SetActive(enable);
     }
 
-    public void EnableOrbs20(bool bVar)
+    public void EnableOrbs20(bool enable)
     {
-        Orbs20.SetActive(bVar);
+        Orbs20.SetActive(enable);
     }
 
-    public void EnableOrbs50(bool bVar)
+    public void EnableOrbs50(bool enable)
     {
-        Orbs50.SetActive(bVar);
+        Orbs50.SetActive(enable);
     }
 
-    public void EnableOrbs100(bool bVar)
+    public void EnableOrbs100(bool enable)
     {
-        Orbs100.SetActive(bVar);
+        Orbs100.SetActive(enable);
     }
 
-    public void EnableOrbs200(bool bVar)
+    public void EnableOrbs200(bool enable)
     {
-        Orbs200.SetActive(bVar);
+        Orbs200.SetActive(enable);
     }
 
-    public void EnableOrbs250(bool bVar)
+    public void EnableOrbs250(bool enable)
     {
-        Orbs250.SetActive(bVar);
+        Orbs250.SetActive(enable);
     }
 
-    public void EnableOrbs500(bool bVar)
+    public void EnableOrbs500(bool enable)
     {
-        Orbs500.SetActive(bVar);
+        Orbs500.SetActive(enable);
     }
 
-    public void EnableOrbs1000(bool bVar)
+    public void EnableOrbs1000(bool enable)
     {
-        Orbs1000.SetActive(bVar);
+        Orbs1000.SetActive(enable);
     }
 
-    public void EnableCherries(bool bVar)
+    public void EnableCherries(bool enable)
     {
-        EnableSpring(bVar);
-        Cherries.SetActive(bVar);
+        EnableSpring(enable);
+        Cherries.SetActive(enable);
         // Plain cherries always hide the unlimited marker, so switching from unlimited back to
         // cherries leaves only the ordinary model visible.
         UnlimitedCherries.SetActive(false);
     }
 
-    public void EnableUnlimitedCherries(bool bVar)
+    public void EnableUnlimitedCherries(bool enable)
     {
         // Unlimited cherries show the ordinary cherries model as well, with the extra object on
         // top.
-        EnableSpring(bVar);
-        Cherries.SetActive(bVar);
-        UnlimitedCherries.SetActive(bVar);
+        EnableSpring(enable);
+        Cherries.SetActive(enable);
+        UnlimitedCherries.SetActive(enable);
     }
     
-    public void EnableDoubleOrbs(bool bVar)
+    public void EnableDoubleOrbs(bool enable)
     {
         EnableSpring(false);
-        DoubleOrbs.SetActive(bVar);
+        DoubleOrbs.SetActive(enable);
     }
 
-    public void EnableSpeedBoost(bool bVar)
+    public void EnableSpeedBoost(bool enable)
     {
-        EnableSpring(bVar);
-        SpeedBoost.SetActive(bVar);
+        EnableSpring(enable);
+        SpeedBoost.SetActive(enable);
     }
 
-    public void EnableLife(bool bVar)
+    public void EnableLife(bool enable)
     {
-        EnableSpring(bVar);
-        Life.SetActive(bVar);
+        EnableSpring(enable);
+        Life.SetActive(enable);
     }
     
-    public void EnablePrizeSparkles(bool bVar)
+    public void EnablePrizeSparkles(bool enable)
     {
-        PrizeSparkles.SetActive(bVar);
+        PrizeSparkles.SetActive(enable);
     }
 
-    public void EnableConfettiPink(bool bVar)
+    public void EnableConfettiPink(bool enable)
     {
-        ConfettiPink.SetActive(bVar);
+        ConfettiPink.SetActive(enable);
     }
     
-    public void EnablePrizePuff(bool bVar)
+    public void EnablePrizePuff(bool enable)
     {
-        PrizePuff.SetActive(bVar);
+        PrizePuff.SetActive(enable);
     }
 
-    public void EnableBox(bool bVar)
+    public void EnableBox(bool enable)
     {
-        // Outside Christmas the last entry is switched off even when bVar is true. For example,
+        // Outside Christmas the last entry is switched off even when enable is true. For example,
         // with four pieces and no holiday, EnableBox(true) turns pieces 0 to 2 on and piece 3 off.
         for (int i = 0, icount = BoxComponents.Count; i < icount; ++i)
         {
@@ -166,7 +166,7 @@ public class MysteryBoxSetup: Singleton<MysteryBoxSetup>
             }
             else
             {
-                BoxComponents[i].SetActive(bVar);
+                BoxComponents[i].SetActive(enable);
             }
         }
     }

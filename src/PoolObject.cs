@@ -55,12 +55,12 @@ public class PoolObject : MonoBehaviour
 
 		for (int i = 0; i < PreAlloc; i++)
 		{
-			GameObject sBasicGO = Instantiate(Prefab) as GameObject;
-			sBasicGO.transform.position = GOPool.Instance.DefaultPosition;
-			sBasicGO.name = Name;
-			sBasicGO.transform.parent = gameObject.transform;
-			Disable(sBasicGO);
-			Pool.Enqueue(sBasicGO);
+			GameObject pooledGO = Instantiate(Prefab) as GameObject;
+			pooledGO.transform.position = GOPool.Instance.DefaultPosition;
+			pooledGO.name = Name;
+			pooledGO.transform.parent = gameObject.transform;
+			Disable(pooledGO);
+			Pool.Enqueue(pooledGO);
 		}
 
 		// DestroyDelay is both the first delay and the repeat period, so trimming runs every 5
@@ -77,23 +77,23 @@ public class PoolObject : MonoBehaviour
 	/// <returns></returns>
 	public GameObject Pop()
 	{
-		GameObject sBasicGO;
+		GameObject pooledGO;
 
 		if (Pool.Count > 0)
 		{
-			sBasicGO = Pool.Dequeue();
-			Enable(sBasicGO);
+			pooledGO = Pool.Dequeue();
+			Enable(pooledGO);
 		}
 		else
 		{
             // A fresh copy is not queued; it joins the queue only when it is pushed back.
-            sBasicGO = Instantiate(Prefab) as GameObject;
-			sBasicGO.transform.position = GOPool.Instance.DefaultPosition;
-			sBasicGO.name = Name;
-			sBasicGO.transform.parent = transform;
+            pooledGO = Instantiate(Prefab) as GameObject;
+			pooledGO.transform.position = GOPool.Instance.DefaultPosition;
+			pooledGO.name = Name;
+			pooledGO.transform.parent = transform;
 		}
 			
-		return sBasicGO;
+		return pooledGO;
 	}
 
     /// <summary>
@@ -104,53 +104,53 @@ public class PoolObject : MonoBehaviour
     /// <returns></returns>
     public GameObject PopDisabled()
     {
-        GameObject sBasicGO;
+        GameObject pooledGO;
 
         if (Pool.Count > 0)
         {
             // The dequeued object stays inactive, so the caller must activate it after setting it
             // up.
-            sBasicGO = Pool.Dequeue();
+            pooledGO = Pool.Dequeue();
         }
         else
         {
-            sBasicGO = Instantiate(Prefab) as GameObject;
-			sBasicGO.transform.position = GOPool.Instance.DefaultPosition;
-            sBasicGO.name = Name;
-            sBasicGO.transform.parent = transform;
+            pooledGO = Instantiate(Prefab) as GameObject;
+			pooledGO.transform.position = GOPool.Instance.DefaultPosition;
+            pooledGO.name = Name;
+            pooledGO.transform.parent = transform;
         }
 
-        return sBasicGO;
+        return pooledGO;
     }
 
 	/// <summary>
 	/// Push GameObject back as pooled
 	/// </summary>
-	/// <param name="gameObject"></param>
-	public void Push(GameObject gameObject)
+	/// <param name="pooledGO"></param>
+	public void Push(GameObject pooledGO)
 	{
 		// Store gameobject
-		Pool.Enqueue(gameObject);
+		Pool.Enqueue(pooledGO);
 		// Disable it
-		Disable(gameObject);
+		Disable(pooledGO);
 	}
 
 	/// <summary>
 	/// Disables a gameobject
 	/// </summary>
-	/// <param name="gameObject"></param>
-	private void Disable(GameObject gameObject)
+	/// <param name="pooledGO"></param>
+	private void Disable(GameObject pooledGO)
 	{
-		gameObject.SetActive(false);
+		pooledGO.SetActive(false);
 	}
 
 	/// <summary>
 	/// Enables a gameobject
 	/// </summary>
-	/// <param name="gameObject"></param>
-	private void Enable(GameObject gameObject)
+	/// <param name="pooledGO"></param>
+	private void Enable(GameObject pooledGO)
 	{
-		gameObject.SetActive(true);
+		pooledGO.SetActive(true);
 	}
 	#endregion
 
@@ -166,8 +166,8 @@ public class PoolObject : MonoBehaviour
 		int excess = Pool.Count - MaxStore;
 		for (int i = 1; i <= excess; i++)
 		{
-			GameObject gameObject = Pool.Dequeue();
-			Destroy(gameObject);
+			GameObject pooledGO = Pool.Dequeue();
+			Destroy(pooledGO);
 		}
 	}
 #endregion
