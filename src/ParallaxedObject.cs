@@ -114,7 +114,7 @@ public class ParallaxedObject : CachedBehaviour
 	public bool IsQueuedAndVisible()
 	{
 		// An x of exactly -25 returns true without any camera test.
-		if (transform.position.x == -25f)
+		if (transform.position.x == LevelController.kParallaxStartPosition)
 		{
 			return true;
 		}
@@ -129,7 +129,7 @@ public class ParallaxedObject : CachedBehaviour
 	
 	public bool IsQueuedAndOffscreen()
 	{
-		if (transform.position.x == -25f)
+		if (transform.position.x == LevelController.kParallaxStartPosition)
 		{
 			return true;
 		}
