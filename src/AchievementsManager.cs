@@ -248,7 +248,7 @@ public class AchievementsManager : Singleton<AchievementsManager> {
 	{
 		Hashtable properties = new Hashtable();
 		properties.Add("Distance", (int)(Singleton<StatsController>.Instance.DistanceRanTotal + Singleton<GameController>.Instance.DistanceRan));
-		properties.Add("Score", (int)(Singleton<StatsController>.Instance.ScoreTotal + Singleton<Scoring>.Instance.Score));
+		properties.Add("Score", (Singleton<StatsController>.Instance.ScoreTotal + Singleton<Scoring>.Instance.Score));
 		properties.Add("Orbs Collected", (Singleton<StatsController>.Instance.OrbsCollectedTotal + Singleton<GameController>.Instance.OrbsCollected));
 		
 		FuseAPI.RegisterEvent("Achievement Completed", "Achievement", id, properties);

@@ -289,9 +289,9 @@ public class HUD : Singleton<HUD>
 	
 	void UpdateScoreLabel(bool forceUpdate)
 	{
-		if (forceUpdate || (int)Singleton<Scoring>.Instance.Score > mKnownScore)
+		if (forceUpdate || Singleton<Scoring>.Instance.Score > mKnownScore)
 		{
-			mKnownScore = (int)Singleton<Scoring>.Instance.Score;
+			mKnownScore = Singleton<Scoring>.Instance.Score;
 			ScoreLabel.text = mKnownScore.ToString("N0");
 			
 			// Make the Score Label Gold when it goes over the previous best score (only once)

@@ -19,7 +19,7 @@ public class ParticleLayerFixer : CachedBehaviour
 
     void Start()
     {
-        if(particleSystem as ParticleSystem)
+        if(particleSystem)
         {
             particleSystem.renderer.sortingLayerName = LayerTypesEnumMap[(int)LayerType];
             particleSystem.renderer.sortingOrder = (int)LayerType + 2;
