@@ -2,22 +2,22 @@ using UnityEngine;
 
 public class CagedFriendSpawner : PooledObjectSpawner
 {
-	private CagedFriend mRef = null;
+	private CagedFriend mCagedFriend = null;
 
 	public override void PostPop()
 	{
-		mRef = mPooledGO.GetComponent<CagedFriend>();
-		if (mRef)
+		mCagedFriend = mPooledGO.GetComponent<CagedFriend>();
+		if (mCagedFriend)
 		{
-			mRef.Init();
+			mCagedFriend.Init();
 		}
 	}
 
 	public override void PrePush()
 	{
-		if (mRef)
+		if (mCagedFriend)
 		{
-			mRef.Cleanup();
+			mCagedFriend.Cleanup();
 		}
 	}
 }

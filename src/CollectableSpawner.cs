@@ -19,9 +19,9 @@ public class CollectableSpawner : MonoBehaviour
 			return false;
 		}
 
-		int Chance = (ignoreSpawnChance ? (int)SpawnChance : Random.Range(1, 100));
+		int roll = (ignoreSpawnChance ? (int)SpawnChance : Random.Range(1, 100));
 		
-		bool result = (Chance <= SpawnChance && Chance > 0 && Time.time - mLastSpawnedTime >= MinSpawnTime + mExtraInternalMinSpawnTime);
+		bool result = (roll <= SpawnChance && roll > 0 && Time.time - mLastSpawnedTime >= MinSpawnTime + mExtraInternalMinSpawnTime);
 		
 		if
 			(result)

@@ -24,9 +24,9 @@ public class GOPool : MonoBehaviour
 		Instance = this;
 		Pool = new Dictionary<string, PoolObject>();
 
-		foreach (PoolObject obj in PoolCollection)
+		foreach (PoolObject poolObject in PoolCollection)
 		{
-			Pool.Add(obj.PoolObjectData.NormalTheme.HighEndPrefab.name, obj);
+			Pool.Add(poolObject.PoolObjectData.NormalTheme.HighEndPrefab.name, poolObject);
 		}
 
 		PoolCollection = null;
@@ -42,15 +42,15 @@ public class GOPool : MonoBehaviour
 		return !Pool.ContainsKey(prefabName) ? null : Pool[prefabName].PopDisabled();
 	}
 	
-	public void Push(GameObject gameObject)
+	public void Push(GameObject pooledObject)
 	{
 		// Lookup uses the object's name, which PoolObject sets to its Name; an object whose name
 		// has no pool is left where it is.
-		if(Pool.ContainsKey(gameObject.name))
+		if(Pool.ContainsKey(pooledObject.name))
 		{
-			gameObject.transform.position = Instance.DefaultPosition;	
-			gameObject.transform.parent = Pool[gameObject.name].transform;
-			Pool[gameObject.name].Push(gameObject);
+			pooledObject.transform.position = Instance.DefaultPosition;	
+			pooledObject.transform.parent = Pool[pooledObject.name].transform;
+			Pool[pooledObject.name].Push(pooledObject);
 		}
 	}
 }

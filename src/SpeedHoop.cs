@@ -268,8 +268,8 @@ public class SpeedHoop : CachedBehaviour
 		//x% faster
 		float maxSpeed = mTrackSpeedHold * speedUpMult;
 		
-		float temp = (maxSpeed - mTrackSpeedHold)* 0.7f;
-		float reducedMaxSpeed = mTrackSpeedHold + temp;
+		float reducedBoost = (maxSpeed - mTrackSpeedHold)* 0.7f;
+		float reducedMaxSpeed = mTrackSpeedHold + reducedBoost;
 		
 		maxSpeed = Mathf.Clamp(maxSpeed, 0, Singleton<GameController>.Instance.TrackSpeedMaximum * MaxBoostSpeedFrac);
         reducedMaxSpeed = Mathf.Clamp( reducedMaxSpeed, 0, Singleton<GameController>.Instance.TrackSpeedMaximum * MaxBoostSpeedFracReduced );

@@ -27,15 +27,15 @@ public class SpeedHoopSpawner : Singleton<SpeedHoopSpawner>
 			if(!piece.IsSpikes
 			   && !Singleton<GameController>.Instance.PerformingSpeedHoop) // only spawn when not in spikes, proper guards against spawning speedhoops in spikes
 			{	
-				int random = UnityEngine.Random.Range(0, LightHoopPrefabs.Count);
-				GameObject light = GOPool.Instance.Pop(LightHoopPrefabs[random].name);
-				SpeedHoop hoop = light.GetComponent<SpeedHoop>();
+				int hoopIndex = UnityEngine.Random.Range(0, LightHoopPrefabs.Count);
+				GameObject hoopObject = GOPool.Instance.Pop(LightHoopPrefabs[hoopIndex].name);
+				SpeedHoop hoop = hoopObject.GetComponent<SpeedHoop>();
 
 				float ceilingHeight = Singleton<GameController>.Instance.CeilingHeight;
-				float val = UnityEngine.Random.Range(RangeYLowFrac, RangeYHighFrac);
+				float heightFraction = UnityEngine.Random.Range(RangeYLowFrac, RangeYHighFrac);
 				// Height is a fraction of the ceiling: with a ceiling of 600 and the default
 				// fractions, y falls between 120 and 420.
-				float yPos = val * ceilingHeight;
+				float yPos = heightFraction * ceilingHeight;
 		
 				hoop.Init(new Vector3(xPos, yPos, Singleton<LevelController>.Instance.Gameplay.From - Z_OFFSET_FROM_SCENERY));
 				result = true;

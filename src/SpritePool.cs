@@ -55,30 +55,30 @@ public class SpritePool: CachedBehaviourCore
 			return;
 		}
 
-		tk2dBaseSprite spool = spoolEntry.Sprite;
+		tk2dBaseSprite sprite = spoolEntry.Sprite;
 
-		spool.transform.parent = newParent;
+		sprite.transform.parent = newParent;
 
-		spool.transform.localPosition = spmd.LocalPosition;
-		spool.transform.localRotation = spmd.LocalRotation;
-		spool.transform.localScale = spmd.TransformScale;
+		sprite.transform.localPosition = spmd.LocalPosition;
+		sprite.transform.localRotation = spmd.LocalRotation;
+		sprite.transform.localScale = spmd.TransformScale;
 
 		spoolEntry.Sprite.renderer.sortingLayerID = spmd.SortingLayerID;
 
-		Vector3 oldScale = spool.scale;
-		spool.scale = spmd.SpriteScale;
-		spool.color = spmd.SpriteTint * tk2dGlobalMaterialTinter.TintToUse;
+		Vector3 oldScale = sprite.scale;
+		sprite.scale = spmd.SpriteScale;
+		sprite.color = spmd.SpriteTint * tk2dGlobalMaterialTinter.TintToUse;
 
 		// Update mesh collider vertices if transform scale changed
-		if (spool.meshCollider)
+		if (sprite.meshCollider)
 		{
-			for (int i = 0, iLen = spool.meshColliderPositions.Length; i < iLen; i++)
+			for (int i = 0, iLen = sprite.meshColliderPositions.Length; i < iLen; i++)
 			{
-				spool.meshColliderPositions[i].Scale(new Vector3(spmd.SpriteScale.x / oldScale.x, spmd.SpriteScale.y / oldScale.y, spmd.SpriteScale.z / oldScale.z));
+				sprite.meshColliderPositions[i].Scale(new Vector3(spmd.SpriteScale.x / oldScale.x, spmd.SpriteScale.y / oldScale.y, spmd.SpriteScale.z / oldScale.z));
 			}
 
-			spool.CreateCollider();
-			spool.meshCollider.isTrigger = true;
+			sprite.CreateCollider();
+			sprite.meshCollider.isTrigger = true;
 		}
 
 		// Record pool entry ID
