@@ -65,10 +65,10 @@ public class FloorHeightController : MonoBehaviour
                     FloorHeightType = currentFloorHeightChanger.TransitionToType;
                 }
 
-                FloorTypeChanger tc = hit.collider.gameObject.GetComponent<FloorTypeChanger>();
-                if(tc != null)
+                FloorTypeChanger floorTypeChanger = hit.collider.gameObject.GetComponent<FloorTypeChanger>();
+                if(floorTypeChanger != null)
                 {
-                    FloorType = tc.FloorType;
+                    FloorType = floorTypeChanger.FloorType;
                 }
             }
         }
@@ -205,8 +205,8 @@ public class FloorHeightController : MonoBehaviour
 
         if (other.gameObject.layer == 17)
         {
-            Collectable c = GetComponent<Collectable>();
-            if (c != null && c.MovementType != Collectable.eMovementType.Default)
+            Collectable collectable = GetComponent<Collectable>();
+            if (collectable != null && collectable.MovementType != Collectable.eMovementType.Default)
             {
                 return;
             }

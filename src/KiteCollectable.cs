@@ -30,20 +30,20 @@ public class KiteCollectable : Collectable
             return;
         }
 
-        float movedPixels = transform.position.x;
+        float newXPos = transform.position.x;
 
         if (transform.position.x <= Singleton<GameController>.Instance.tk2dCam.ScreenExtents.width + 100)
         {
-            movedPixels -= Singleton<GameController>.Instance.DeltaTrackSpeed * 1.3f;
+            newXPos -= Singleton<GameController>.Instance.DeltaTrackSpeed * 1.3f;
         }
         else
         {
-            movedPixels -= Singleton<GameController>.Instance.DeltaTrackSpeed;
+            newXPos -= Singleton<GameController>.Instance.DeltaTrackSpeed;
         }
 
-        transform.position = new Vector3(movedPixels, mYPos, transform.position.z);
+        transform.position = new Vector3(newXPos, mYPos, transform.position.z);
 
-        if (movedPixels < -200)
+        if (newXPos < -200)
         {
             WasMissed();
         }

@@ -76,9 +76,9 @@ public class MysteryBoxCollectable : Collectable
         if (IsActive)
         {
             newSpeed = (Singleton<GameController>.Instance.TrackSpeed * 0.4f);
-            bool comp = newSpeed < mLastSpeed;
-            newSpeed = comp ? newSpeed - (mLastSpeed - newSpeed) : newSpeed;
-            mLastSpeed = comp && (Singleton<GameController>.Instance.SlowDownCause == GameController.SlowDownCauses.Death || Singleton<GameController>.Instance.Switch.IsAlive() == false) ? mLastSpeed : newSpeed;
+            bool speedDropped = newSpeed < mLastSpeed;
+            newSpeed = speedDropped ? newSpeed - (mLastSpeed - newSpeed) : newSpeed;
+            mLastSpeed = speedDropped && (Singleton<GameController>.Instance.SlowDownCause == GameController.SlowDownCauses.Death || Singleton<GameController>.Instance.Switch.IsAlive() == false) ? mLastSpeed : newSpeed;
 
             mPosition.x -= newSpeed * Time.deltaTime;
             mRotateAngle += Time.deltaTime * mRotateSpeed;

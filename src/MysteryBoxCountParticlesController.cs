@@ -10,23 +10,23 @@ public class MysteryBoxCountParticlesController : Singleton<MysteryBoxCountParti
 	private int mPreviousOnesIndex = -1;
 
 
-	public void Play(int score)
+	public void Play(int count)
 	{
-		Play(score, false, Color.white);
+		Play(count, false, Color.white);
 	}
 	
 	
-	public void Play(int score, Color colour)
+	public void Play(int count, Color colour)
 	{
-		Play(score, true, colour);
+		Play(count, true, colour);
 	}
 	
 	
-	public void Play(int score, bool useColour, Color colour)
+	public void Play(int count, bool useColour, Color colour)
 	{
-		score = Mathf.Clamp(score, 0, 29);
-		int tensIndex = Mathf.FloorToInt(score / 10);
-		int onesIndex = score % 10;
+		count = Mathf.Clamp(count, 0, 29);
+		int tensIndex = Mathf.FloorToInt(count / 10);
+		int onesIndex = count % 10;
 
 		if (mPreviousTensIndex != -1)
 		{

@@ -244,17 +244,17 @@ public class Shadow : CachedBehaviour
 		// Without a reflection material the sprite stays a shadow.
 		if(ReflectionMaterial != null)
 		{
-			bool floorIsWater = ((Fhc.FloorHeightType == FloorHeightChanger.HeightTypes.Water || 
+			bool needsReflection = ((Fhc.FloorHeightType == FloorHeightChanger.HeightTypes.Water || 
                 Fhc.FloorHeightType == FloorHeightChanger.HeightTypes.Spikes) && 
                 mCurrentState != ShadowTypes.Reflection);
 			
-			bool floorIsNotWater = ((Fhc.FloorHeightType != FloorHeightChanger.HeightTypes.Water 
+			bool needsShadow = ((Fhc.FloorHeightType != FloorHeightChanger.HeightTypes.Water 
                 && Fhc.FloorHeightType != FloorHeightChanger.HeightTypes.Spikes
 				&& mCurrentState == ShadowTypes.Reflection));
 			
-			// Each flag is true only when the current state disagrees with the floor: floorIsWater
-			// on entering water or spikes, floorIsNotWater on leaving them.
-			if(floorIsWater || floorIsNotWater)
+			// Each flag is true only when the current state disagrees with the floor: needsReflection
+			// on entering water or spikes, needsShadow on leaving them.
+			if(needsReflection || needsShadow)
 			{
 				ChangeState();
 			}

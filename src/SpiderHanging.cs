@@ -152,13 +152,13 @@ public class SpiderHanging : Baddie
             if (Fhc.FloorHeightType == FloorHeightChanger.HeightTypes.Water)
             {
                 Singleton<SoundManager>.Instance.OnDeathByWater();
-                GameObject _pde = GOPool.Instance.Pop((Singleton<LevelController>.Instance.CurrentTheme == PieceTheme.TheCaves)?"PlayerDeathEffectWaterCave":"PlayerDeathEffectWater");
+                GameObject _waterDeathEffect = GOPool.Instance.Pop((Singleton<LevelController>.Instance.CurrentTheme == PieceTheme.TheCaves)?"PlayerDeathEffectWaterCave":"PlayerDeathEffectWater");
 
-                if (_pde != null)
+                if (_waterDeathEffect != null)
                 {
                     Vector3 _pos = transform.position;
                     _pos.y = 40;
-                    _pde.GetComponent<PlayerDeathEffect>().Reset(_pos);
+                    _waterDeathEffect.GetComponent<PlayerDeathEffect>().Reset(_pos);
                 }
 
                 OnHit();
