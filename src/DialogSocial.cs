@@ -73,8 +73,8 @@ public class DialogSocial : Dialog
 
         if (Singleton<StateManager>.Instance.State != StateManager.States.Game)
         {
-            var s = string.Format("{0}\n\n{1}", Language.Get("S_SHARE_FAILED"), Language.Get("S_PLEASE_TRY_AGAIN"));
-            Singleton<DialogManager>.Instance.DisplayDialog(DialogManager.DialogTypes.Confirm, s, Language.Get("S_BUTTON_OK"), string.Empty, null, null);
+            var message = string.Format("{0}\n\n{1}", Language.Get("S_SHARE_FAILED"), Language.Get("S_PLEASE_TRY_AGAIN"));
+            Singleton<DialogManager>.Instance.DisplayDialog(DialogManager.DialogTypes.Confirm, message, Language.Get("S_BUTTON_OK"), string.Empty, null, null);
         }
     }
 

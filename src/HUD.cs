@@ -526,9 +526,9 @@ public class HUD : Singleton<HUD>
 	// Extra life icon
 	//
 	
-	public void EnableExtraLifeIcon(bool bVar)
+	public void EnableExtraLifeIcon(bool enable)
 	{
-		if(bVar == true)
+		if(enable == true)
 		{
 			UISprite iconSprite = ExtraLifeIcon.GetComponent<UISprite>();
 			ExtraLifeIcon.transform.position = mDefaultExtraLifeIconPos;
@@ -537,7 +537,7 @@ public class HUD : Singleton<HUD>
 			ExtraLifeIcon.transform.localScale = mDefaultExtraLifeIconScale;
 		}
 	
-		ExtraLifeIcon.SetActive(bVar);
+		ExtraLifeIcon.SetActive(enable);
 	}
 	
 	IEnumerator mMoveExtraLifeIconRoutine;

@@ -17,14 +17,14 @@ public static class RecursiveActions
 			GO.renderer.enabled = newValue;
 		}
 		
-		foreach( Transform t in GO.transform )
+		foreach( Transform child in GO.transform )
 		{
-			if ( null == t)
+			if ( null == child)
 			{
 				continue;
 			}
 			
-			SetRenderState( t.gameObject,newValue);
+			SetRenderState( child.gameObject,newValue);
 		}
 	}
 }

@@ -15,9 +15,9 @@ public class ScreenBoarders : MonoBehaviour
 		}
 		
 		Vector3 iPhone5Dimens = new Vector3(1136f, 640f, 0f);
-		Vector3 iPhone4Dimens = new Vector3(1024f, 768f, 0f);
+		Vector3 fourByThreeDimens = new Vector3(1024f, 768f, 0f);
 		
 		Gizmos.DrawWireCube(transform.position + (iPhone5Dimens * 0.5f), iPhone5Dimens);
-		Gizmos.DrawWireCube(transform.position + (iPhone4Dimens * 0.5f), iPhone4Dimens);
+		Gizmos.DrawWireCube(transform.position + (fourByThreeDimens * 0.5f), fourByThreeDimens);
 	}
 }

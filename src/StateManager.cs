@@ -191,8 +191,8 @@ public class StateManager : Singleton<StateManager>
 					{
 						if(Singleton<GameController>.Instance.CanShowBootAd())
 						{
-							GlobalAdController.AdPlayResult Result;
-							Singleton<GlobalAdController>.Instance.PlayAd(GlobalAdController.AdLocations.GameBoot, out Result);
+							GlobalAdController.AdPlayResult adResult;
+							Singleton<GlobalAdController>.Instance.PlayAd(GlobalAdController.AdLocations.GameBoot, out adResult);
 						}
 					}
 
