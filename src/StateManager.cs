@@ -571,9 +571,7 @@ public class StateManager : Singleton<StateManager>
 	
 	void SetVolume()
 	{
-		float vol = AudioToggleButton.IsEnabled ? 1 : 0;
-		
-		SetVolume(vol);
+		SetVolume(AudioToggleButton.IsEnabled ? 1 : 0);
 	}
 	
 	public void SetVolume(float vol)
