@@ -32,14 +32,14 @@ public class FallingRock : MonoBehaviour
 		m_triggerPosition = base.transform.position.x - m_range;
 		for (int i = 0; i < base.transform.childCount; i++)
 		{
-			GameObject gameObject = base.transform.GetChild(i).gameObject;
-			if (gameObject.name == "Mantis")
+			GameObject child = base.transform.GetChild(i).gameObject;
+			if (child.name == "Mantis")
 			{
-				m_mantis = gameObject;
+				m_mantis = child;
 			}
-			else if (gameObject.name == "RockTrap")
+			else if (child.name == "RockTrap")
 			{
-				m_trap = gameObject;
+				m_trap = child;
 			}
 		}
 		m_mantis.animation["chop"].wrapMode = WrapMode.Once;

@@ -39,7 +39,7 @@ public class LightOrbSpawner : Singleton<LightOrbSpawner>
 	/// Holds the Time.time of the last spawn, not an elapsed time; Spawn measures the current time
 	/// against it.
 	/// </summary>
-	private float mTimeSinceLastChange = 0;
+	private float mLastSpawnTime = 0;
 	private Bounds mBounds = new Bounds();
 	private List<GameObject> mWaveParents = new List<GameObject>();
 	private GameObject mNextGO;
@@ -75,13 +75,13 @@ public class LightOrbSpawner : Singleton<LightOrbSpawner>
 	public bool Spawn(float xPos)
 	{
 		// Spawn at certain intervals and make sure we're clear of the slug
-		if (Time.time - mTimeSinceLastChange > SpawnInterval && xPos > 1136)
+		if (Time.time - mLastSpawnTime > SpawnInterval && xPos > 1136)
 		{
 			// The spikes flag is read from the last active piece and later picks the ceiling and
 			// floor used to place the wave.
 			mIsSpikes = Singleton<LevelController>.Instance.ActivePieces[Singleton<LevelController>.Instance.ActivePieces.Count - 1].PieceRef.IsSpikes;
 
-			mTimeSinceLastChange = Time.time;
+			mLastSpawnTime = Time.time;
 
 			if(mIsUsingTurbo)
 			{
@@ -145,11 +145,11 @@ public class LightOrbSpawner : Singleton<LightOrbSpawner>
 			for (int j = 0; j < waveHeight; ++j)
 			{
 				float theMultiplier = Singleton<LevelController>.Instance.SpawningCurrentTheme == PieceTheme.TheCaves ? 2f : 3f;
-				float val = AnimationCurves.EaseInOut(time, EasingType.Sine) * theMultiplier * OrbSpacing;
+				float offsetY = AnimationCurves.EaseInOut(time, EasingType.Sine) * theMultiplier * OrbSpacing;
 				// Each row j is shifted by OrbSpacing*j less half a spacing; with spacing 40, rows
 				// sit at -20, 20, 60 from the eased curve value.
-				val += OrbSpacing * j - OrbSpacing / 2f;
-				val *= direction;
+				offsetY += OrbSpacing * j - OrbSpacing / 2f;
+				offsetY *= direction;
 				
 				// Create light orb from pool
 				if ((waveMask & (1 << j)) != 0)
@@ -161,7 +161,7 @@ public class LightOrbSpawner : Singleton<LightOrbSpawner>
 					}
 					else
 					{
-						mNextGO.transform.position = pos + new Vector3(OrbSpacing * i, val);
+						mNextGO.transform.position = pos + new Vector3(OrbSpacing * i, offsetY);
 					}
 					mNextGO.transform.parent = lightWaveContainerT;
 					

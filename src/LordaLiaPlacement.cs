@@ -25,27 +25,27 @@ public class LordaLiaPlacement : MonoBehaviour
 		{
 			return;
 		}
-		bool flag = false;
+		bool transitionPieceActive = false;
 		for (int i = 0; i < Singleton<LevelController>.Instance.ActivePieces.Count; i++)
 		{
 			if (Singleton<LevelController>.Instance.ActivePieces[i].PieceRef.IsThemeTransition)
 			{
-				flag = true;
+				transitionPieceActive = true;
 				break;
 			}
 		}
-		if (!flag && !sKiteAlreadySpawned)
+		if (!transitionPieceActive && !sKiteAlreadySpawned)
 		{
 			sKiteAlreadySpawned = true;
 			Singleton<LevelController>.Instance.ThemeLocked = true;
-			GameObject gameObject = GOPool.Instance.Pop("LordaLia");
-			gameObject.transform.parent = base.transform;
-			gameObject.transform.localPosition = Vector3.zero;
-			gameObject.SetActive(true);
-			LordaLia component = gameObject.GetComponent<LordaLia>();
-			if ((bool)component)
+			GameObject lordaLiaObject = GOPool.Instance.Pop("LordaLia");
+			lordaLiaObject.transform.parent = base.transform;
+			lordaLiaObject.transform.localPosition = Vector3.zero;
+			lordaLiaObject.SetActive(true);
+			LordaLia lordaLia = lordaLiaObject.GetComponent<LordaLia>();
+			if (lordaLia)
 			{
-				component.Init();
+				lordaLia.Init();
 			}
 		}
 	}

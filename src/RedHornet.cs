@@ -364,13 +364,13 @@ public class RedHornet : Baddie
 		}
 		else
 		{
-			GameObject tempEffect = GOPool.Instance.Pop("Bullet_NonLethal");
-			Vector3 targetPos = transform.position;
-			targetPos.z = -300f;
+			GameObject nonLethalEffect = GOPool.Instance.Pop("Bullet_NonLethal");
+			Vector3 effectPos = transform.position;
+			effectPos.z = -300f;
 
-			tempEffect.transform.position = targetPos;
+			nonLethalEffect.transform.position = effectPos;
 			
-			mTrackedEffect = tempEffect.GetComponentInChildren<BaddieDeathEffectTracked>();
+			mTrackedEffect = nonLethalEffect.GetComponentInChildren<BaddieDeathEffectTracked>();
 			if (mTrackedEffect)
 			{
 				mTrackedEffect.mTrackTransform = BulletNonLethalEffectBoneTransform;
