@@ -36,7 +36,7 @@ public class Bubbles : CachedBehaviour
 			if (BubbleParticles.particleCount == 0)
 			{
 				mBubbleActive = false;
-				if ((bool)Singleton<GameController>.Instance && base.transform.position.x <= Singleton<GameController>.Instance.tk2dCam.ScreenExtents.width * 1.1f && base.transform.position.x > -10f)
+				if (Singleton<GameController>.Instance && base.transform.position.x <= Singleton<GameController>.Instance.tk2dCam.ScreenExtents.width * 1.1f && base.transform.position.x > -10f)
 				{
 					Singleton<SoundManager>.Instance.OnCaveBubblePopped();
 				}

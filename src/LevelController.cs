@@ -507,8 +507,7 @@ public class LevelController : Singleton<LevelController> {
     }
    }
   }
-  GameObject go = newParallaxedObject.gameObject;
-  go.SetActive(true);
+  newParallaxedObject.gameObject.SetActive(true);
   newParallaxedObject.Setup(this.mParallaxedObjectsLayerRoots[(int)layer.LayerType]);
   float x = this.NextPositionForParallaxLayer(layer.LayerType);
   if (this.mLastSpawnedParallaxedObjects[(int)layer.LayerType] != null) {

@@ -40,7 +40,7 @@ public class TrapSpawner : Singleton<TrapSpawner>
 			}
 
 			// Set for next iteration
-			if((float)(endPos - startPos) < RockTrapMinDiff)
+			if((endPos - startPos) < RockTrapMinDiff)
 			{
 				keepSpawning = false;
 			}
