@@ -272,7 +272,7 @@ public class GetALifeState : MonoBehaviour
         if(mNoAds)
         {
             //e.g. You could buy an extra life with all ads removed for "x orbs".
-            InstructionsLabel.text = Language.GetFormatted("S_CONTINUE_BODY_NO_ADS", 500);
+            InstructionsLabel.text = Language.GetFormatted("S_CONTINUE_BODY_NO_ADS", OrbCostForExtraLife);
         }
         else if(!mCanAfford)
         {
@@ -282,7 +282,7 @@ public class GetALifeState : MonoBehaviour
         else
         {
             //e.g. Warn the player that they will loss x orbs if they choose to buy an extra life.
-            InstructionsLabel.text = Language.GetFormatted("S_CONTINUE_BODY", 500);    
+            InstructionsLabel.text = Language.GetFormatted("S_CONTINUE_BODY", OrbCostForExtraLife);    
         }
     }
 
