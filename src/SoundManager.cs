@@ -689,7 +689,7 @@ public class SoundManager : Singleton<SoundManager>
 		LowPassFilter.enabled = mCachedLowPassFilterSetting;
 	}
 	
-	private void CacheAndDisableRevertFilter()
+	private void CacheAndDisableReverbFilter()
 	{
 		mCachedReverbFilterSetting = ReverbFilter.enabled;
 		ReverbFilter.enabled = false;
@@ -1437,7 +1437,7 @@ public class SoundManager : Singleton<SoundManager>
 		ModifyMainGameSFX(ModifyType.Pause);
 		
 		CacheAndDisableLowPassFilter();		
-		CacheAndDisableRevertFilter();
+		CacheAndDisableReverbFilter();
 		
 		mMysteryBoxSceneMusicSource.volume = 0.0f;
 		mMysteryBoxSceneMusicSource.time = 0.0f;
