@@ -123,9 +123,9 @@ public class BaddieBullet : CachedBehaviour
 
         if( shotType == ShotType.Direct )
         {
-            float adjust = target.renderer.bounds.size.y;
+            float targetHeight = target.renderer.bounds.size.y;
             Vector3 targetPos = target.transform.position;
-            targetPos.y += (adjust / 2);
+            targetPos.y += (targetHeight / 2);
             
             m_direction = targetPos - transform.position;
             m_direction.Normalize();

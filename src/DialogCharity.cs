@@ -26,9 +26,9 @@ public class DialogCharity : Dialog
 		if(OKButton != null)
 		{
 			// 2D sprites have their pivot points in the center, so move the OK button left by half the size difference
-			Vector3 amountPosition = OKButton.transform.localPosition;
-			amountPosition.x = OKButton.transform.localPosition.x - mSizeDiff / 2f;
-			OKButton.transform.localPosition = amountPosition;
+			Vector3 okButtonPosition = OKButton.transform.localPosition;
+			okButtonPosition.x = OKButton.transform.localPosition.x - mSizeDiff / 2f;
+			OKButton.transform.localPosition = okButtonPosition;
 		}
 	}
 	

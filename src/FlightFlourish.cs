@@ -173,12 +173,12 @@ public class FlightFlourish : CachedBehaviour
             return;
         }
 
-        Vector3 entry = m_player.transform.position;
+        Vector3 playerPosition = m_player.transform.position;
 
         if (!m_boostComplete)
         {
             float perc = (Time.time - mStartTime) / mInitialBoostTime;
-            entry = Vector3.Lerp(m_startPos, m_targetPos, AnimationCurves.EaseIn(perc, EasingType.Quadratic));
+            playerPosition = Vector3.Lerp(m_startPos, m_targetPos, AnimationCurves.EaseIn(perc, EasingType.Quadratic));
             if (perc >= 1)
             {
                 //Just blend out the shadow now
@@ -241,7 +241,7 @@ public class FlightFlourish : CachedBehaviour
             }
         }
 
-        m_player.transform.position = entry;
+        m_player.transform.position = playerPosition;
     }
 
     public void Activate()
@@ -352,31 +352,31 @@ public class FlightFlourish : CachedBehaviour
 
     bool SpawnCollectable(FlourishExtraType collType, Vector3 pos)
     {
-        GameObject obj = null;
+        GameObject spawnedObject = null;
         switch (collType)
         {
             
             case FlourishExtraType.Ammo:
-                obj = AmmoSpawner.Instance.Spawn(pos.xy(), false, true);
+                spawnedObject = AmmoSpawner.Instance.Spawn(pos.xy(), false, true);
                 break;
             case FlourishExtraType.Key:
-                obj = Keyspawner.Instance.Spawn(pos.xy(), false, true);
+                spawnedObject = Keyspawner.Instance.Spawn(pos.xy(), false, true);
                 break;
             case FlourishExtraType.MysteryBoxToken:
-                obj = MysteryBoxSpawner.Instance.Spawn(pos.xy(), false, true);
+                spawnedObject = MysteryBoxSpawner.Instance.Spawn(pos.xy(), false, true);
                 break;
         }
         
-        if (obj)
+        if (spawnedObject)
         {
-            mSpawnedCollected = obj.GetComponent<Collectable>();
+            mSpawnedCollected = spawnedObject.GetComponent<Collectable>();
             if(mSpawnedCollected)
             {
                 mSpawnedCollected.MovementType = Collectable.eMovementType.Still;
             }
         }
 
-        return obj != null;
+        return spawnedObject != null;
     }
 
     

@@ -111,7 +111,7 @@ public class MysteryBoxController : Singleton<MysteryBoxController>
         Debug.Log("Mystery Box Random = " + RandomNum);
         float CurNum = 0;
 
-        bool Match = false;
+        bool WonJackpot = false;
         MysteryReward Result = null; //REWARD WON
 
         for (int i = 0, c = mAvailableMysteryRewards.Count; i < c; i++)
@@ -121,7 +121,7 @@ public class MysteryBoxController : Singleton<MysteryBoxController>
             if (RandomNum <= CurNum)
             {
                 Result = mAvailableMysteryRewards[i];
-                Match = Result.RewardType == RewardTypes.Jackpot && !(UseSpecialChance && Result.Reward == eRewards.Life);
+                WonJackpot = Result.RewardType == RewardTypes.Jackpot && !(UseSpecialChance && Result.Reward == eRewards.Life);
 
                 if (mAvailableMysteryRewards[i].OneUse)
                     mAvailableMysteryRewards.RemoveAt(i);
@@ -130,7 +130,7 @@ public class MysteryBoxController : Singleton<MysteryBoxController>
             }
         }
 
-        if (Match)
+        if (WonJackpot)
             RemoveJackpots();
         if (Result == null)
             Debug.LogError("Mystery box prize is null");

@@ -243,9 +243,9 @@ public class PlayGameServicesAchievementsManager : Singleton<PlayGameServicesAch
                 // Move to front of queue if just completed - still not guaranteed to send though
                 if( wasJustCompleted )
                 {
-                    AchievementIncrement e = mAchievementsToIncrement[i];
+                    AchievementIncrement increment = mAchievementsToIncrement[i];
                     mAchievementsToIncrement.RemoveAt( i );
-                    mAchievementsToIncrement.Insert( 0, e );
+                    mAchievementsToIncrement.Insert( 0, increment );
                 }
                 return;
             }

@@ -9,7 +9,7 @@ public class SwitchSpawner : MonoBehaviour
 	void Start ()
 	{
 		// Pop switch from pool
-		GameObject gameObj = GOPool.Instance.Pop("SwitchAccesories");
-		gameObj.transform.position = transform.position;
+		GameObject switchObject = GOPool.Instance.Pop("SwitchAccesories");
+		switchObject.transform.position = transform.position;
 	}
 }
